@@ -1,0 +1,10 @@
+namespace GarbeLia.Core.Ebook.Engine.PDF
+{
+	public interface IPDFCharLevelInfo
+	{
+		/// <summary>
+		/// Returns a maximum edge value for character-level information.
+		/// </summary>
+		double getCharLevelMaxEdge();
+	}
+}

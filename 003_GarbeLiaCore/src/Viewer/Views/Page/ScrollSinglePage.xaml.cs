@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Threading;
+using GarbeLia.Core.Viewer.Views.Controls;
+using GarbeLia.Core.Ebook.Contents;
+using GarbeLia.Core.Ebook.Base;
+
+namespace GarbeLia.Core.Viewer.Views.Page
+{
+	public partial class ScrollSinglePage : UserControl
+	{
+		public ScrollSinglePage()
+		{
+			// Builds the XAML tree; Pages and the named key triggers stay null until this returns.
+			this.InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,23 @@
+namespace GarbeLia.Core.Ebook.Engine
+{
+    /// <summary>
+    /// The values are explicit, so they stay stable if stored as numbers.
+    /// </summary>
+    public enum FlowDirection
+    {
+        /// <summary>
+        /// Left-To-Right
+        /// </summary>
+        LeftToRight = 0,
+
+        /// <summary>
+        /// Right-To-Left
+        /// </summary>
+        RightToLeft = 1,
+
+        /// <summary>
+        /// Top-To-Bottom
+        /// </summary>
+        TopToBottom = 2,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Info.GarbeLia.Database
+{
+    /// <summary>
+    /// Origin of a synced book: store shelf, preinstalled app download, or anything else.
+    /// </summary>
+    public enum CLI_SYNC_CONTENT_TYPE
+    {
+        SYNC_CONTENT_STORE,		// 本棚の通常書籍で同期した本
+        SYNC_CONTENT_PREIN,		// プリインストールアプリをDLして、同期した本
+        SYNC_CONTENT_OWN		// それ以外の本
+    }
+}

@@ -1,0 +1,7 @@
+namespace Info.GarbeLia.Sync
+{
+    /// <summary>
+    /// Supplies the password used for server requests.
+    /// </summary>
+    public delegate string DelegateGetPassword();
+}

@@ -1,0 +1,5 @@
+using System.Security;
+
+namespace Info.GarbeLia.Service
+{
+}

@@ -1,0 +1,12 @@
+namespace GarbeLia.Two.Business
+{
+    /// <summary>
+    /// Also a UI dispatcher, through IUiDispatcher.
+    /// </summary>
+    public interface IViewerLibraryRepository : IUiDispatcher
+    {
+        int FindLibraryId(string bookId);
+
+        bool HasLibraryItem(int libraryId, int itemType, string bookId, int index);
+    }
+}

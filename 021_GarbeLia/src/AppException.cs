@@ -1,0 +1,16 @@
+using System;
+
+internal sealed class AppException : Exception
+{
+    public AppException()
+    {
+    }
+
+    public AppException(string message) : base(message)
+    {
+    }
+
+    public AppException(string message, Exception innerException) : base(message, innerException)
+    {
+    }
+}

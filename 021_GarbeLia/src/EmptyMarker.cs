@@ -1,0 +1,9 @@
+/// <summary>
+/// A marker type with no state or members.
+/// </summary>
+internal sealed class EmptyMarker
+{
+    public EmptyMarker()
+    {
+    }
+}

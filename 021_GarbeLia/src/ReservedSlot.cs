@@ -1,0 +1,6 @@
+public sealed class ReservedSlot
+{
+    public ReservedSlot()
+    {
+    }
+}

@@ -43,6 +43,11 @@ namespace GarbeLia.Two.SyncObject
         public const string PATH_LIBRARY_UPDATE = "LibraryUpdate";
 
         /// <summary>
+        /// URI under which the host publishes its IpcRemoteSyncObject on IPC_SERVER_CHANNEL.
+        /// </summary>
+        public const string IPC_SERVER_OBJECT_UUID = "{CD8145AF-C30F-4744-8952-EF89A13C7520}";
+
+        /// <summary>
         /// publisher + appli nameのMD5を返す
         /// </summary>
         public static string GetAppliNameMD5()

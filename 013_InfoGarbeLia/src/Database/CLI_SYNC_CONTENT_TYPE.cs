@@ -7,6 +7,9 @@ namespace Info.GarbeLia.Database
     {
         SYNC_CONTENT_STORE,		// 本棚の通常書籍で同期した本
         SYNC_CONTENT_PREIN,		// プリインストールアプリをDLして、同期した本
-        SYNC_CONTENT_OWN		// それ以外の本
+        SYNC_CONTENT_OWN,		// それ以外の本
+        CLI_READERSTORE_PDF,
+        CLI_STORE_CONTENT = SYNC_CONTENT_STORE, ALL = SYNC_CONTENT_STORE, E_CONTENT = SYNC_CONTENT_STORE, OWN_COVER = SYNC_CONTENT_STORE, _1_DATA = SYNC_CONTENT_STORE,
+        CLI_OTHER_CONTENT = SYNC_CONTENT_OWN,
     }
 }

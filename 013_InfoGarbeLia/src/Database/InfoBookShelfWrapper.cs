@@ -1,4 +1,3 @@
-using Info.GarbeLia.Cli;
 using System;
 using System.Runtime.ExceptionServices;
 

@@ -6,7 +6,7 @@ using System.Security;
 
 namespace GarbeLia.Viewer.Register.Models
 {
-	sealed class ViewerRegisterRemotingClient
+	public sealed class ViewerRegisterRemotingClient
 	{
 		#region Fields
 

@@ -11,7 +11,7 @@ namespace GarbeLia.Viewer.Register.Models
 	/// One instance is shared by all clients as a well-known singleton; it maps each file path to
 	/// the process id of the viewer that has it open.
 	/// </summary>
-	sealed class ViewerRegisterRemotingServer : MarshalByRefObject
+	public sealed class ViewerRegisterRemotingServer : MarshalByRefObject
 	{
 		#region Constants
 

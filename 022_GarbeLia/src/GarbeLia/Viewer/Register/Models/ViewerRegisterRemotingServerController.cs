@@ -6,7 +6,7 @@ using System.Security;
 
 namespace GarbeLia.Viewer.Register.Models
 {
-	sealed class ViewerRegisterRemotingServerController
+	public sealed class ViewerRegisterRemotingServerController
 	{
 		#region Constants
 

@@ -1,0 +1,10 @@
+namespace Info.GarbeLia.Database
+{
+	public enum CLI_BOOKSHELF_BACKGROUND_TYPE
+	{
+		NORMAL = 0,
+		PALETTE = 1,
+		DESIGN = 2,
+		TYPE = 3,
+	}
+}

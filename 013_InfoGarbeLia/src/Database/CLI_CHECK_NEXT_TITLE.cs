@@ -1,0 +1,30 @@
+namespace Info.GarbeLia.Database
+{
+	/// <summary>
+	/// Outcome of the next-title check; the viewers name the same outcomes differently.
+	/// </summary>
+	public enum CLI_CHECK_NEXT_TITLE
+	{
+		ERROR = -1,
+		API_FAILED = ERROR,
+		ERROR_SERVER = -2,
+		NOT_EXIST = 0,
+		NO_EXISTS = NOT_EXIST,
+		TITLE_NOT_EXISTS = NOT_EXIST,
+		EXIST = 1,
+		TITLE_EXISTS = EXIST,
+		IN_HOUSE_DOWNLOADED = EXIST,
+		NOT_DOWNLOADED = 2,
+		NOT_DOWNLOAD = NOT_DOWNLOADED,
+		IN_HOUSE_NOT_DOWNLOADED = NOT_DOWNLOADED,
+		JUST_REGIST = 3,
+		NOT_BOUGHT = 4,
+		HAVE_NO_BUY = NOT_BOUGHT,
+		IN_STORE_UNBOUGHT = NOT_BOUGHT,
+		GET_NEXT_CONTENTS_FAILED = NOT_BOUGHT,
+		OK = 5,
+		GET_NEXT_CONTENTS = OK,
+		IN_STORE_DOWNLOADED = OK,
+		NEXT_TITLE_NOT_SUPPORTED = 6,
+	}
+}

@@ -6,7 +6,7 @@ namespace GarbeLia.Core.Ebook.Engine
     /// <summary>
     /// トレース座標情報.
     /// </summary>
-    public class Anchor
+    public class TraceAnchor
     {
         /// <summary>
         /// 画像.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
-using Dalneto.Utils.Controls.Utils;
 
 using Info.GarbeLia.Database;
 using GarbeLia.Two.Model;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
-using Dalneto.Utils.Net;
 using Dalneto;
 using GalaSoft.MvvmLight.Messaging;
 using GarbeLia.Two.ViewModel;

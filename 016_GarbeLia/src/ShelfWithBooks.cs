@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Info.GarbeLia.Database;
-using Dalneto.Utils.Controls.Utils;
 using GarbeLia.Two.Model;
 
   #region ShelfWithBooks

@@ -1,4 +1,3 @@
-using Dalneto.Utils.Controls.Utils;
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using System;

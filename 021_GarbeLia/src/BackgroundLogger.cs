@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using Info.Utils;
-using Dalneto.Utils.Diagnostics;
 
 sealed class BackgroundLogger
 {

@@ -1,5 +1,4 @@
 using Info.Utils;
-using Dalneto.Utils.Diagnostics;
 
 sealed class LogWriter
 {

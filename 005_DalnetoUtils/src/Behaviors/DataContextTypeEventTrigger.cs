@@ -8,7 +8,7 @@ namespace Dalneto.Utils.Behaviors
     /// An EventTrigger that runs its actions only when the data context of Traget has exactly the
     /// type DataContextType.
     /// </summary>
-    public class DataContextTypeEventTrigger : EventTrigger
+    public class DataContextTypeEventTrigger : System.Windows.Interactivity.EventTrigger
     {
         public static readonly DependencyProperty DataContextTypeProperty =
         DependencyProperty.Register("DataContextType", typeof(Type),

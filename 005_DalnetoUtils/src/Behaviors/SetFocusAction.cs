@@ -50,7 +50,7 @@ namespace Dalneto.Utils.Behaviors
         /// <summary>
         /// Optional focus scope whose logical focus is set to the focused element.
         /// </summary>
-        [CustomPropertyValueEditor(CustomPropertyValueEditor.PropertyReference)]
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.Element)]
         public UIElement Scope
         {
             get
@@ -67,7 +67,7 @@ namespace Dalneto.Utils.Behaviors
         /// <summary>
         /// Element to focus; when null, the element the action is attached to gets focus.
         /// </summary>
-        [CustomPropertyValueEditor(CustomPropertyValueEditor.PropertyReference)]
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.Element)]
         public UIElement Target
         {
             get

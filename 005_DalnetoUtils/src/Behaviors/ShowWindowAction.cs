@@ -99,7 +99,7 @@ namespace Dalneto.Utils.Behaviors
         /// <summary>
         /// Gets or sets dialog owner
         /// </summary>
-        [CustomPropertyValueEditor(CustomPropertyValueEditor.PropertyReference)]
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.Element)]
         public Window DialogOwner
         {
             get

@@ -48,7 +48,7 @@ namespace Dalneto.Utils.Behaviors
         /// <summary>
         /// Gets or sets the slider that this behavior is attached to.
         /// </summary>
-        [CustomPropertyValueEditor(CustomPropertyValueEditor.PropertyReference)]
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.Element)]
         public Slider Slider
         {
             get { return (Slider)this.GetValue(SliderProperty); }

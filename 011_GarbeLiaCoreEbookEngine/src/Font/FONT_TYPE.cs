@@ -10,5 +10,7 @@ namespace GarbeLia.Core.Ebook.Engine.Font
         IPAEXMIN = 2,
         IPAEXGOTHIC = 3,
         SYSTEM = 4,
+        YUOTHERS = 5,
+        Previous = 6,
     }
 }

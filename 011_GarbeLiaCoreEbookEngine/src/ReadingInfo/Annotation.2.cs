@@ -5,7 +5,7 @@ namespace GarbeLia.Core.Ebook.Engine.ReadingInfo
     /// <summary>
     /// 注釈情報.
     /// </summary>
-    public class Annotation
+    public class AnnotationInfo
     {
         /// <summary>
         /// 注釈ごとのID.

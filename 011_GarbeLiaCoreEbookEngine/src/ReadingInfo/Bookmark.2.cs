@@ -6,7 +6,7 @@ namespace GarbeLia.Core.Ebook.Engine.ReadingInfo
     /// <summary>
     /// ブックマーク情報.
     /// </summary>
-    public class Bookmark
+    public class BookmarkInfo
     {
         /// <summary>
         /// ブックマークID.

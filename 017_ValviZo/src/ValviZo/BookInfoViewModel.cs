@@ -13,7 +13,6 @@ using GarbeLia.Two.ViewModel;
 using ViewerSDK;
 using Info.GarbeLia.Database;
 using Microsoft.Practices.ServiceLocation;
-using Dalneto.Utils.Media.Imaging;
 using System.Windows.Threading;
 
 namespace ValviZo {

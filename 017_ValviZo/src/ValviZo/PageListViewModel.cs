@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using System.Windows.Threading;
 using System.Windows;
-using Dalneto.Utils.Controls;
 using System.Windows.Controls;
 using System.Windows.Data;
 using GarbeLia.Core.Ebook.Engine;

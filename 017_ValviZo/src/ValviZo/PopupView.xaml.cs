@@ -1,4 +1,3 @@
-using Dalneto.Utils.Diagnostics;
 using ViewerSDK.Define;
 
 using System;

@@ -10,7 +10,7 @@ using Color = System.Windows.Media.Color;
 using Point = System.Windows.Point;
 
 using GarbeLia.Core.Ebook.Engine.Font;
-using GarbeLia.Core.Ebook.Engine.Font.FontCollection;
+using static GarbeLia.Core.Ebook.Engine.Font.FontCollection;
 namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
 {
     /// <summary>

@@ -229,6 +229,17 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
             }
         }
 
+        public override void DrawCharacterOnBaseline(char ch, bool isVert, double x, double y)
+        {
+            // y is the baseline; DrawCharacter takes the top of the character box.
+            DrawCharacter(ch, isVert, x, y - GetHorizontalBaseline());
+        }
+
+        public override double GetHorizontalBaseline()
+        {
+            return FontEmSize * GlyphTypeface.Baseline;
+        }
+
         public override Size GetGlyphOutlineSize(char ch, bool isVert)
         {
             var glyphIndex = GetGlyphIndex(ch, isVert);

@@ -2,7 +2,7 @@ using System;
 
 namespace Dalneto.Controls.Utils
 {
-    public class UnixTimeDateTimeConverter
+    public static class UnixTimeDateTimeConverter
     {
       public static readonly DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -22,7 +22,7 @@ namespace Dalneto.Controls.Utils
             return (long)(dt.Subtract(UnixEpoch)).TotalSeconds;
         }
 
-        public static DateTime FromUnixTime(long unixTime)
+        public static DateTime FromUnixTime(this long unixTime)
         {
             return UnixEpoch.AddSeconds(unixTime);
         }

@@ -2,7 +2,6 @@ using GarbeLia.Core.App.DataAccess.Service;
 using GarbeLia.Core.Library.Models.Contexts;
 using Info.GarbeLia.Database;
 using Info.GarbeLia.Net.Contract;
-using Dalneto.Utils.Diagnostics;
 using System.Windows;
 using System.Windows.Threading;
 using Info.Utils.Diagnostics;

@@ -1,0 +1,14 @@
+// Stand-in for Microsoft.Expression.Interactions (Blend SDK, not served): the comparison that
+// 005's ComparisonTrigger and the DataTrigger here apply.
+namespace Microsoft.Expression.Interactivity.Core
+{
+    public enum ComparisonConditionType
+    {
+        Equal,
+        NotEqual,
+        LessThan,
+        LessThanOrEqual,
+        GreaterThan,
+        GreaterThanOrEqual,
+    }
+}

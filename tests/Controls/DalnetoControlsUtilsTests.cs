@@ -1,0 +1,73 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using Dalneto.Controls.Utils;
+using Dalneto.Utils.Controls.Utils;
+using Dalneto.Utils.Media.Imaging;
+using Xunit;
+
+namespace GarbeLia.Tests.Controls
+{
+    // ARGBColorUtil's Parse and ToStringRGB name System.Windows.Media.Color, which does not load
+    // under Mono; they forward to TryParseARGB and FormatRGB, tested here.
+    public class DalnetoControlsUtilsTests
+    {
+        [Fact]
+        public void ColourTextParsesWithOrWithoutAlpha()
+        {
+            uint argb;
+            Assert.True(ARGBColorUtil.TryParseARGB("ff8000", out argb));
+            Assert.Equal(0xFFFF8000u, argb);
+            Assert.True(ARGBColorUtil.TryParseARGB("#80102030", out argb));
+            Assert.Equal(0x80102030u, argb);
+
+            Assert.False(ARGBColorUtil.TryParseARGB(null, out argb));
+            Assert.False(ARGBColorUtil.TryParseARGB("Yellow", out argb));
+            Assert.False(ARGBColorUtil.TryParseARGB("FFF", out argb));
+        }
+
+        [Fact]
+        public void ColourIsWrittenAsSixUpperCaseDigitsWithoutAlpha()
+        {
+            Assert.Equal("0A0BFF", ARGBColorUtil.FormatRGB(0x800A0BFFu));
+        }
+
+        [Fact]
+        public void UnixTimeRoundTripsThroughUtcAndTruncatesFractions()
+        {
+            var local = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Local).AddMilliseconds(900);
+            long seconds = UnixTimeDateTimeConverter.ToUnixTime(local);
+
+            Assert.Equal((long)(local.ToUniversalTime() - UnixTimeDateTimeConverter.UnixEpoch).TotalSeconds, seconds);
+            Assert.Equal(local.ToUniversalTime().AddMilliseconds(-900), seconds.FromUnixTime());
+            Assert.Equal(0, UnixTimeDateTimeConverter.ToUnixTime(null));
+        }
+
+        [Fact]
+        public void ImageSizeIsReadFromTheFileAndZeroWhenItIsMissing()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            try
+            {
+                using (var bitmap = new Bitmap(7, 3))
+                {
+                    bitmap.Save(path, ImageFormat.Png);
+                }
+                int width, height;
+                ImageFactory.GetImageSize(path, out width, out height);
+                Assert.Equal(7, width);
+                Assert.Equal(3, height);
+
+                File.Delete(path);
+                ImageFactory.GetImageSize(path, out width, out height);
+                Assert.Equal(0, width);
+                Assert.Equal(0, height);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}

@@ -12,17 +12,17 @@ using synchronizer;
 /// object pointer at offset 0 and the control block at offset 4. A vector is three words: begin,
 /// end and capacity end.
 /// </summary>
-internal class Module1
+internal partial class Module1
 {
 	/// <summary>
 	/// Sized form: callers pass the byte size of the block they release, for example 8 for a
 	/// pointer pair, 12 for a vector and 16 for a value.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport(Native)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0, uint p1);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
+	[DllImport(Native)]
 	[SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void delete(void* p0);
 

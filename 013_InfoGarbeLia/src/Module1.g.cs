@@ -920,7 +920,7 @@ internal partial class Module1
             target = (std.bc*)(*(int*)((int)self + 4));
             if (target != (std.bc*)0u)
             {
-                cbe(target, (int)(index * 8u) + *(int*)self);
+                cbe(target, (std.bc*)((int)(index * 8u) + *(int*)self));
             }
             *(int*)((int)self + 4) = *(int*)((int)self + 4) + 8;
         }

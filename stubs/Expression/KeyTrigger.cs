@@ -1,9 +1,10 @@
 // Stand-in for Microsoft.Expression.Interactions (Blend SDK, not served): ei:KeyTrigger as the
 // page views and GarbeLiaViewer use it: runs its actions when Key is pressed (or released, by
-// FiredOn) with exactly the Modifiers given, while focus is inside the element it is attached to.
+// FiredOn) with exactly the Modifiers given, anywhere in the window of the element it is attached to.
 using System;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Interactivity;
 
 namespace Microsoft.Expression.Interactivity.Input
@@ -14,7 +15,7 @@ namespace Microsoft.Expression.Interactivity.Input
         KeyUp,
     }
 
-    public class KeyTrigger : EventTriggerBase<UIElement>
+    public class KeyTrigger : TriggerBase<FrameworkElement>
     {
         public static readonly DependencyProperty KeyProperty =
             DependencyProperty.Register("Key", typeof(Key), typeof(KeyTrigger), new PropertyMetadata(Key.None));
@@ -24,6 +25,8 @@ namespace Microsoft.Expression.Interactivity.Input
 
         public static readonly DependencyProperty FiredOnProperty =
             DependencyProperty.Register("FiredOn", typeof(KeyTriggerFiredOn), typeof(KeyTrigger), new PropertyMetadata(KeyTriggerFiredOn.KeyDown));
+
+        private UIElement _root;
 
         public Key Key
         {
@@ -43,20 +46,55 @@ namespace Microsoft.Expression.Interactivity.Input
             set { SetValue(FiredOnProperty, value); }
         }
 
-        protected override string GetEventName()
+        protected override void OnAttached()
         {
-            return FiredOn == KeyTriggerFiredOn.KeyUp ? "KeyUp" : "KeyDown";
+            base.OnAttached();
+            AssociatedObject.Loaded += OnLoaded;
+            AssociatedObject.Unloaded += OnUnloaded;
+            if (AssociatedObject.IsLoaded)
+                OnLoaded(AssociatedObject, null);
         }
 
-        protected override void OnEvent(EventArgs eventArgs)
+        protected override void OnDetaching()
         {
-            var args = eventArgs as KeyEventArgs;
-            if (args == null)
+            AssociatedObject.Loaded -= OnLoaded;
+            AssociatedObject.Unloaded -= OnUnloaded;
+            OnUnloaded(AssociatedObject, null);
+            base.OnDetaching();
+        }
+
+        /// <summary>
+        /// Listens on the root of the element's tree (its window), so the keys work wherever the
+        /// keyboard focus is in that window.
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            OnUnloaded(sender, e);
+            DependencyObject root = AssociatedObject;
+            for (var parent = VisualTreeHelper.GetParent(root); parent != null; parent = VisualTreeHelper.GetParent(root))
+                root = parent;
+            _root = root as UIElement ?? AssociatedObject;
+            _root.KeyDown += OnKey;
+            _root.KeyUp += OnKey;
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (_root == null)
+                return;
+            _root.KeyDown -= OnKey;
+            _root.KeyUp -= OnKey;
+            _root = null;
+        }
+
+        private void OnKey(object sender, KeyEventArgs args)
+        {
+            if ((args.RoutedEvent == Keyboard.KeyUpEvent) != (FiredOn == KeyTriggerFiredOn.KeyUp))
                 return;
             // With Alt held, WPF reports the key as System and the real one in SystemKey.
             var key = args.Key == Key.System ? args.SystemKey : args.Key;
             if (key == Key && Keyboard.Modifiers == Modifiers)
-                InvokeActions(eventArgs);
+                InvokeActions(args);
         }
     }
 }

@@ -7,13 +7,12 @@ namespace Info.GarbeLia.Database
 	{
 		public int annotationId;
 		public int bookId;
-		public CLI_ANNOTATION_TYPE type;
-		public string startIndex;
-		public string endIndex;
-		public int pageNum;
-		public string text;
-		public string memo;
-		public int color;
-		public long updateDate;
+		public CLI_ANNOTATION_TYPE markType;
+		public long startIndex;
+		public long endIndex;
+		public string body;
+		public string comment;
+		public string markColor;
+		public string updateDate;
 	}
 }

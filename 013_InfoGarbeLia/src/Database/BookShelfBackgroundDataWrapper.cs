@@ -10,6 +10,9 @@ namespace Info.GarbeLia.Database
 		public string backgroundColor;
 		public string labelFontColor;
 		public string lineColor;
+		public string fontColor;
+		public string bgImageRes;
+		public string sampleImageRes;
 		public string backgroundPath;
 		public string backgroundUrl;
 
@@ -24,6 +27,9 @@ namespace Info.GarbeLia.Database
 			backgroundColor = src.backgroundColor;
 			labelFontColor = src.labelFontColor;
 			lineColor = src.lineColor;
+			fontColor = src.fontColor;
+			bgImageRes = src.bgImageRes;
+			sampleImageRes = src.sampleImageRes;
 			backgroundPath = src.backgroundPath;
 			backgroundUrl = src.backgroundUrl;
 		}

@@ -1,7 +1,7 @@
 namespace Info.GarbeLia.Database
 {
 	/// <summary>
-	/// One bookshelf (a top-level shelf group) with its display settings.
+	/// One bookshelf (a top-level shelf group) with its display settings and last reading place.
 	/// </summary>
 	public class BookShelfWrapper : CCommonWrapper
 	{
@@ -11,5 +11,11 @@ namespace Info.GarbeLia.Database
 		public CLI_BOOKSHELF_DISPLAY_TYPE displayType { get; set; }
 		public BookShelfBackgroundDataWrapper backgroundData { get; set; }
 		public int bookCount { get; set; }
+		public int shelfCount { get; set; }
+		public bool defaultFlag { get; set; }
+		public bool lockFlag { get; set; }
+		public int lastShelfIndex { get; set; }
+		public int lastBookPosition { get; set; }
+		public int lastBookId { get; set; }
 	}
 }

@@ -5,6 +5,7 @@ namespace Info.GarbeLia.Database
 		NORMAL = 0,
 		PALETTE = 1,
 		DESIGN = 2,
-		TYPE = 3,
+		TYPE4 = 4,
+		TYPE5 = 5,
 	}
 }

@@ -29,5 +29,7 @@ namespace Info.GarbeLia.Database
         /// Android書籍アプリ
         /// </summary>
         STORE_ITEM_ANDROID = 121,
+        ITEM_TYPE_BOOK = 1,
+        ITEM_TYPE_MAGAZINE = 2,
     }   
 }

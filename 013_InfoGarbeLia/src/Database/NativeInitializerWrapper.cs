@@ -165,6 +165,22 @@ namespace Info.GarbeLia.Database
 		public static DelegateGetIsSyncSecret getIsSyncSecret = defaults.DefaultIsSyncSecret;
 
 		/// <summary>
+		/// Hands the settings above to the native core; the delegates are read from here whenever it needs one.
+		/// </summary>
+		public static void Initialize()
+		{
+			OverwriteDeletePermitDir(getdeletePermitDir());
+		}
+
+		/// <summary>
+		/// The folder inside which synced deletions may remove files (SYNC_DELETEFILE_PERMITDIR).
+		/// </summary>
+		public static void OverwriteDeletePermitDir(string dir)
+		{
+			Module1.deletePermitDir = dir;
+		}
+
+		/// <summary>
 		/// Serves every string callback (directories, templates, index labels and section names),
 		/// so an unconfigured callback yields an empty string.
 		/// </summary>

@@ -266,6 +266,19 @@ internal class NativeDotBookEngineMetadataImpl : NativeDotBookEngineMetadata, ID
 
 	private string mCopyright;
 
+	/// <summary>
+	/// Takes over the caller's reference on the context; ReleaseMetadata gives it back.
+	/// </summary>
+	public unsafe NativeDotBookEngineMetadataImpl(DotBookEngineMetadataContext* metadata)
+	{
+		mMetadata = metadata;
+		mTitle = new string(Module1.dotBookEngineMetadataField(metadata, 0));
+		mAuthor = new string(Module1.dotBookEngineMetadataField(metadata, 1));
+		mPublisher = new string(Module1.dotBookEngineMetadataField(metadata, 2));
+		mComment = new string(Module1.dotBookEngineMetadataField(metadata, 3));
+		mCopyright = new string(Module1.dotBookEngineMetadataField(metadata, 4));
+	}
+
 	private unsafe void ReleaseMetadata()
 	{
 		DotBookEngineMetadataContext* ptr = mMetadata;
@@ -712,7 +725,10 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook.Native
 	{
 		Left = 0,
 		Right = 1,
-		Indeterminate = 2
+		Indeterminate = 2,
+		Spine = Left,
+		Edge = Right,
+		Unspecified = Indeterminate
 	}
 	public enum Layout
 	{
@@ -721,7 +737,8 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook.Native
 		/// </summary>
 		Auto = -1,
 		FixedLandscape = 0,
-		FixedPortrait = 1
+		FixedPortrait = 1,
+		Single = FixedPortrait
 	}
 	public interface NativeDotBookEngine : IDisposable
 	{
@@ -890,7 +907,9 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook.Native
 	{
 		Horizontal = 0,
 		Vertical = 1,
-		Indeterminate = 2
+		Indeterminate = 2,
+		Portrait = Horizontal,
+		Landscape = Vertical
 	}
 	public struct TableOfContentsNode
 	{

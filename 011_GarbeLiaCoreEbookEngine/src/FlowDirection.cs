@@ -19,5 +19,10 @@ namespace GarbeLia.Core.Ebook.Engine
         /// Top-To-Bottom
         /// </summary>
         TopToBottom = 2,
+
+        // Names the engines use for the same directions.
+        Normal = LeftToRight, Columns = LeftToRight,
+        R2L = RightToLeft, Rows = RightToLeft,
+        Vertical = TopToBottom,
     }
 }

@@ -21,5 +21,15 @@ namespace GarbeLia.Core.Ebook.Engine
         /// 見開きページを分割しない
         /// </summary>
         SinglePage = 2,
+
+        /// <summary>
+        /// 見開きページを両側とも描画する
+        /// </summary>
+        Both = 3,
+
+        // Names the viewer uses.
+        Normal = SinglePage,
+        Left = LeftPage,
+        Right = RightPage,
     }
 }

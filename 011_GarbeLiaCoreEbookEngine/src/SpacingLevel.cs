@@ -20,6 +20,11 @@ namespace GarbeLia.Core.Ebook.Engine
         /// <summary>
         /// 広い.
         /// </summary>
-        Large = 2
+        Large = 2,
+
+        // Names the engines use for the same three levels.
+        Narrow = Small, Spacing3 = Small,
+        Normal = Medium, Middle = Medium, Default = Medium,
+        Wide = Large, Spacing5 = Large,
     }
 }

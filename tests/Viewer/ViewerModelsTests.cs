@@ -2,13 +2,14 @@ using System.Collections.Generic;
 using System.Windows;
 using GarbeLia.Core.Viewer.Models;
 using GarbeLia.Core.Viewer.Models.BindingManager;
+using GarbeLia.Core.Viewer.ViewModels;
 using Xunit;
 using FlowDirection = GarbeLia.Core.Ebook.Engine.FlowDirection;
 
 namespace GarbeLia.Tests.Viewer
 {
     /// <summary>
-    /// The viewer's settings, activation gate and canvas sizes. The binding managers and view models
+    /// The viewer's settings, activation gate, canvas sizes and change notification. The binding managers and view models
     /// implement members typed with PresentationCore (ImageSource), so Mono cannot load them.
     /// </summary>
     public class ViewerModelsTests
@@ -112,6 +113,33 @@ namespace GarbeLia.Tests.Viewer
             {
                 EnvironmentInfo.Dpi = saved;
             }
+        }
+
+        class Counter : ViewModelBase
+        {
+            public int Count { get; set; }
+            public string Name { get; set; }
+            public void Raise() { RaisePropertyChanged(() => Count); RaisePropertyChanged(() => Name); }
+            public void RaiseBad() { RaisePropertyChanged(() => Count + 1); }
+            public void Fail(string error) { Error = error; }
+        }
+
+        [Fact]
+        public void ViewModelsNameTheChangedMemberOrRefuseOtherExpressions()
+        {
+            var vm = new Counter();
+            var raised = new List<string>();
+            vm.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+
+            vm.Raise();
+            Assert.Equal(new[] { "Count", "Name" }, raised);
+            Assert.Throws<System.NotSupportedException>(() => vm.RaiseBad());
+
+            vm.Fail("  ");
+            Assert.False(vm.HasError);
+            vm.Fail("cannot open");
+            Assert.True(vm.HasError);
+            Assert.Equal("Error", raised[raised.Count - 1]);
         }
     }
 }

@@ -24,5 +24,9 @@ namespace GarbeLia.Core.Ebook.Engine.Layout
         /// レイアウト配置並び替え.
         /// </summary>
         Arranged,
+
+        // Names the engines and the viewer use for the comic and the reflowable layouts.
+        AlwaysTwo = Comic, Speak = Comic, Omf = Comic,
+        Reflowable = Default,
     }
 }

@@ -33,6 +33,19 @@ namespace GarbeLia.Core.Ebook.Engine.Layout
         /// <summary>
         /// 表示しない.
         /// </summary>
-        Blank
+        Blank,
+
+        // Positions the viewer's binding managers give the pages of a spread.
+        Top,
+        Bottom,
+        Both,
+        LEFT_BEHIND_COVER,
+        RIGHT_BEHIND_COVER,
+        RIGHT_FRONT_COVER,
+
+        // Names the EPUB engine and the viewer use for no position and for a hidden page.
+        Unknown = Auto,
+        NONE = Auto,
+        Disable = Blank
     } 
 }

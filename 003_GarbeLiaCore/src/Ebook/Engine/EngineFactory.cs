@@ -30,7 +30,7 @@ namespace GarbeLia.Core.Ebook.Engine
                     {
                         if (readerEntry.FileName.ToLower().EndsWith(".zbf"))
                         {
-                            reader.EngineType = EngineType.XMDF;
+                            reader.EngineType = EngineType.Xmdf;
                             return new XMDF.XMDFEngine(reader);
                         }
                     }
@@ -58,7 +58,7 @@ namespace GarbeLia.Core.Ebook.Engine
                     {
                         if (readerEntry.FileName.ToLower().EndsWith(".opf"))
                         {
-                            reader.EngineType = EngineType.EPUB;
+                            reader.EngineType = EngineType.Epub;
                             return new EPUB.EPUBEngine(reader);
                         }
                     }

@@ -59,7 +59,7 @@ namespace GarbeLia.Core.Viewer.Models
 			if (engine is IPolymorphicLayout polymorphic)
 			{
 				// For a polymorphic engine, fixed text means the current layout mode is Text.
-				if (polymorphic.Layout == LayoutMode.Text)
+				if (polymorphic.Layout == LayoutMode.FixedText)
 				{
 					currentFixedText = engine as IFixedTextLayout;
 				}

@@ -5,7 +5,7 @@ using System.Windows.Input;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using GarbeLia.Core.Viewer.ViewModels.Dialog;
 
 namespace GarbeLia.Core.Viewer.ViewModels

@@ -5,7 +5,7 @@ using System.Windows.Media;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 
 namespace GarbeLia.Core.Viewer.ViewModels
 {

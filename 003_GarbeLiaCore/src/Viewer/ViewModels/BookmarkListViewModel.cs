@@ -1,6 +1,4 @@
 using System.Windows;
-using Info.Commands;
-using Info.Dialog;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Models;
 using GarbeLia.Core.Viewer.Properties;

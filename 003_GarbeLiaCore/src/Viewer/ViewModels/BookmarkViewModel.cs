@@ -5,7 +5,7 @@ using System.Windows.Input;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 
 namespace GarbeLia.Core.Viewer.ViewModels
 {
@@ -108,7 +108,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
         {
             if(mvm == null ) return;
 
-            if (type == LEFTPANEL_TYPE.TYPE_PAGELIST)
+            if (type == LEFTPANEL_TYPE.TYPE_TABLEOFCONTENT)
             {
                 mvm.TableOfContentsJumpToClose(); 
             }

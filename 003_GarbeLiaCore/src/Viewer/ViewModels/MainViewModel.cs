@@ -25,7 +25,6 @@ using GarbeLia.Core.Viewer.Models;
 using GarbeLia.Core.Viewer.Properties;
 using GarbeLia.Core.Viewer.ViewModels.Dialog;
 using GarbeLia.Core.Viewer.ViewModels.Page;
-using Info.Utils;
 using FlowDirection = GarbeLia.Core.Ebook.Engine.FlowDirection;
 
 namespace GarbeLia.Core.Viewer.ViewModels
@@ -695,7 +694,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
                 {
                     return true;
                 }
-                return this.Engine.PageDirection == FlowDirection.R2L;
+                return this.Engine.PageDirection == FlowDirection.RightToLeft;
             }
         }
 
@@ -1652,7 +1651,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
                 // User bookmarks are sorted and titled by page. After that, entries that land on
                 // the same page collapse into one through BookmarkPageComparer.
                 bookmarks = userBookmarks
-                    .Where((b) => b.Type == Bookmark.BOOKMARK_TYPE.USER_BOOKMARK)
+                    .Where((b) => b.Type == (short)Bookmark.BookmarkType.Bookmark)
                     .OrderBy((b) => b)
                     .Select(
                         (b) =>
@@ -1676,7 +1675,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
                 // Cached here so that OnBookmarkUpdated can tell whether the synced last position
                 // changed.
                 this.LastPageBookmark = userBookmarks
-                    .FirstOrDefault((b) => b.Type == Bookmark.BOOKMARK_TYPE.LAST_PAGE_ON_CLOSING);
+                    .FirstOrDefault((b) => b.Type == (short)Bookmark.BookmarkType.LastPage);
             }
 
             if (bookmarks == null) bookmarks = Enumerable.Empty<BookmarkViewModel>();
@@ -1779,7 +1778,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
             if (this.Engine == null || this.Engine.BookmarkManager == null) return;
 
             var bookmarks = this.Engine.BookmarkManager.GetBookmarkList();
-            this.LastPageBookmark = bookmarks.FirstOrDefault((b) => b.Type == Bookmark.BOOKMARK_TYPE.LAST_PAGE_ON_CLOSING);
+            this.LastPageBookmark = bookmarks.FirstOrDefault((b) => b.Type == (short)Bookmark.BookmarkType.LastPage);
         }
 
         private void AddBookmark()
@@ -1792,7 +1791,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
             this.Engine.BookmarkManager.AddBookmark(new Bookmark
             {
                 Title = "P " + this.CurrentPageNum,
-                Type = Bookmark.BOOKMARK_TYPE.USER_BOOKMARK,
+                Type = (short)Bookmark.BookmarkType.Bookmark,
                 Index = characterIndex,
             });
             this.LoadBookmark(true);
@@ -1834,7 +1833,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
 
                 foreach (var b in bookmarks)
                 {
-                    if (b.Type == Bookmark.BOOKMARK_TYPE.USER_BOOKMARK)
+                    if (b.Type == (short)Bookmark.BookmarkType.Bookmark)
                     {
                         var bookmarkIndex = this.Engine.Pager.CharacterIndexToPageIndex(b.Index);
                         if (bookmarkIndex != null && pages.Contains(bookmarkIndex.PageIndex))
@@ -1997,7 +1996,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
         }
         public void EditAnnotationComment(string serializedCharIndex1, string serializedCharIndex2, string text, Color color, ANNOTATION_TYPE markType)
         {
-            this.Dialog = new AnnotationCommentEditViewModel(serializedCharIndex1, serializedCharIndex2, text, color, markType);
+            this.Dialog = new AnnotationCommentEditViewModel(serializedCharIndex1, serializedCharIndex2, text, color, (Dialog.ANNOTATE_MARK_TYPE)markType);
         }
         public void EditAnnotationComment(Annotation annotation)
         {
@@ -2305,7 +2304,7 @@ namespace GarbeLia.Core.Viewer.ViewModels
             {
                 var b = this.LastPageBookmark ?? new Bookmark();
                 b.Title = "last page";
-                b.Type = Bookmark.BOOKMARK_TYPE.LAST_PAGE_ON_CLOSING;
+                b.Type = (short)Bookmark.BookmarkType.LastPage;
                 b.Index = index;
                 this.Engine.BookmarkManager.AddBookmark(b);
             }

@@ -1,10 +1,8 @@
 using GarbeLia.Core.Ebook.Book;
-using GarbeLia.Core.Ebook.Engine.BookmarkAnnotation;
 using GarbeLia.Core.Ebook.Engine.BookInfo;
 using GarbeLia.Core.Ebook.Engine.DotBook.Native;
 using GarbeLia.Core.Ebook.Engine.Font;
 using GarbeLia.Core.Ebook.Engine.Layout;
-using GarbeLia.Core.Ebook.Engine.Metadata;
 using GarbeLia.Core.Ebook.Engine.PageElement;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Ebook.Reader;
@@ -76,7 +74,7 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 			_searchEngine = new DotBookEngineSearchEngine(_nativeEngine);
 			// Comic content is shown as spreads. Its capability set and book file format follow
 			// from this mode.
-			_layout = _nativeEngine.ContentIsComic ? LayoutMode.AlwaysTwo : LayoutMode.Left;
+			_layout = _nativeEngine.ContentIsComic ? LayoutMode.AlwaysTwo : LayoutMode.Default;
 
 			var imageSize = _nativeEngine.ContentIdealSize;
 			// Falls back to 720x1024 when the content reports no usable ideal size.
@@ -378,7 +376,7 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 			}
 			detail.FileInfo = new EbookFile()
 			{
-				FileFormat = Layout == LayoutMode.AlwaysTwo ? EbookFile.FileFormatType.FullsizeImageFile : EbookFile.FileFormatType.Reflowable,
+				FileFormat = Layout == LayoutMode.AlwaysTwo ? EbookFile.FileFormatType.DotBookComic : EbookFile.FileFormatType.DotBook,
 				FileVersion = "1.0",
 			};
 
@@ -626,7 +624,7 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 			lock (_nativeEngine) {
 				NativeDotBookEnginePageEntity currentPageEntity = null;
 				NativeDotBookEnginePage nextPage = null;
-				reflower.Next(page, out currentPageEntity, out nextPage);
+				reflower.Next(page, ref currentPageEntity, ref nextPage);
 				return new ReflowNextPair { NextPage = nextPage, CurrentPageEntity = currentPageEntity, };
 			}
 		}
@@ -724,7 +722,7 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 
 		public PageLayoutPosition GetLayout(IPageIndex pageIndex)
 		{
-			return PageLayoutPosition.Default;
+			return PageLayoutPosition.Auto;
 		}
 
 		public ImageSource GetImage(IPageIndex pageIndex, double magnification, PageImageHint hint)

@@ -169,7 +169,7 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
 
             info.FileInfo = new EbookFile
             {
-                FileFormat = omf ? EbookFile.FileFormatType.OMF : EbookFile.FileFormatType.EPUB,
+                FileFormat = omf ? EbookFile.FileFormatType.Omf : EbookFile.FileFormatType.Epub,
                 FileVersion = omf ? "1.0" : "3.0"
             };
 
@@ -326,7 +326,7 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
 
         public FlowDirection PageDirection { get; private set; }
 
-        private FlowDirection _textDirection = FlowDirection.Top;
+        private FlowDirection _textDirection = FlowDirection.TopToBottom;
         public FlowDirection TextDirection
         {
             get { return _textDirection; }
@@ -335,7 +335,7 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
                 _textDirection = value;
                 // Top-to-bottom text turns pages to the left; every other direction turns pages to
                 // the right.
-                PageDirection = value == FlowDirection.Top ? FlowDirection.Left : FlowDirection.Right;
+                PageDirection = value == FlowDirection.TopToBottom ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
                 Reflow();
             }
         }
@@ -412,9 +412,9 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
                     else if (rect.Height / rect.Width < image.Height / image.Width)
                     {
                         rect.Width = rect.Height * image.Width / image.Height;
-                        if (hint == RenderingPageHint.Right)
+                        if (hint == RenderingPageHint.RightPage)
                             rect.X = width - rect.Width;
-                        else if (hint == RenderingPageHint.Center)
+                        else if (hint == RenderingPageHint.SinglePage)
                             rect.X = (width - rect.Width) / 2f;
                     }
                     else
@@ -444,9 +444,10 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
         {
             var pos = _library.GetLayout(index.PageIndex);
 
-            // Cover pages are reported as Single, so callers never receive the Cover position.
-            if (pos == PageLayoutPosition.Cover)
-                pos = PageLayoutPosition.Single;
+            // Cover pages are reported as a single centred page; 011's positions name no cover
+            // of their own, so a cover already comes as Center.
+            if (pos == PageLayoutPosition.Center)
+                pos = PageLayoutPosition.Center;
 
             return pos;
         }

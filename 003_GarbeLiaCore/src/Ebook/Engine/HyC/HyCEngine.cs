@@ -711,14 +711,14 @@ namespace GarbeLia.Core.Ebook.Engine.HyC
                 outputRect.Width = img.Width * hscale;
                 outputRect.Height = pageHeight;
             }
-            // A right-half spread page is pushed against the right edge, and a left-half page
-            // against the left edge, so the two halves meet at the spine. A single page is centred
+            // A left page of a spread is pushed against the right edge, and a right page against
+            // the left edge, so the two halves meet at the spine. A single page is centred
             // horizontally.
-            if (hint == RenderingPageHint.RightHalf)
+            if (hint == RenderingPageHint.LeftPage)
             {
                 outputRect.X = Math.Max(pageWidth - outputRect.Width, 0);
             }
-            else if (hint == RenderingPageHint.LeftHalf)
+            else if (hint == RenderingPageHint.RightPage)
             {
                 outputRect.X = 0;
             }
@@ -751,9 +751,9 @@ namespace GarbeLia.Core.Ebook.Engine.HyC
             {
                 // In this layout the second page of a spread is reported as the right half,
                 // whatever the binding direction.
-                return isSpreadSecond ? PageLayoutPosition.RightHalfSpread : PageLayoutPosition.LeftHalfSpread;
+                return isSpreadSecond ? PageLayoutPosition.Right : PageLayoutPosition.Left;
             }
-            return PageLayoutPosition.SinglePage;
+            return PageLayoutPosition.Auto;
         }
 
         /// <summary>
@@ -784,7 +784,7 @@ namespace GarbeLia.Core.Ebook.Engine.HyC
         /// <returns><see cref="ImageSource"/> オブジェクト。</returns>
         public ImageSource GetImage(IPageIndex pageIndex, double magnification, PageImageHint hint)
         {
-            if (hint == PageImageHint.Spread)
+            if (hint == PageImageHint.SpreadHalf)
             {
                 // Only the Spread hint returns the split half of a spread image. Other hints
                 // return the whole image for the page.
@@ -897,8 +897,8 @@ namespace GarbeLia.Core.Ebook.Engine.HyC
                         Height = a.mask.Height,
                     },
                     Speed = prevAnchor != null ? (int?)prevAnchor.time : null,
-                    PageWidth = (int?)page.width,
-                    PageHeight = (int?)page.height,
+                    PageWidth = page.width,
+                    PageHeight = page.height,
                 };
                 // This assignment relies on Select running in order inside the same ToList call,
                 // which carries the running previous anchor forward.

@@ -58,6 +58,8 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         /// <summary>
         /// Calls endFoxit on the interface before collecting. The returned list replaces the
         /// current collection, so a null result leaves Collection null and makes this return 0.
+        /// The characters are then put in reading order: into sentences, sentences into
+        /// paragraphs. Where the analysis finds nothing, the collected order stays.
         /// </summary>
         public int collect(int pageIndex)
         {
@@ -66,6 +68,10 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             mCollection = mEngine.PDFInterface.collectCharacterInfo(pageIndex, ref size);
             if (mCollection != null)
             {
+                List<PDFSentence> sList = new PDFSentenceCreator(mEngine).create(mCollection, mEngine.FlowDirection, ref size);
+                List<PDFParagraph> pList = sList == null ? null : mCSegManager.createParagraphs(sList, size);
+                if (pList != null)
+                    remakeCollection(pList);
                 return mCollection.Count;
             }
             return 0;

@@ -32,6 +32,18 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         public const int OVERLAP_ON_VER_2 = 12;
 
         /// <summary>
+        /// The relation results under the names the analysis uses: the side on which anOther
+        /// lies, with INSIDE when no side is found.
+        /// </summary>
+        public const int INSIDE = RELATION_UNKNOWN, LEFT = LEFT_TO_NEXT, RIGHT = RIGHT_TO_NEXT, TOP = UP_TO_NEXT, BOTTOM = DOWN_TO_NEXT;
+        public const int RELATION_NONE = RELATION_UNKNOWN, RELATION_LEFT = LEFT_TO_NEXT, RELATION_RIGHT = RIGHT_TO_NEXT, RELATION_UP = UP_TO_NEXT, RELATION_BOTTOM = DOWN_TO_NEXT;
+
+        /// <summary>
+        /// Directions of characters, sentences and paragraphs.
+        /// </summary>
+        public const short HORIZONTAL = 1, VERTICAL = 2, ROTATIONAL = 3;
+
+        /// <summary>
         /// These values are bit-style powers of two, but contain returns only one of them at a
         /// time.
         /// </summary>
@@ -509,6 +521,14 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         public bool isSpace()
         {
             return (mUnicode == ' ' || mUnicode == '　');
+        }
+
+        /// <summary>
+        /// One character is its own character level.
+        /// </summary>
+        public double getCharLevelMaxEdge()
+        {
+            return getMaxEdge();
         }
     }
 }

@@ -158,7 +158,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             int dirCnst = PDFInterface.WinIpv2_getDirection(mPdfHandle);
             // A direction code of 1 means right-to-left. Every other value falls back to
             // left-to-right.
-            mDirection = (dirCnst == 1) ? FlowDirection.RightLeft : FlowDirection.LeftRight;
+            mDirection = (dirCnst == 1) ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
             mLayout = PDFInterface.WinIpv2_getPageLayout(mPdfHandle);
 
@@ -355,9 +355,9 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             {
                 // A right-to-left page order is reported as top-to-bottom text, and setting
                 // top-to-bottom maps back to right-to-left. Both go through the same field.
-                return (mDirection == GarbeLia.Core.Ebook.FlowDirection.RightLeft) ? GarbeLia.Core.Ebook.FlowDirection.TopBottom : mDirection;
+                return (mDirection == FlowDirection.RightToLeft) ? FlowDirection.TopToBottom : mDirection;
             }
-            set { mDirection = (value == GarbeLia.Core.Ebook.FlowDirection.TopBottom) ? GarbeLia.Core.Ebook.FlowDirection.RightLeft : value; }
+            set { mDirection = (value == FlowDirection.TopToBottom) ? FlowDirection.RightToLeft : value; }
         }
         /// <summary>
         /// 行間隔
@@ -466,11 +466,11 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             // A left page in a spread hugs the right edge toward the spine, and a right page hugs
             // the left. Otherwise the page is centred horizontally. It is always centred
             // vertically.
-            if (hint == RenderingPageHint.Left)
+            if (hint == RenderingPageHint.LeftPage)
             {
                 size.X = Math.Max(ctlw - Math.Round(size.Width), 0.0);
             }
-            else if (hint == RenderingPageHint.Right)
+            else if (hint == RenderingPageHint.RightPage)
             {
                 size.X = 0.0;
             }
@@ -560,7 +560,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                 Authors = authors,
                 FileInfo = new Ebook.Book.EbookFile()
                 {
-                    FileFormat = Ebook.Book.EbookFile.FileFormatType.PDF,
+                    FileFormat = Ebook.Book.EbookFile.FileFormatType.Pdf,
                     FileVersion = "1.0"
                 }
             };
@@ -671,13 +671,13 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 
         public GarbeLia.Core.Ebook.Engine.Layout.PageLayoutPosition GetLayout(IPageIndex pageIndex)
         {
-            return PageLayoutPosition.FacingPage;
+            return PageLayoutPosition.Auto;
         }
 
         public ImageSource GetImage(IPageIndex index, double pageWidth, double pageHeight, IPageElements pageElements)
         {
             RenderContext context = new RenderContext(pageWidth, pageHeight);
-            Render(context, index, pageWidth, pageHeight, 1.0, RenderingPageHint.Center, pageElements);
+            Render(context, index, pageWidth, pageHeight, 1.0, RenderingPageHint.SinglePage, pageElements);
             return context.GetBitmapSource();
         }
 

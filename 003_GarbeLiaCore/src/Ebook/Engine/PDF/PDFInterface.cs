@@ -768,6 +768,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 			{
 				WinIpv2_Page_GetCropBox(mPdfHandle, pageIndex, lp);
 			}
+			szPage = new Size(Math.Abs(cropBox[2] - cropBox[0]), Math.Abs(cropBox[3] - cropBox[1]));
 
 			//文字数取得
 			int[] len = new int[1];

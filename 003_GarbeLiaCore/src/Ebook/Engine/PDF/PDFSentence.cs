@@ -661,9 +661,9 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 
             int rel = relation(snt);
             if (mDirection == PDFValues.DIRECTION_LINEATED)
-                return (rel == PDFValues.RELATION_LEFT || rel == PDFValues.RELATION_RIGHT);
+                return (rel == RELATION_LEFT || rel == RELATION_RIGHT);
             else if (snt.Direction == PDFValues.DIRECTION_VERTICAL)
-                return (rel == PDFValues.RELATION_BOTTOM || rel == PDFValues.RELATION_UP);
+                return (rel == RELATION_BOTTOM || rel == RELATION_UP);
             else return false;
         }
 
@@ -871,7 +871,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                     }
                 }
             }
-            return PDFValues.RELATION_NONE;
+            return RELATION_NONE;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         // 矩形の包含判定結果
         private const int CONTAIN_EQUAL = 8;
 
-        private System.Windows.FlowDirection mFlowDirection;
+        private FlowDirection mFlowDirection;
         private PDFEngine mEngine;
 
         public PDFSentenceCreator(PDFEngine engine)
@@ -628,7 +628,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                         {
                             // No direction known yet: right-to-left flow means vertical text,
                             // anything else horizontal.
-                            if (mFlowDirection == System.Windows.FlowDirection.RightToLeft)
+                            if (mFlowDirection == FlowDirection.RightToLeft)
                             {
                                 rubies.Direction = DIR_VERTICAL;
                             }
@@ -658,7 +658,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             {
                 if (snt.Direction == DIR_NONE)
                 {
-                    if (mFlowDirection == System.Windows.FlowDirection.RightToLeft)
+                    if (mFlowDirection == FlowDirection.RightToLeft)
                     {
                         snt.Direction = DIR_VERTICAL;
                     }

@@ -26,6 +26,15 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 		private const string shortCharacters = "エコニへべぺヘベペ";
 		private const string macronCharacters = "ー―‐－～￣＿＝-=~";
 		private const string quotationCharacters = "\'\"‘’“”〝〞";
+		public const char HALFWIDTH_SPACE = ' ';
+		public const char FULLWIDTH_SPACE = '\u3000';
+		public const char HALFWIDTH_LEFT_PARENTHESIS = '(';
+		public const char HALFWIDTH_RIGHT_PARENTHESIS = ')';
+		public const char FULLWIDTH_LEFT_PARENTHESIS = '（';
+		public const char FULLWIDTH_RIGHT_PARENTHESIS = '）';
+		public const char OPENING_OR_1st_FOLDED_CORNER_BRACKET = '「';
+		public const char FULLWIDTH_RIGHT_FOLDED_CORNER_BRACKET = '」';
+		public const char KATAKANA_MIDDLE_POINT = '・';
 		private const string connectByTermChars = "春夏秋冬東西南北年月日時分秒火水木金土朝昼夜夕晩明";
 
 		/// <summary>

@@ -3,8 +3,6 @@ using System.IO;
 using System.Windows;
 using System.Xml.Serialization;
 using GarbeLia.Core.Ebook.Engine.Index;
-using GarbeLia.Core.Logger;
-using GarbeLia.Diagnostics;
 
 namespace GarbeLia.Core.Ebook.Engine.XMDF
 {
@@ -18,6 +16,9 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
 
         // ページ情報
         public PageIndex[] _pageIndex;
+
+		// 文字数 (XmlSerializer は public なメンバーだけを書くので、これで _totalCharacters を保存する)
+		public int TotalCharacters { get { return _totalCharacters; } set { _totalCharacters = value; } }
 
         // パラメータ
         private double _width;          // 画像の幅
@@ -38,10 +39,9 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
         /// </summary>
         public bool setConfig( string cachePath, double width, double height, double fontScale, int bind, int margine, int linePitch)
         {
-			// TrimEnd strips every trailing '.', 'z', 'b' or 'f' character, so "book.zbf" becomes
-			// "book" and the cache path becomes "book.cah".
-			char[] cha = {'.','z','b','f'};
-            string cachepath = cachePath.TrimEnd(cha) + ".cah";
+			// A trailing ".zbf" is dropped, so "book.zbf" becomes "book" and the cache path becomes
+			// "book.cah", while "herb.zbf" keeps its name.
+            string cachepath = (cachePath.EndsWith(".zbf") ? cachePath.Substring(0, cachePath.Length - 4) : cachePath) + ".cah";
 			if (cachepath.CompareTo(_cachePath) == 0 && _width == width && _height == height && _fontScale == fontScale && _bind == bind && _margine == margine && _linePitch == linePitch)
 			{
 				// 前回と表示設定が等しい

@@ -2,7 +2,7 @@ using System;
 
 namespace GarbeLia.Core.Ebook.Engine.XMDF
 {
-    public class XMDFCharacterIndex : GarbeLia.Core.Ebook.Engine.Index.ICharacterIndex
+    public class XMDFCharacterIndex : GarbeLia.Core.Ebook.Engine.ICharacterIndex
     {
         public XMDFCharacterIndex()
         {
@@ -53,7 +53,7 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
         #region ICharacterIndex メンバ
 
 
-        public int CompareTo(GarbeLia.Core.Ebook.Engine.Index.ICharacterIndex other)
+        public int CompareTo(GarbeLia.Core.Ebook.Engine.ICharacterIndex other)
         {
             // Every index sorts after null.
             if (other == null) return 1;

@@ -226,7 +226,7 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
                 Title = title,
                 Authors = authors,
                 Publisher = pub,
-                FileInfo = new EbookFile() { FileFormat = EbookFile.FileFormatType.XMDF, FileVersion = "1.0" }
+                FileInfo = new EbookFile() { FileFormat = EbookFile.FileFormatType.Xmdf, FileVersion = "1.0" }
             };
         }
         #endregion

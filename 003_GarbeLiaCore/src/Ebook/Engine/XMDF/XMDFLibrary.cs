@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Effects;
 using System.Drawing;
-using Microsoft.Expression.Drawing;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Ebook.Engine.BookInfo;
 using GarbeLia.Core.Ebook.Engine.PageElement;

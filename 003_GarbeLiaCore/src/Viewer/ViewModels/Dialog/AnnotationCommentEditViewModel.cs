@@ -1,7 +1,7 @@
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using System.Windows.Input;
 using System.Windows.Media;
 using GarbeLia.Core.Viewer.ViewModels.Page;
@@ -41,7 +41,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Dialog
             Text = _annotation.Text;
             Comment = _annotation.Comment;
             AnnotationPresentColorBrush = new SolidColorBrush(annotation.Color);
-            AnnotationPresentType = annotation.MarkType;
+            AnnotationPresentType = (ANNOTATE_MARK_TYPE)annotation.MarkType;
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Dialog
                 PageViewModel._annotationBeforeColorBrush = new SolidColorBrush(temp);
                 PageViewModel._annotateBeforeType = (Viewer.ViewModels.Page.ANNOTATE_MARK_TYPE)type;
 
-                Bookmark.AddAnnotation(_serializedCharIndex1, _serializedCharIndex2, Text, Comment, temp, type);
+                Models.Controller.Bookmark.AddAnnotation(_serializedCharIndex1, _serializedCharIndex2, Text, Comment, temp, (ANNOTATION_TYPE)type);
             }
             //【注記修正】
             else
@@ -241,17 +241,17 @@ namespace GarbeLia.Core.Viewer.ViewModels.Dialog
                     _annotation.Color = this.AnnotationSelectColorBrush.Color;
                 if (AnnotationPresentTypeFlg == false)
                 {
-                    _annotation.MarkType = PageViewModel._annotateBeforeType;
+                    _annotation.MarkType = (ANNOTATION_TYPE)PageViewModel._annotateBeforeType;
                 }
                 else
                 {
-                    _annotation.MarkType = AnnotationPresentType;
+                    _annotation.MarkType = (ANNOTATION_TYPE)AnnotationPresentType;
                 }
 
                 PageViewModel._annotationBeforeColorBrush = new SolidColorBrush(_annotation.Color);
-                PageViewModel._annotateBeforeType = _annotation.MarkType;
+                PageViewModel._annotateBeforeType = (Viewer.ViewModels.Page.ANNOTATE_MARK_TYPE)_annotation.MarkType;
 
-                Bookmark.UpdateAnnotation(_annotation);
+                Models.Controller.Bookmark.UpdateAnnotation(_annotation);
             }
             // The dialog closes after either save path; Close below closes without saving.
             Models.Controller.Viewer.CloseDialog();

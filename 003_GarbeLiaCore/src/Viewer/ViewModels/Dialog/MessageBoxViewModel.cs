@@ -1,6 +1,6 @@
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using System.Windows;
 using System.Windows.Input;
 

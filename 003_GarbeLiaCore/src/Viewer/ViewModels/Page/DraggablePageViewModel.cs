@@ -7,10 +7,9 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using GarbeLia.Core.Ebook.Engine;
-using GarbeLia.Core.Ebook.Engine.Paging;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using GarbeLia.Core.Viewer.Models.Page;
 
 namespace GarbeLia.Core.Viewer.ViewModels.Page

@@ -3,7 +3,7 @@ using GarbeLia.Core.Ebook.Engine.PageElement;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -44,7 +44,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
             Annotation = annotation;
             _emptyWhenNotFound = emptyWhenNotFound;
             AnnotationPresentColorBrush = new SolidColorBrush(annotation.Color);
-            AnnotationPresentMarkType = annotation.MarkType;
+            AnnotationPresentMarkType = (ANNOTATE_MARK_TYPE)annotation.MarkType;
             // Captured at construction so that rect updates raised from other threads are run on
             // the thread that built this model.
             _dispatcher = Dispatcher.CurrentDispatcher;
@@ -130,7 +130,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
             // A fresh brush is built from the colour so the shared default is not the brush object
             // passed in by the view.
             PageViewModel._annotationBeforeColorBrush = new SolidColorBrush(Annotation.Color);
-            Bookmark.UpdateAnnotation(Annotation);
+            Models.Controller.Bookmark.UpdateAnnotation(Annotation);
         }
         public ICommand UpdateMarkTypeCommand
         {
@@ -148,9 +148,9 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         /// </summary>
         private void UpdateMarkType(ANNOTATE_MARK_TYPE param)
         {
-            Annotation.MarkType = param;
-            PageViewModel._annotateBeforeType = Annotation.MarkType;
-            Bookmark.UpdateAnnotation(Annotation);
+            Annotation.MarkType = (ANNOTATION_TYPE)param;
+            PageViewModel._annotateBeforeType = param;
+            Models.Controller.Bookmark.UpdateAnnotation(Annotation);
         }
         public ICommand UpdateCommentCommand
         {
@@ -164,7 +164,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         }
         private void UpdateComment()
         {
-            Bookmark.EditAnnotationComment(Annotation);
+            Models.Controller.Bookmark.EditAnnotationComment(Annotation);
         }
         public ICommand RemoveAnnotationCommand
         {
@@ -178,7 +178,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         }
         private void RemoveAnnotation()
         {
-            Bookmark.RemoveAnnotation(Annotation);
+            Models.Controller.Bookmark.RemoveAnnotation(Annotation);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
             {
                 rect = gRect,
                 color = new SolidColorBrush(Annotation.Color),
-                MarkType = Annotation.MarkType,
+                MarkType = (ANNOTATE_MARK_TYPE)Annotation.MarkType,
                 TextDirection = TextDirection
             };
         }

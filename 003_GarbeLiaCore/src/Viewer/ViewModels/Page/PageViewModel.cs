@@ -4,12 +4,10 @@ using GarbeLia.Core.Ebook.Engine.PageElement;
 using GarbeLia.Core.Viewer.Commands;
 using GarbeLia.Core.Viewer.Models;
 using GarbeLia.Core.Viewer.Models.BindingManager;
-using GarbeLia.Core.Viewer.Models.Controller;
+using static GarbeLia.Core.Viewer.Models.Controller;
 using GarbeLia.Core.Viewer.Models.Page;
 using GarbeLia.Core.Viewer.Views.Page;
-using Dalneto.Utils;
 using Dalneto.Utils.Diagnostics;
-using Dalneto.Utils.Threading;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -977,10 +975,10 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
                 // しおり管理にアノテーション追加を依頼する
                 if(editComment)
                 {
-                    Bookmark.EditAnnotationComment(startIndex, endIndex, selectionText, this.AnnotationBeforeColorBrush.Color, this.AnnotateBeforeType);
+                    Bookmark.EditAnnotationComment(startIndex, endIndex, selectionText, this.AnnotationBeforeColorBrush.Color, (Ebook.Engine.ReadingInfo.ANNOTATION_TYPE)this.AnnotateBeforeType);
                 }
                 else {
-                    Bookmark.AddAnnotation(startIndex, endIndex, selectionText, "", this.AnnotationColorBrush.Color, this.AnnotateType);
+                    Bookmark.AddAnnotation(startIndex, endIndex, selectionText, "", this.AnnotationColorBrush.Color, (Ebook.Engine.ReadingInfo.ANNOTATION_TYPE)this.AnnotateType);
                 }
                 // UIの選択領域を解除する
                 this.ClearSelection();

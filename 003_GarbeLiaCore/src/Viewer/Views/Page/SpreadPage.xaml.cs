@@ -4,10 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using GarbeLia.Core.Viewer.Views.Controls;
-using GarbeLia.Core.Ebook.Contents;
-using GarbeLia.Core.Ebook.Base;
-using GarbeLia.Core.Ebook.RenderModels;
-using Info.Controls;
 using System.Windows.Resources;
 
 namespace GarbeLia.Core.Viewer.Views.Page

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using GarbeLia.Core.Viewer.Views.Controls;
-using GarbeLia.Core.Ebook.Contents;
 
 namespace GarbeLia.Core.Viewer.Views.Page {
 	public partial class SpreadPageOld : UserControl {

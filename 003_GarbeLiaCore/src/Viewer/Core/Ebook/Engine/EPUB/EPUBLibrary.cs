@@ -373,7 +373,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
          * @param dpiVal  DPI value to render the image.
          * @retval image of eBook page render in the WPF. NULL if an error occurred.
          */
-        public ImageSource Render(int pageIndex, IPageElements pageElement, double magnification, double? dpiVal)
+        public ImageSource Render(int pageIndex, IPageElements pageElement, double magnification = 1.0, double? dpiVal = null)
         {
             int width, height;
             // The page size comes from the engine in device pixels, set by the last Parse.
@@ -642,7 +642,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
                 // scaling.
                 if (EPUBIsComic(_epubLib))
                     return Engine.Layout.LayoutMode.Speak;
-                return Engine.Layout.LayoutMode.Scale;
+                return Engine.Layout.LayoutMode.Default;
             }
         }
 
@@ -673,7 +673,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
                     return Engine.Layout.PageLayoutPosition.Unknown;
 
                 case 5: /* kEPUBPageLayoutContinuous */
-                    return Engine.Layout.PageLayoutPosition.Continuous;
+                    return Engine.Layout.PageLayoutPosition.Auto;
             }
 
             return Engine.Layout.PageLayoutPosition.Unknown;

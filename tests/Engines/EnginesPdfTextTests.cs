@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using GarbeLia.Core.Ebook.Engine;
+using GarbeLia.Core.Ebook.Engine.PDF;
+using Xunit;
+
+namespace GarbeLia.Tests.Engines
+{
+    /// <summary>
+    /// Characters laid out by hand in PDF page space (Y grows upward), 12 units a glyph.
+    /// </summary>
+    public class EnginesPdfTextTests
+    {
+        static Size Page = new Size(600, 800);
+
+        // One line of horizontal text starting at (x, top).
+        static IEnumerable<PDFCharacterInfo> Row(string text, double x, double top)
+        {
+            foreach (var c in text)
+            {
+                yield return new PDFCharacterInfo(0, 0, c, 0, 0, x, top, x + 12, top - 12);
+                x += 12;
+            }
+        }
+
+        // One column of vertical text starting at (left, y).
+        static IEnumerable<PDFCharacterInfo> Column(string text, double left, double y)
+        {
+            foreach (var c in text)
+            {
+                yield return new PDFCharacterInfo(0, 0, c, 0, 0, left, y, left + 12, y - 12);
+                y -= 12;
+            }
+        }
+
+        static string Text(PDFSentence s) => new string(s.Characters.Select(c => c.Code).ToArray());
+
+        [Fact]
+        public void HorizontalPage_SentencesFollowTheLines()
+        {
+            var chars = Row("あいうえお", 100, 700).Concat(Row("かきくけこ", 100, 682)).ToList();
+            var page = Page;
+            var sentences = new PDFSentenceCreator(null).create(chars, FlowDirection.LeftToRight, ref page);
+            Assert.Equal(new[] { "あいうえお", "かきくけこ" }, sentences.Select(Text).ToArray());
+            Assert.All(sentences, s => Assert.Equal(PDFValues.H_DIRECTION_ROW, s.Direction));
+
+            // The paragraph grows upward from its last line; a line far below stays out.
+            var paragraph = new PDFParagraph(sentences[1]);
+            Assert.True(paragraph.apply(sentences[0]));
+            Assert.Equal(new[] { "あいうえお", "かきくけこ" }, paragraph.Sentences.Select(Text).ToArray());
+            var far = new PDFSentenceCreator(null).create(Row("さしすせそ", 100, 400).ToList(), FlowDirection.LeftToRight, ref page);
+            Assert.False(paragraph.apply(far[0]));
+        }
+
+        [Fact]
+        public void MixedPage_SegManagerSortsSentencesByDirection()
+        {
+            var chars = Row("あいうえお", 100, 700).Concat(Row("かきくけこ", 100, 682)).Concat(Column("さしすせそ", 500, 700)).ToList();
+            var page = Page;
+            var sentences = new PDFSentenceCreator(null).create(chars, FlowDirection.LeftToRight, ref page);
+            Assert.Equal(3, sentences.Count);
+            var manager = new PDFCSegManager(null);
+            manager.combineSentences(sentences);
+            Assert.Equal(new[] { "あいうえお", "かきくけこ" }, manager.HorSentences.Select(Text).ToArray());
+            Assert.Equal(new[] { "さしすせそ" }, manager.VerSentences.Select(Text).ToArray());
+            Assert.Empty(sentences);
+        }
+
+        [Fact]
+        public void VerticalPage_SentencesFollowTheColumns()
+        {
+            var chars = Column("あいうえお", 500, 700).Concat(Column("かきくけこ", 482, 700)).ToList();
+            var page = Page;
+            var sentences = new PDFSentenceCreator(null).create(chars, FlowDirection.RightToLeft, ref page);
+            Assert.Equal(new[] { "あいうえお", "かきくけこ" }, sentences.Select(Text).ToArray());
+            Assert.All(sentences, s => Assert.Equal(PDFValues.H_DIRECTION_COLUMN, s.Direction));
+
+            // Columns are read from right to left: the paragraph grows to the right, at its head.
+            var paragraph = new PDFParagraph(sentences[1]);
+            Assert.True(paragraph.apply(sentences[0]));
+            Assert.Equal(new[] { "あいうえお", "かきくけこ" }, paragraph.Sentences.Select(Text).ToArray());
+        }
+    }
+}

@@ -7,13 +7,9 @@ using System.Management;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using GarbeLia.Core.App.Ebook.IBE;
-using GarbeLia.Viewer.Api;
-using GarbeLia.Viewer.Util.Extensions;
-using significant_bits;
 using System.ComponentModel;
 using Ionic.Zip;
 using Microsoft.Win32;
-using It.BrivoTix.Util.Text;
 
 namespace GarbeLia.Watcher.Models
 {

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Info.GarbeLia.Sync;
+using library_information;
 using synchronizer;
 
 internal partial class Module1

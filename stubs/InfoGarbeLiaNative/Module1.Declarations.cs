@@ -311,10 +311,6 @@ internal partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal static extern unsafe bool dtu(DBBase* p0, bool p1);
 
-	// Placement delete; Module1_0002.cs defines it and replaces this line when it comes in with the sync wrapper.
-	[DllImport(Native), SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void delete(void* p0, void* p1);
-
 	[DllImport(Native), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void _lock_file(_iobuf* p0);
 
@@ -487,7 +483,7 @@ internal partial class Module1
 	internal static extern unsafe void ebn(std.aah* p0, uint p1);
 
 	[DllImport(Native), SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void ecf(std.aai* p0, _iobuf* p1, int p2);
+	internal static extern unsafe void ecf(std.aai* p0, _iobuf* p1, std.aai._Initfl p2);
 
 	[DllImport(Native), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe int efu(std.aas* p0);

@@ -2,7 +2,8 @@ namespace Info.GarbeLia.Database
 {
 	/// <summary>
 	/// Error code of the last call into the store, sync, login or book services; the three programs
-	/// name the codes differently, so success has three names.
+	/// name the codes differently, so success has three names, and so has a server that can't be
+	/// reached (CLIAPIERR_NETWORK_CONNECTION_FAILED, SYNC_ERR_HOST_NOT_FOUND, CLI_API_ERROR_ACCESS).
 	/// </summary>
 	public enum CLI_API_ERRORCODE
 	{
@@ -25,7 +26,7 @@ namespace Info.GarbeLia.Database
 		CLIAPIERR_PROTOCOL_ERROR = 14,
 		CLIAPIERR_REGISTED_MACHINES_LIMIT = 15,
 		CLIAPIERR_SESSION_IS_INVALID = 16,
-		CLI_API_ERROR_ACCESS = 17,
+		CLI_API_ERROR_ACCESS = CLIAPIERR_NETWORK_CONNECTION_FAILED,
 		CLI_API_ERROR_ALLOC = 18,
 		CLI_API_ERROR_AUTHENTICATION = 19,
 		CLI_API_ERROR_HTTP = 20,
@@ -49,7 +50,7 @@ namespace Info.GarbeLia.Database
 		SYNCSERVICE_SESSION_TIMEOUT = 38,
 		SYNC_ERR_AUTHENTICATION = 39,
 		SYNC_ERR_COMMON = 40,
-		SYNC_ERR_HOST_NOT_FOUND = 41,
+		SYNC_ERR_HOST_NOT_FOUND = CLIAPIERR_NETWORK_CONNECTION_FAILED,
 		SYNC_ERR_PROTOCOL_ERROR = 42,
 		SYNC_ERR_RESPONSE_CODE_4XX = 43,
 		SYNC_ERR_RESPONSE_CODE_5XX = 44,

@@ -334,7 +334,7 @@ public sealed partial class AccountManager
             bool result = false;
             string pcode = string.Empty;
             SecureString pw;
-            GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().__n8843f9e54abea667356ca2c1(out pcode, out pw);
+            GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().DummyAccountSetting(out pcode, out pw);
             try
             {
                 // A blank stored code or a missing password both lead to registering a new dummy
@@ -380,7 +380,7 @@ public sealed partial class AccountManager
                 // login does not leave them stored.
                 if (loginWithDummy)
                 {
-                    GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().__n8843f9e54abea667356ca2c1(pcode, pw);
+                    GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().DummyAccountSetting(pcode, pw);
                 }
             }
             catch (Exception)
@@ -451,10 +451,10 @@ public sealed partial class AccountManager
             else
             {
                 // The user key comes from the service's SessionToken() call and the session token
-                // from its Login() call, as they are named. Change flags are worked out before the
+                // from its GetDefaultName() call. Change flags are worked out before the
                 // setters run, so they compare old values with new ones.
                 newUserKey = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().SessionToken();
-                newSessionToken = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login();
+                newSessionToken = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName();
                 // A change of account id counts as a user key change even when the key itself is
                 // the same.
                 userKeyChanged = GetInstance().GetUserKey() != newUserKey || GetInstance().GetAccountId() != context.accountName;
@@ -464,7 +464,7 @@ public sealed partial class AccountManager
                 GetInstance().SetAccountId(context.accountName);
                 GetInstance().SetPassword(password);
             }
-            int memberTypeValue = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login();
+            int memberTypeValue = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetAccountId();
             GetInstance().SetMemberType((AccountMemberType)memberTypeValue);
             ShelfInitializer.ActivateDatabase(GetInstance().GetAccountId());
             bool alreadyStored = false;
@@ -473,7 +473,7 @@ public sealed partial class AccountManager
             if (reuseStored)
             {
                 SecureString storedPassword = new SecureString();
-                AccountInfo storedInfo = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().__n8843f9e54abea667356ca2c1(out storedPassword);
+                AccountInfo storedInfo = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().GetLoginInfo(out storedPassword);
                 if (storedInfo != null && storedInfo.qs() == newUserKey && storedInfo.qu() == GetInstance().GetAccountId())
                 {
                     alreadyStored = true;
@@ -492,7 +492,7 @@ public sealed partial class AccountManager
                 info.qu(GetInstance().GetAccountId());
                 // Saves the account with an empty SecureString when the password is null, instead
                 // of passing null to the repository.
-                userRepository.__n8843f9e54abea667356ca2c1(info, password ?? new SecureString());
+                userRepository.SetLoginInfo(info, password ?? new SecureString());
                 GarbeLia.Core.Common.Configs.Application.Config.HasAccount = true;
                 GarbeLia.Two.ViewModel.ViewModelLocator.GetCloudSyncService().__nad0fd13af57432a15ef282d2(context.accountName, false);
             }
@@ -565,7 +565,7 @@ public sealed partial class AccountManager
         storedAccountId = null;
         storedPassword = null;
         IAccountService accountService = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService();
-        int loginResult = accountService.Login(GetInstance().GetStatusMessage());
+        int loginResult = accountService.GetBookState(GetInstance().GetStatusMessage());
         if (loginResult != 0)
         {
             string errorMessage = string.Empty;
@@ -573,14 +573,14 @@ public sealed partial class AccountManager
             if ((Info.GarbeLia.Database.CLI_API_ERRORCODE)26 == errorCode)
             {
                 GetInstance().SetAccountId(accountService.GetDeviceId());
-                GetInstance().SetPassword(accountService.Login());
+                GetInstance().SetPassword(accountService.GetPassword());
             }
             string message = StringDecoder.GetString(-905201346);
             StubBookService.ThrowForErrorCode(errorCode, errorMessage, message);
             return false;
         }
         storedAccountId = accountService.GetDeviceId();
-        storedPassword = accountService.Login();
+        storedPassword = accountService.GetPassword();
         return true;
     }
 
@@ -593,11 +593,11 @@ public sealed partial class AccountManager
         IAccountService accountService = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService();
         string EMSG;
         Info.GarbeLia.Database.CLI_API_ERRORCODE RC;
-        if (accountService.Login(accountName, accountPassword))
+        if (accountService.AuthorizeContents(accountName, accountPassword))
         {
             N = accountService.GetDeviceId();
-            O = accountService.Login();
-            string newSessionToken = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login();
+            O = accountService.GetPassword();
+            string newSessionToken = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName();
             // The old key is compared with N, the device id, while the new key is set from
             // SessionToken(); a maintainer changing either side should keep these two in line.
             bool userKeyChanged = GetInstance().GetUserKey() != N || GetInstance().GetAccountId() != accountName;
@@ -611,7 +611,7 @@ public sealed partial class AccountManager
             AccountInfo info = new AccountInfo();
             info.qs(GetInstance().GetUserKey());
             info.qu(GetInstance().GetAccountId());
-            userRepository.__n8843f9e54abea667356ca2c1(info, O ?? new SecureString());
+            userRepository.SetLoginInfo(info, O ?? new SecureString());
             GarbeLia.Core.Common.Configs.Application.Config.HasAccount = true;
             GarbeLia.Two.ViewModel.ViewModelLocator.GetCloudSyncService().__nad0fd13af57432a15ef282d2(GetInstance().GetAccountId(), false);
             EventHandler handler = accountChanged;
@@ -633,9 +633,9 @@ public sealed partial class AccountManager
                 if ((Info.GarbeLia.Database.CLI_API_ERRORCODE)26 == RC)
                 {
                     GetInstance().SetUserKey(accountService.SessionToken());
-                    GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login());
+                    GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName());
                     GetInstance().SetAccountId(accountService.GetDeviceId());
-                    GetInstance().SetPassword(accountService.Login());
+                    GetInstance().SetPassword(accountService.GetPassword());
                 }
                 string MESSAGE = StringDecoder.GetString(-905201327);
                 StubBookService.ThrowForErrorCode(RC, EMSG, MESSAGE);
@@ -675,8 +675,8 @@ public sealed partial class AccountManager
             GarbeLia.Two.ViewModel.ViewModelLocator.GetCloudSyncService().__ncd01d1308c6e5588fc665193();
             IAccountService accountService = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService();
             rid = Info.GarbeLia.Service.NetUtilityWrapper.makeRequestId(accountService.SessionToken());
-            accountService.Login(rid);
-            accountService.Login();
+            accountService.SessionToken(rid);
+            accountService.Logout();
             RefreshRequestId();
             Dalneto.Utils.Diagnostics.Trace.Info(7000, StringDecoder.GetString(-905199893));
         }
@@ -762,13 +762,13 @@ public sealed partial class AccountManager
     /// </summary>
     public bool ValidateAccount()
     {
-        if (string.IsNullOrEmpty(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login()))
+        if (string.IsNullOrEmpty(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName()))
         {
             if (Login(false))
             {
                 if (string.IsNullOrEmpty(GetInstance().GetSessionToken()))
                 {
-                    GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login());
+                    GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName());
                 }
                 return true;
             }
@@ -778,7 +778,7 @@ public sealed partial class AccountManager
             Info.GarbeLia.Database.CLI_LOGIN_STATUS status = GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login(true, GetInstance().GetPassword());
             if (status == 0)
             {
-                GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().Login());
+                GetInstance().SetSessionToken(GarbeLia.Two.ViewModel.ViewModelLocator.GetAccountService().GetDefaultName());
                 return true;
             }
         }
@@ -828,7 +828,7 @@ public sealed partial class AccountManager
     private void LoadAccount()
     {
         SecureString storedPassword;
-        AccountInfo info = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().__n8843f9e54abea667356ca2c1(out storedPassword);
+        AccountInfo info = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().GetLoginInfo(out storedPassword);
         SetUserKey(info?.qs());
         SetAccountId(info?.qu());
         SetPassword(storedPassword);
@@ -844,7 +844,7 @@ public sealed partial class AccountManager
     {
         ShelfInitializer.SetupDatabase(false, false);
         SecureString secureString;
-        AccountInfo info = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().__n8843f9e54abea667356ca2c1(out secureString);
+        AccountInfo info = GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().GetLoginInfo(out secureString);
         string userEmail = info?.qs();
         string userCode = info?.qu();
         string userPhone = info?.qt();

@@ -8,6 +8,26 @@ internal sealed class BookInfoRegistry
     {
     }
 
+    /// <summary>True when the program is one of the registry's books, which are read from disk.</summary>
+    public static bool IsNeedsServerConnecting(string programId)
+    {
+        return programId != null && bookInfoByKey.ContainsKey(programId);
+    }
+
+    public System.Collections.Generic.IEnumerable<GarbeLia.Core.Book.BookDetail> GetEbookInfo()
+    {
+        foreach (System.Collections.Generic.KeyValuePair<string, BookMetadata> book in bookInfoByKey)
+        {
+            yield return new GarbeLia.Core.Book.BookDetail() { ProgramId = book.Key, Title = book.Value.GetTitle() };
+        }
+    }
+
+    /// <summary>The registry's book file, kept in the user's book folder under its program id.</summary>
+    public string GetDownloadedFilePath(string programId)
+    {
+        return System.IO.Path.Combine(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().GetBookFolder(), programId);
+    }
+
     /// <summary>
     /// Builds the fixed table of sample books once, under a lock object created first.
     /// </summary>

@@ -4,13 +4,8 @@ using System.Linq;
 using Dalneto.Controls.Utils;
 using GalaSoft.MvvmLight.Ioc;
 using GarbeLia.Core.Book;
-using GarbeLia.Core.Book.Server;
 using Info.GarbeLia.Database;
 using GarbeLia.Core.Ebook.Engine;
-using GarbeLia.Dto.BookShelf;
-using GarbeLia.Dto.News;
-using GarbeLia.Core.App.IF.Models;
-using GarbeLia.Dto.BookStore;
 using GarbeLia.Two.Business;
 using GarbeLia.Two.Model;
 using GarbeLia.Two.ViewModel;
@@ -34,6 +29,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         {
             commonDB = new CommonDatabaseWrapper(cacheFolder);
         }
+        dbPath = cacheFolder;
         EndBusy();
     }
 
@@ -58,7 +54,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
     /// <returns></returns>
     public BookReadingInfo BuildBookViewModel(int bookId)
     {
-        return BuildBookViewModelFromInfo(ViewModelLocator.GetLibraryRepository().GetBookInfo(bookId));
+        return BuildBookViewModelFromInfo(ViewModelLocator.GetLibraryRepository().GetBookInformation(bookId));
     }
 
     public BookReadingInfo BuildBookViewModelFromInfo(OneBookInfo bookData)
@@ -72,11 +68,11 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
 
         // Bookmarks, annotations, history, tags and shelf details are each loaded with separate
         // queries for the same book id.
-        readingInfo.SetBookmarks(ViewerRepo.GetBookMarkSector(bookId));
-        readingInfo.SetAnnotations(ViewerRepo.GetBookSector(bookId));
-        readingInfo.SetReading(ViewerRepo.GetBookHistory(bookId));
-        readingInfo.SetTags(ViewerRepo.GetBookAttribute(bookId));
-        readingInfo.SetLibraryDetail(LibraryRepo.GetCversionUpForBookShelf(bookId));
+        readingInfo.SetBookmarks(ViewerRepo.GetBookmarks(bookId));
+        readingInfo.SetAnnotations(ViewerRepo.GetAnnotations(bookId));
+        readingInfo.SetReading(ViewerRepo.GetReadingInfo(bookId));
+        readingInfo.SetTags(ViewerRepo.GetFilePaths(bookId));
+        readingInfo.SetLibraryDetail(LibraryRepo.GetLibraryProgramDetails(bookId));
 
         EndBusy();
 
@@ -92,7 +88,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         {
             var item = new LeftMenuThumbnailEx(left);
             // Each thumbnail gets its book info by id; the lookup result is stored as is.
-            item.BookInfo = LibraryRepo.GetBookInfo(item.bookId);
+            item.BookInfo = LibraryRepo.GetBookInformation(item.bookId);
             list.Add(item);
         }
         EndBusy();
@@ -109,16 +105,16 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         BeginBusy();
 
         List<BookDetail2> listBookInfo = new List<BookDetail2>();
-        List<OneBookInfo> list = LibraryRepo.GetBookInfo(false);
+        List<OneBookInfo> list = LibraryRepo.GetAuthOnceBookInfo(false);
         foreach (OneBookInfo oneBookInfo in list)
         {
             // Every book costs several separate queries, so this grows linearly with the library
             // size.
             var bookAttr = GetBookAttributeWrapper(oneBookInfo.BookId);
             var vInfo = new BookDetail2(oneBookInfo, bookAttr);
-            vInfo.SetExtraUrls(ViewerRepo.GetBookAttribute(oneBookInfo.BookId));
+            vInfo.SetExtraUrls(ViewerRepo.GetFilePaths(oneBookInfo.BookId));
             var libraryRepo = SimpleIoc.Default.GetInstance<ILibraryRepository>();
-            vInfo.SetMemo(libraryRepo.GetShelfMemo(vInfo.BookShelfId));
+            vInfo.SetMemo(libraryRepo.GetBookShelfName(vInfo.BookShelfId));
             vInfo.BelongShelfName = libraryRepo.GetShelfName(vInfo.BookShelfId, vInfo.ShelfId);
             listBookInfo.Add(vInfo);
         }
@@ -134,7 +130,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
 
         var bookAttr = GetBookAttributeWrapper(oneBookInfo.BookId);
         var vInfo = new BookDetail2(oneBookInfo, bookAttr);
-        vInfo.SetExtraUrls(ViewerRepo.GetBookAttribute(oneBookInfo.BookId));
+        vInfo.SetExtraUrls(ViewerRepo.GetFilePaths(oneBookInfo.BookId));
 
         EndBusy();
         return vInfo;
@@ -144,7 +140,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
     {
         BeginBusy();
         var wrapper = GetBookAttributeWrapper(bookId);
-        bookAttrProps = ViewerRepo.GetBookAttribute(bookId);
+        bookAttrProps = ViewerRepo.GetFilePaths(bookId);
         EndBusy();
 
         return wrapper;
@@ -160,7 +156,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         BeginBusy();
 
         List<BookDetail2> listBookInfo = new List<BookDetail2>();
-        List<OneBookInfo> list = LibraryRepo.GetBookInfo(false);
+        List<OneBookInfo> list = LibraryRepo.GetAuthOnceBookInfo(false);
 
         foreach (OneBookInfo oneBookInfo in list)
         {
@@ -173,7 +169,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
             if (exists)
             {
                 var vInfo = new BookDetail2(oneBookInfo, attrWrapper);
-                vInfo.SetExtraUrls(ViewerRepo.GetBookAttribute(oneBookInfo.BookId));
+                vInfo.SetExtraUrls(ViewerRepo.GetFilePaths(oneBookInfo.BookId));
                 listBookInfo.Add(vInfo);
             }
         }
@@ -497,31 +493,31 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
 
         if (file.FileFormat == EbookFile.FormatType.FORMAT_DOTBOOK)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_DOTBOOK;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.DotBook;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_DOTBOOK_COMIC)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_DOTBOOK_COMIC;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.DotBookComic;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_EPUB)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_EPUB;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Epub;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_HYC)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_HYC;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.HyC;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_OMF)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_OMF;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Omf;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_PDF)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_PDF;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Pdf;
         }
         else if (file.FileFormat == EbookFile.FormatType.FORMAT_XMDF)
         {
-            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_XMDF;
+            ebookFile.FileFormat = GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Xmdf;
         }
 
         ebookFile.FileVersion = file.FileVersion;
@@ -596,35 +592,35 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         {
             version = file.FileVersion;
 
-            if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_DOTBOOK)
+            if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.DotBook)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_TEXT;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_DOTBOOK_COMIC)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.DotBookComic)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_COMIC;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_EPUB)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Epub)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_EPUB;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_HYC)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.HyC)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_HYC;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_OMF)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Omf)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_OMF;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_XMDF)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Xmdf)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_XMDF;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_PDF)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Pdf)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_PDF;
             }
-            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.FORMAT_NONE)
+            else if (file.FileFormat == GarbeLia.Core.Ebook.Book.EbookFile.FileFormatType.Unknown)
             {
                 type = CLI_FILE_FORMAT_ID.CLI_FORMAT_ID_NONE;
             }
@@ -702,7 +698,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         ItemDetailWrapper itemDetail = new ItemDetailWrapper();
         // Imported items are recorded as bought on the PC viewer and typed as magazine, with
         // exactly one item detail holding one file.
-        itemDetail.purchaseDeviceType = (int)GarbeLia.Core.Book.DeviceType.VALUE_GARBELIA_VIEWER_PC;
+        itemDetail.purchaseDeviceType = (int)CLI_PURCHASE_DEVICE_TYPE.PURCHASE_DEVICE_PC;
         itemDetail.itemType = CLI_STORE_ITEM_TYPE.ITEM_TYPE_MAGAZINE;
         itemDetail.fileArray = new FileInformationWrapper[1];
         itemDetail.fileArray[0] = fileWrapper;
@@ -796,14 +792,14 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         });
     }
 
-    public bool CommonOperation(int bookId, string value, bool enabled)
+    public bool UpdateDownloadPath(int bookId, string value, bool enabled)
     {
         // The attribute id is looked up first, then the update itself is marshalled to the
         // interface thread.
         return UpdateAttributeState(commonDB.getAttributeId(bookId), value, enabled);
     }
 
-    public bool CommonOperation(int bookId, CLI_DOWNLOAD_STATUS status)
+    public bool UpdateDownloadStatus(int bookId, CLI_DOWNLOAD_STATUS status)
     {
         return InvokeOnUiThread(() =>
         {
@@ -839,6 +835,47 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
     public string GetBookFieldKey(int bookId)
     {
         return commonDB.getThumbnailPath(bookId);
+    }
+
+    private string dbPath;
+
+    /// <summary>
+    /// 表紙のオリジナルサイズを設定する
+    /// </summary>
+    public bool UpdateThumbnail(int bookId, string path, int width, int height)
+    {
+        return InvokeOnUiThread(() =>
+        {
+            using (LibraryDatabaseWrapper libraryDB = new LibraryDatabaseWrapper(dbPath))
+            {
+                return libraryDB.updateThumbnailSize(bookId, height, width, CLI_THUMBNAIL_USE_TYPE.THUMBNAIL_USE_ORIGINAL);
+            }
+        });
+    }
+
+    /// <summary>
+    /// The folder that downloaded book files are named in.
+    /// </summary>
+    public string GetBooksDownloadPath(int bookId)
+    {
+        return ViewModelLocator.GetUserRepository().GetBookFolder();
+    }
+
+    /// <summary>
+    /// The local library keeps one record per program, so no earlier record of it exists.
+    /// </summary>
+    public int GetOldProgramIDFromDB(int bookId)
+    {
+        return -1;
+    }
+
+    /// <summary>
+    /// The book's attributes, and the paths of its files on disk through pathsInDisk.
+    /// </summary>
+    public BookAttributeWrapper GetLibraryBook(int bookId, out string[] pathsInDisk)
+    {
+        pathsInDisk = ViewerRepo.GetFilePaths(bookId);
+        return GetBookAttributeWrapper(bookId);
     }
 
     public void Vacuum()

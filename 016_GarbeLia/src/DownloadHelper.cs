@@ -41,7 +41,7 @@ internal sealed partial class DownloadHelper
         // blocked even when called from a UI context.
         return Task.Factory.StartNew<ImageSource>(() =>
         {
-            return ThumbnailCreator.GetThumbnailBitmapImage(imagePath);
+            return ImageFactory.CreateUnlockedLocalImageSource(imagePath);
         }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
     }
 
@@ -130,7 +130,7 @@ internal sealed partial class DownloadHelper
         }
 
         // ダウンロード用タスクを生成
-        var downloadTask = CreateDownloadTask(new DownloadTaskInfo(urlList.ToArray(), filePath, false));
+        var downloadTask = CreateResumableDownload(new DownloadTaskInfo(urlList.ToArray(), filePath, false));
 
         var downloadManager = ViewModelLocator.GetDownloadService();
         IDownloadHandler downloadItem = null;
@@ -153,7 +153,7 @@ internal sealed partial class DownloadHelper
         // continuation.
         downloadTask.ContinueWith(async (t) =>
         {
-            if (downloadTask.IsCompleted)
+            if (downloadTask.TaskInfo.State == DownloadTask.DownloadState.Completed)
             {
                 if (File.Exists(filePath))
                 {
@@ -312,7 +312,7 @@ internal sealed partial class DownloadHelper
     /// <param name="programId"></param>
     public static void OpenOrDownloadBook(int programId)
     {
-        var programCode = ViewModelLocator.GetCommonRepository().GetProgramCode(programId);
+        var programCode = ViewModelLocator.GetCommonRepository().GetProgramId(programId);
         // Books found in the local registry are registered from disk instead of being downloaded.
         if (BookInfoRegistry.IsNeedsServerConnecting(programCode))
         {
@@ -321,7 +321,7 @@ internal sealed partial class DownloadHelper
             return;
         }
 
-        var bookData = ViewModelLocator.GetCommonRepository().GetBookAttributeById(programId);
+        var bookData = ViewModelLocator.GetCommonRepository().GetBookAttributeWrapper(programId);
         // A book with no download URLs is left untouched.
         if ((bookData != null) && (bookData.downloadUrlArray.Length != 0))
         {
@@ -377,7 +377,7 @@ internal sealed partial class DownloadHelper
     private void SetThumbnailAttributeForIbe(int bookId, string path)
     {
         // A book that already has its own thumbnail is never overwritten.
-        if (ViewModelLocator.GetLibraryRepository().GetBookAttributeById(bookId).HasOrgThumnail)
+        if (ViewModelLocator.GetLibraryRepository().GetBookInformation(bookId).HasOrgThumnail)
         {
             return;
         }
@@ -496,7 +496,7 @@ internal sealed partial class DownloadHelper
         item.ItemType = StringDecoder.GetString(-905199674);
 
         // 書籍ids
-        var iNewProgramID = ViewModelLocator.GetCommonRepository().GetProgramIDFromDB(book.ProgramId);
+        var iNewProgramID = ViewModelLocator.GetCommonRepository().GetBookIdByProductId(book.ProgramId);
         var iOldProgramID = ViewModelLocator.GetCommonRepository().GetOldProgramIDFromDB(iNewProgramID);
 
         // When neither a new nor an old program id exists in the database, only the program record
@@ -504,14 +504,14 @@ internal sealed partial class DownloadHelper
         if (iNewProgramID <= 0 && iOldProgramID <= 0)
         {
             // 書籍データを取得
-            var obj = ViewModelLocator.GetCommonRepository().GetProgramByProgramId(book);
+            var obj = ViewModelLocator.GetCommonRepository().CommonOperation(book);
 
             if (String.IsNullOrEmpty(obj.syncId))
             {
                 // A missing sync id falls back to the program id so the record always has one.
                 obj.syncId = obj.programId;
             }
-            ViewModelLocator.GetCommonRepository().UpdateProgram(obj);
+            ViewModelLocator.GetCommonRepository().SaveProgramDetail(obj);
 
             return;
         }
@@ -555,7 +555,7 @@ internal sealed partial class DownloadHelper
         }
 
         string filePath = ServiceHost.RequestUrlForUri(new Uri(url), downloadPath);
-        return CreateDownloadTask(new DownloadTaskInfo(url, filePath, false));
+        return CreateResumableDownload(new DownloadTaskInfo(url, filePath, false));
     }
 
     /// <summary>

@@ -8,35 +8,35 @@ internal class FileNameGenerator : IBookPathResolver
     /// The base name is the last URL segment with the index added after a separator, so book.epub
     /// with index 2 gives book, the separator, and 2 followed by .epub.
     /// </summary>
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(int index, string title, EbookFile fileInfo)
+    public virtual string GetFileName(int index, string title, EbookFile fileInfo)
     {
         Uri uRI = new Uri(fileInfo.FileUrl);
         string text = (uRI.Segments.Length != 0) ? uRI.Segments[uRI.Segments.Length - 1] : StringDecoder.GetString(-905200048);
         string text2 = Path.GetFileNameWithoutExtension(text) + StringDecoder.GetString(-905200057) + index;
         string extension = Path.GetExtension(text);
-        return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), text2, extension);
+        return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), text2, extension);
     }
 
     /// <summary>
     /// title, fileExt and useOption are not used; the name and extension both come from the URL.
     /// </summary>
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(Uri fileUrl, string title, string fileExt, bool useOption)
+    public virtual string GetFileName(Uri fileUrl, string title, string fileExt, bool useOption)
     {
         string text = (fileUrl.Segments.Length != 0) ? fileUrl.Segments[fileUrl.Segments.Length - 1] : StringDecoder.GetString(-905200048);
         string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
         string extension = Path.GetExtension(text);
-        return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), fileNameWithoutExtension, extension);
+        return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), fileNameWithoutExtension, extension);
     }
 
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(string suffix, Uri fileUrl)
+    public virtual string GetFileName(string suffix, Uri fileUrl)
     {
         string text = (fileUrl.Segments.Length != 0) ? fileUrl.Segments[fileUrl.Segments.Length - 1] : StringDecoder.GetString(-905200052);
         string text2 = Path.GetFileNameWithoutExtension(text) + StringDecoder.GetString(-905200068) + suffix;
         string extension = Path.GetExtension(text);
-        return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), text2, extension);
+        return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), text2, extension);
     }
 
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(Uri fileUrl, string fileExt)
+    public virtual string GetFileName(Uri fileUrl, string fileExt)
     {
         string text = (fileUrl.Segments.Length != 0) ? fileUrl.Segments[fileUrl.Segments.Length - 1] : StringDecoder.GetString(-905200092);
         string text2 = (!string.IsNullOrWhiteSpace(fileExt)) ? fileExt : Path.GetExtension(text);
@@ -44,7 +44,7 @@ internal class FileNameGenerator : IBookPathResolver
         {
             '.'
         });
-        return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserPreference(), StringDecoder.GetString(-905200092), text2);
+        return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserPreference(), StringDecoder.GetString(-905200092), text2);
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ internal class FileNameGenerator : IBookPathResolver
     /// style names are checked until one is free. The check and the later file creation are
     /// separate steps, so another writer could take the name in between.
     /// </summary>
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(string folder, string fileName, string fileExt)
+    public virtual string GetFileName(string folder, string fileName, string fileExt)
     {
         string text = Path.Combine(folder, fileName + fileExt);
         int num = 1;
@@ -69,7 +69,7 @@ internal class FileNameGenerator : IBookPathResolver
     /// taken from the path is rebuilt with a fixed prefix. useOption picks the folder from
     /// UserOption instead of UserPreference.
     /// </summary>
-    public virtual string __nacff2d2fbd42cff45d3c6ebb(string path, string fileExt, bool useOption)
+    public virtual string GetFileName(string path, string fileExt, bool useOption)
     {
         string text = (path.Length > 0) ? path : StringDecoder.GetString(-905200087);
         string text2 = (!string.IsNullOrWhiteSpace(fileExt)) ? fileExt : Path.GetExtension(text);
@@ -83,8 +83,8 @@ internal class FileNameGenerator : IBookPathResolver
         string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(text);
         if (!useOption)
         {
-            return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserPreference(), fileNameWithoutExtension, text2);
+            return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserPreference(), fileNameWithoutExtension, text2);
         }
-        return this.__nacff2d2fbd42cff45d3c6ebb(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), fileNameWithoutExtension, text2);
+        return this.GetFileName(GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption(), fileNameWithoutExtension, text2);
     }
 }

@@ -63,6 +63,11 @@ internal sealed partial class ImageCache
         return null;
     }
 
+    private IEnumerable<string> EnumerateKeys()
+    {
+        return images.Keys;
+    }
+
     public bool ContainsImage(string key)
     {
         return images.ContainsKey(key);

@@ -7,19 +7,12 @@ using System.Windows.Forms;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
-using Dalneto;
 using GalaSoft.MvvmLight.Messaging;
 using GarbeLia.Two.ViewModel;
-using Dalneto.Utils.Info;
 using Info.GarbeLia.Database;
-using Info.GarbeLia.Metadata;
 using GarbeLia.Business;
 using GarbeLia.Two.SyncObject;
-using GarbeLia.Dto.Model;
 using Info.GarbeLia.Service;
-using GarbeLia.Core.Module;
-using GarbeLia.Two.Message;
-using Info.GarbeLia.GemTools;
 
 
 /// <summary>
@@ -214,9 +207,10 @@ internal sealed class IpcSyncHost
     /// </summary>
     /// <param name="programId"></param>
     /// <param name="bookSyncId"></param>
-    public void NotifyCloudbookRegistered(string programId, string bookSyncId, int contentType)
+    /// <param name="bookId">the registered book's id, -1 when none</param>
+    public void NotifyCloudbookRegistered(string programId, string bookSyncId, int bookId)
     {
-        mIpcSyncObject.RegistCloudbookCompleted(programId, bookSyncId, contentType);
+        mIpcSyncObject.RegistCloudbookCompleted(programId, bookSyncId, bookId);
     }
 
     /// <summary>

@@ -303,7 +303,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
                     {
                         var bookService = booksData[j];
                         var book = oldBooks[j];
-                        if ( book == null || !book.EqualsQuick( bookService ) )
+                        if ( book == null || !book.EqualsQuick( new OneBookInfo( bookService ) ) )
                         {
                             isModified = true;
                             break;
@@ -390,7 +390,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
                             oldBook = shelves[ shilf_index++ ] as OneBookInfo;
                         }
 
-                        if ( oldBook == null || !oldBook.EqualsQuick( book ) )
+                        if ( oldBook == null || !oldBook.EqualsQuick( new OneBookInfo( book ) ) )
                         {
                             isModified = true;
                             break;
@@ -1189,10 +1189,10 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
             productId = this.m_objLibraryDB.getProgramId(bookId);
             if ( !string.IsNullOrWhiteSpace(syncId) || !string.IsNullOrWhiteSpace(productId) )
             {
-                url = ViewModelLocator.GetThumbnailRepository().GetDownloadUrl( productId, syncId );
+                url = ViewModelLocator.GetThumbnailRepository().GetSyncThumbnailUrl( productId, syncId );
                 if ( string.IsNullOrEmpty(url) && !string.IsNullOrEmpty(productId) )
                 {
-                    url = ViewModelLocator.GetThumbnailRepository().GetDownloadUrl( null, syncId );
+                    url = ViewModelLocator.GetThumbnailRepository().GetSyncThumbnailUrl( null, syncId );
                 }
             }
         }
@@ -1205,7 +1205,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
             productId = this.m_objLibraryDB.getProgramId(bookId);
             if ( !string.IsNullOrWhiteSpace(productId) )
             {
-                url = ViewModelLocator.GetThumbnailRepository().GetDownloadUrl( productId, 0 );
+                url = ViewModelLocator.GetThumbnailRepository().GetStoreThumbnailUrl( productId, 0 );
             }
         }
 
@@ -1301,7 +1301,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
                 int height = 0;
                 ImageFactory.GetImageSize( msg, out width, out height );
 
-                ViewModelLocator.GetCommonRepository().CommonOperation( fileId, msg, width, height );
+                ViewModelLocator.GetCommonRepository().UpdateThumbnail( fileId, msg, width, height );
             }
         }
         catch ( FileNotFoundException ) {}

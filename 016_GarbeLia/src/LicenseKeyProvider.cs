@@ -69,10 +69,10 @@ internal sealed class LicenseKeyProvider : ISecureStringProvider
             if (AppSettings.iq())
             {
                 hasReadingLimit = false;
-                int programId = GarbeLia.Two.ViewModel.ViewModelLocator.GetLibraryRepository().__n5492523dabe7caa3a33bd954(bookCode);
+                int programId = GarbeLia.Two.ViewModel.ViewModelLocator.GetLibraryRepository().GetBookIdByFilePath(bookCode);
                 if (programId > 0)
                 {
-                    Info.GarbeLia.Database.LibraryProgramDetailWrapper detail = GarbeLia.Two.ViewModel.ViewModelLocator.GetLibraryRepository().__n5492523dabe7caa3a33bd954(programId);
+                    Info.GarbeLia.Database.LibraryProgramDetailWrapper detail = GarbeLia.Two.ViewModel.ViewModelLocator.GetLibraryRepository().GetLibraryProgramDetails(programId);
                     if (detail != null)
                     {
                         if (detail.readingNotificationDate != 0L || detail.readingLimit != 0L)
@@ -203,7 +203,7 @@ internal sealed class LicenseKeyProvider : ISecureStringProvider
     {
         try
         {
-            System.Security.SecureString storedKey = GetRepository().__nebef540fadcc62de6a34559b(userKey, licenseId);
+            System.Security.SecureString storedKey = GetRepository().SelectPasswordSecureStr(userKey, licenseId);
             if (storedKey != null)
             {
                 System.IntPtr buffer = System.Runtime.InteropServices.Marshal.SecureStringToBSTR(storedKey);
@@ -241,7 +241,7 @@ internal sealed class LicenseKeyProvider : ISecureStringProvider
 
         try
         {
-            GetRepository().__nebef540fadcc62de6a34559b(userKey, licenseId, secureKey);
+            GetRepository().InsertPassword(userKey, licenseId, secureKey);
         }
         catch (System.ArgumentException)
         {
@@ -258,7 +258,7 @@ internal sealed class LicenseKeyProvider : ISecureStringProvider
     {
         if (!string.IsNullOrWhiteSpace(licenseId))
         {
-            GetRepository().__nebef540fadcc62de6a34559b(AccountManager.GetAccountInfo().qs(), licenseId);
+            GetRepository().DeletePassword(AccountManager.GetAccountInfo().qs(), licenseId);
         }
     }
 }

@@ -32,6 +32,13 @@ internal sealed class MultiFormatBookFile : IValueHolder
     /// or locked file does not stop the removal, but other exceptions, such as denied access, still
     /// propagate.
     /// </summary>
+    /// <summary>
+    /// Cover thumbnails are made by the reader's renderer, which is not part of the sync host.
+    /// </summary>
+    public static void CreateOpaxThumbnail(string path)
+    {
+    }
+
     public static void DeleteTempFiles(string path)
     {
         try

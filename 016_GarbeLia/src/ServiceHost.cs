@@ -22,32 +22,32 @@ internal sealed class ServiceHost
 
     public static string RequestUrlForFile(int programId, string downloadPath, EbookFile file)
     {
-        return GetService().ResolvePath(programId, downloadPath, file);
+        return GetService().GetFileName(programId, downloadPath, file);
     }
 
     public static string RequestUrlByFormat(string url, string headPath, int formatId, bool encryptFlag)
     {
         string format = DownloadHelper.GetFormatType((CLI_FILE_FORMAT_ID)formatId);
-        return GetService().ResolvePath(new Uri(url), headPath, format, encryptFlag);
+        return GetService().GetFileName(new Uri(url), headPath, format, encryptFlag);
     }
 
     public static string RequestUrlForPath(string path, Uri uri)
     {
-        return GetService().ResolvePath(path, uri);
+        return GetService().GetFileName(path, uri);
     }
 
     public static string RequestUrlForUri(Uri uri, string path)
     {
-        return GetService().ResolvePath(uri, path);
+        return GetService().GetFileName(uri, path);
     }
 
     public static string RequestUrlWithType(string directory, string name, string type)
     {
-        return GetService().ResolvePath(directory, name, type);
+        return GetService().GetFileName(directory, name, type);
     }
 
     public static string RequestUrlWithFlag(string directory, string name, bool flag)
     {
-        return GetService().ResolvePath(directory, name, flag);
+        return GetService().GetFileName(directory, name, flag);
     }
 }

@@ -1,8 +1,6 @@
 using GarbeLia.Core.App.DataAccess.Service;
 using GarbeLia.Core.Book;
 using GarbeLia.Properties;
-using GarbeLia.Service.Repository.Proxy;
-using GarbeLia.Service.Repository.Settings;
 using GarbeLia.Two.Business;
 using Info.GarbeLia.Database;
 using Info.GarbeLia.Service;
@@ -10,7 +8,6 @@ using Dalneto.Utils.Diagnostics;
 using System;
 using System.Runtime.Remoting;
 using System.Security;
-using Info.GarbeLia.Common.Enum;
 
 internal sealed class StubBookService : IAccountService
 {
@@ -42,6 +39,11 @@ internal sealed class StubBookService : IAccountService
   {
     errorMessage = string.Empty;
     return CLI_API_ERRORCODE.SUCCESS;
+  }
+
+  public bool GetIsJoin()
+  {
+    return false;
   }
 
   public String GetDeviceId()

@@ -182,7 +182,7 @@ internal partial class Module1
 	internal static BookAttributeWrapper GetBookAttribute(IntPtr db, int bookId)
 	{
 		BookAttributeWrapper attribute = Db(db).Query("SELECT * FROM book_file WHERE book_id = @p0 ORDER BY attribute_id LIMIT 1",
-			r => new BookAttributeWrapper { attributeId = r.Int("attribute_id"), bookId = r.Int("book_id"), path = r.Text("path") }, bookId).FirstOrDefault();
+			r => new BookAttributeWrapper { attributeId = r.Int("attribute_id"), bookId = r.Int("book_id"), path = r.Text("path"), format = r.Int("format") }, bookId).FirstOrDefault();
 		if (attribute != null)
 		{
 			attribute.downloadUrlArray = Db(db).Query("SELECT url FROM book_file WHERE book_id = @p0 AND url IS NOT NULL ORDER BY attribute_id", r => r.Text("url"), bookId).ToArray();

@@ -1,7 +1,10 @@
+extern alias report;
 using System;
 using System.IO;
 using System.Linq;
-using GarbeLia.Report.ViewModels;
+using report::GarbeLia.Report.ViewModels;
+using AppInfo = report::GarbeLia.AppInfo;
+using Resources = report::GarbeLia.Properties.Resources;
 using Ionic.Zip;
 using Xunit;
 
@@ -27,7 +30,7 @@ namespace GarbeLia.Tests.ReportProgram
                 var viewModel = new MainViewModel();
                 viewModel.CopyCommand.Execute(null);
                 Assert.True(viewModel.IsCompleted);
-                Assert.Equal(GarbeLia.Properties.Resources.ErrorNoErrorInformations, viewModel.Error);
+                Assert.Equal(Resources.ErrorNoErrorInformations, viewModel.Error);
 
                 var logDir = Path.Combine(appData, AppInfo.GetAppDataDir());
                 Directory.CreateDirectory(logDir);

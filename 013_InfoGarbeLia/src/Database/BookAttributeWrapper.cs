@@ -1,7 +1,8 @@
 namespace Info.GarbeLia.Database
 {
 	/// <summary>
-	/// File attribute of a book: its local path and the addresses it is downloaded from.
+	/// File attribute of a book: its local path, the addresses it is downloaded from, its
+	/// format and whether it is encrypted.
 	/// </summary>
 	public class BookAttributeWrapper : CCommonWrapper
 	{
@@ -9,5 +10,7 @@ namespace Info.GarbeLia.Database
 		public int bookId;
 		public string path;
 		public string[] downloadUrlArray;
+		public int format;
+		public bool encryptFlag;
 	}
 }

@@ -1,7 +1,6 @@
 using Info.GarbeLia.Database;
 using Info.GarbeLia.Sync;
 using Dalneto.Utils.Diagnostics;
-using GarbeLia.Dto;
 using GarbeLia.Two.Business;
 using GarbeLia.Two.Model;
 using GarbeLia.Two.SyncObject;
@@ -113,11 +112,11 @@ namespace GarbeLia.Business
                 GarbeLiaSyncWrapper.getPassword = new DelegateGetPassword(GetPassword);
                 GarbeLiaSyncWrapper.getAssertionId = new DelegateGetAssertionId(GetAssertionId);
 
-                GarbeLiaSyncWrapper.doDownloads = new DelegateDoDownloads(DoDownloads);
-                GarbeLiaSyncWrapper.startThumbnailsDownload = new DelegateStartThumbnailsDownload(ForwardDownloadUrl);
+                GarbeLiaSyncWrapper.doDownloads = new DelegateDoDownloads(ForwardBookDownloads);
+                GarbeLiaSyncWrapper.startThumbnailsDownload = new DelegateStartThumbnailsDownload(ForwardThumbnailDownloads);
                 GarbeLiaSyncWrapper.startThumbnailUpload = new DelegateStartThumbnailUpload(NoteSyncEvent);
-                GarbeLiaSyncWrapper.copyPreinContent = new DelegateCopyPreinContent(ResolveSyncKey);
-                GarbeLiaSyncWrapper.makeTemplateThumbnail = new DelegateMakeTemplateThumbnail(ForwardInfoAsync);
+                GarbeLiaSyncWrapper.copyPreinContent = new DelegateCopyPreinContent(ForwardInfoAsync);
+                GarbeLiaSyncWrapper.makeTemplateThumbnail = new DelegateMakeTemplateThumbnail(ResolveSyncKey);
                 GarbeLiaSyncWrapper.onBackgroundChanged= new DelegateOnBackgroundChanged(ForwardBackgroundInfo);
                 GarbeLiaSyncWrapper.onSyncStartReservationBooksDelivery = new DelegateOnSyncStartReservationBooksDelivery(ForwardIdListRemoval);
 
@@ -206,7 +205,7 @@ namespace GarbeLia.Business
         /// <param name="height">オリジナル表紙の高さ</param>
         private void SetOrgThumbnailSize(int id, string filePath, int width, int height)
         {
-            ViewModelLocator.GetCommonRepository().OnSetHasorgCoverViewModel(id, filePath, width, height);
+            ViewModelLocator.GetCommonRepository().UpdateThumbnail(id, filePath, width, height);
         }
 
         #endregion
@@ -428,12 +427,12 @@ namespace GarbeLia.Business
         {
             // Revisions are stored per library owner and per shelf, so SetLibraryOwnerId must be
             // called before a sync asks for them.
-            return ViewModelLocator.GetAccountsRevisionsDataRepository().GetLastSyncNumber(GetLibraryOwnerId(), bookshelfId);
+            return ViewModelLocator.GetAccountsRevisionsDataRepository().GetRevision(GetLibraryOwnerId(), bookshelfId);
         }
 
         public void SetLatestRevision(int bookshelfId, long revno)
         {
-            ViewModelLocator.GetAccountsRevisionsDataRepository().SetLastSyncNumber(GetLibraryOwnerId(), bookshelfId, revno);
+            ViewModelLocator.GetAccountsRevisionsDataRepository().SetRevision(GetLibraryOwnerId(), bookshelfId, revno);
         }
 
         public string GetMemberId()
@@ -477,7 +476,7 @@ namespace GarbeLia.Business
             IpcSyncHost.GetInstance().RequestDownload(contentVersion, urls, formatId, encrypt);
             // The download is always requested first. This check only chooses the log line and has
             // no effect on the request.
-            if (!ViewModelLocator.GetUserRepository().IsNotDownloading())
+            if (!ViewModelLocator.GetUserRepository().IsDownloadWhenSyncComplete)
             {
                 Trace.Debug(LOG_ID, "|SYNC| DoDownloads : check skip. download, downloading");
                 return;
@@ -489,7 +488,7 @@ namespace GarbeLia.Business
         public void ForwardBookDownloads(DownloadBookInfoWapper[] downloads)
         {
             Trace.Debug(LOG_ID, StringDecoder.GetString(-905205978));
-            if (!ViewModelLocator.GetUserRepository().IsNotDownloading())
+            if (!ViewModelLocator.GetUserRepository().IsDownloadWhenSyncComplete)
             {
                 Trace.Debug(LOG_ID, "|SYNC| DoDownloads : check skip. download, downloading");
                 return;
@@ -670,9 +669,9 @@ namespace GarbeLia.Business
 
                 foreach (int id in ackDownloadIdList)
                 {
-                    string[] orgPageImgs = vr.ViewerAction(id);
+                    string[] orgPageImgs = vr.GetFilePaths(id);
 
-                    OneBookInfo org = lR.GetBook(id);
+                    OneBookInfo org = lR.GetBookInformation(id);
                     // A book counts as received only when the viewer returns a non-blank first
                     // page and its status is downloaded or one of the three increase states.
                     if (orgPageImgs != null && !string.IsNullOrWhiteSpace(orgPageImgs[0]))

@@ -1,4 +1,4 @@
-using GarbeLia.Core.Common.Configs.Application;
+using static GarbeLia.Core.Common.Configs.Application;
 using GarbeLia.Two.ViewModel;
 using Dalneto.Utils.Diagnostics;
 using System;
@@ -35,6 +35,7 @@ namespace GarbeLia.Two.Business
             {
                 _db = new Info.GarbeLia.Database.WinMetadataDatabaseWrapper(bookshelfPath);
             }
+            _bookshelfPath = bookshelfPath;
             EndBusy();
         }
 
@@ -122,7 +123,7 @@ namespace GarbeLia.Two.Business
                 {
                     var loginVt = new AccountManager.AccountInfo();
                     loginVt.LoginId = user.LoginId;
-                    loginVt.MemberId = ViewModelLocator.GetAccountService().SessionToken;
+                    loginVt.MemberId = ViewModelLocator.GetAccountService().SessionToken();
                     loginVt.IsJoin = ViewModelLocator.GetAccountService().GetIsJoin(); 
                     return loginVt;
                 }
@@ -1510,6 +1511,62 @@ namespace GarbeLia.Two.Business
         /// <summary>
         /// ユーザ情報
         /// </summary>
+        private string _bookshelfPath;
+
+        /// <summary>ダウンロード先フォルダ</summary>
+        public string UserOption()
+        {
+            return DownloadDirectory;
+        }
+
+        /// <summary>汎用テンポラリフォルダ</summary>
+        public string UserPreference()
+        {
+            return DirectoryPath;
+        }
+
+        public string GetBookFolder()
+        {
+            return DownloadDirectory;
+        }
+
+        /// <summary>
+        /// The folder of the library database; thumbnails and annotation files are stored relative
+        /// to it.
+        /// </summary>
+        public string GetLocalStorageFolder()
+        {
+            return Path.GetDirectoryName(_bookshelfPath);
+        }
+
+        public string GetUserDataSavePath()
+        {
+            return GetLocalStorageFolder();
+        }
+
+        /// <summary>The folder in which the native side may delete files.</summary>
+        public string GetADBPath()
+        {
+            return GetLocalStorageFolder();
+        }
+
+        public string GetThumbnailDirectory()
+        {
+            return Path.Combine(GetLocalStorageFolder(), "Thumbnail");
+        }
+
+        public string GetGcaMemberId()
+        {
+            return GetUser().MemberId;
+        }
+
+        /// <summary>The user record keeps no notice of a lost authorisation.</summary>
+        public bool IsAuthOutNotifyBalloon(out bool isAuthOut)
+        {
+            isAuthOut = false;
+            return isAuthOut;
+        }
+
         public class User
         {
             public string LoginId;

@@ -4,7 +4,7 @@ using GarbeLia.Two.Business;
 using GarbeLia.Two.ViewModel;
 using Dalneto.Utils.Data;
 using Info.GarbeLia.Database;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;

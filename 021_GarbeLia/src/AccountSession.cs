@@ -202,7 +202,7 @@ public sealed class AccountSession
     {
         // Logs in with the stored password; any status other than SUCCESS gives false, while
         // exceptions from Login propagate.
-        return ViewModelLocator.GetMainViewModel().Login(false, Instance.Password) == CLI_LOGIN_STATUS.SUCCESS;
+        return ViewModelLocator.GetMainViewModel().AttemptLogin(false, Instance.Password) == CLI_LOGIN_STATUS.SUCCESS;
     }
 
     public bool HasUserNameHash()
@@ -217,7 +217,7 @@ public sealed class AccountSession
     private void LoadStoredAccount()
     {
         SecureString storedPassword = null;
-        AccountCredentials credentials = ViewModelLocator.GetUserRepository().LoadAccount(out storedPassword);
+        AccountCredentials credentials = ViewModelLocator.GetUserRepository().GetCredential(out storedPassword);
         this.UserName = credentials == null ? null : credentials.UserName;
         this.SessionKey = credentials == null ? null : credentials.SessionKey;
         this.Password = storedPassword;

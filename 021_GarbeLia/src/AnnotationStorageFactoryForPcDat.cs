@@ -39,7 +39,7 @@ sealed class AnnotationStorage : IAnnotationStorage
     {
         // The id is looked up once, here, so this instance never sees a book that is registered in
         // the library later.
-        this._bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(path);
+        this._bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(path);
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ sealed class AnnotationStorage : IAnnotationStorage
             return annotations;
         }
 
-        Info.GarbeLia.Database.AnnotationWrapper[] annotationresults = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetAnnotations(this._bookId);
+        Info.GarbeLia.Database.AnnotationWrapper[] annotationresults = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetAnnotationArray(this._bookId);
         if (annotationresults != null)
         {
             foreach (Info.GarbeLia.Database.AnnotationWrapper indexTemp_annotations in annotationresults)
@@ -103,7 +103,7 @@ sealed class AnnotationStorage : IAnnotationStorage
                         Comment = indexTemp_annotations.comment,
                         Text = indexTemp_annotations.body,
                         Color = Dalneto.Utils.Controls.Utils.ARGBColorUtil.Parse(indexTemp_annotations.markColor, "Yellow"),
-                        MarkType = indexTemp_annotations.markType
+                        MarkType = (GarbeLia.Core.Ebook.Engine.ReadingInfo.ANNOTATION_TYPE)indexTemp_annotations.markType
                     });
                 }
             }
@@ -144,7 +144,7 @@ sealed class AnnotationStorage : IAnnotationStorage
             body = bookInfo.Text,
             comment = bookInfo.Comment,
             markColor = Dalneto.Utils.Controls.Utils.ARGBColorUtil.ToStringRGB(bookInfo.Color),
-            markType = bookInfo.MarkType,
+            markType = (Info.GarbeLia.Database.CLI_ANNOTATION_TYPE)bookInfo.MarkType,
         });
 
         // 新規の場合はRowIdを取得して格納
@@ -198,7 +198,7 @@ sealed class AnnotationStorage : IAnnotationStorage
     /// <returns>削除できたならtrue</returns>
     public bool DeleteAnnotationById(int id)
     {
-        if (!GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().DeleteAnnotations(id))
+        if (!GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().DeleteAnnotation(id))
         {
             return false;
         }

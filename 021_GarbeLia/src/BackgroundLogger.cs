@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using Info.Utils;
 
 sealed class BackgroundLogger
 {
@@ -26,7 +25,7 @@ sealed class BackgroundLogger
 
     public static void LogText(string message)
     {
-        SafeRunner.SafeInvoke(() => Dalneto.Utils.Diagnostics.Trace.Fatal(1, message));
+        SafeRunner.SafeInvoke(() => Dalneto.Utils.Diagnostics.Trace.Critical(1, message));
     }
 
     public static void LogMessage(WebRequest request)

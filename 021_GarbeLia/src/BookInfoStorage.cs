@@ -30,7 +30,7 @@ sealed class BookInfoStorage : IBookInfoStorage
     {
         // Here the id is looked up on each call, not in the constructor, so a book registered
         // later is found.
-        int indexWork_bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(this._path);
+        int indexWork_bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(this._path);
         // Zero and negative ids, -1 included, count as unknown; the title is then an empty string.
         if (0 >= indexWork_bookId)
         {
@@ -70,7 +70,7 @@ sealed class BookInfoStorage : IBookInfoStorage
 
     private bool InnerCanSetBookmark()
     {
-        int indexWork_bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(this._path);
+        int indexWork_bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(this._path);
         // A bookmark can be set only when the path maps to a positive book id.
         if (0 >= indexWork_bookId)
         {

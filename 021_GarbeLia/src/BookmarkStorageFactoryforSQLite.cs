@@ -36,7 +36,7 @@ sealed class BookmarkStorage : IBookmarkStorage
     /// <param name="path">編集するパス</param>
     public BookmarkStorage(string path)
     {
-        this._bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(path);
+        this._bookId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(path);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ sealed class BookmarkStorage : IBookmarkStorage
         }
 
 
-        Info.GarbeLia.Database.AnnotationWrapper[] annotationresults = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetBookmarks(this._bookId);
+        Info.GarbeLia.Database.AnnotationWrapper[] annotationresults = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetBookmarkArray(this._bookId);
         if (annotationresults != null)
         {
             foreach (Info.GarbeLia.Database.AnnotationWrapper indexTemp_indexTemp_codeTemp_bookmarks in annotationresults)
@@ -97,7 +97,7 @@ sealed class BookmarkStorage : IBookmarkStorage
 
         // The reading position is always added last, with the reading record's id and the title
         // "lastIndex". So a known book always yields at least one entry.
-        Info.GarbeLia.Database.ReadingWrapper lastReadingWrapper = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetReading(this._bookId);
+        Info.GarbeLia.Database.ReadingWrapper lastReadingWrapper = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetReadingInfo(this._bookId);
         T indexTemp_lastIndex = new T();
         indexTemp_lastIndex.Deserialize(lastReadingWrapper.lastIndex.ToString());
         bookmarks.Add(new Bookmark()
@@ -154,7 +154,7 @@ sealed class BookmarkStorage : IBookmarkStorage
         }
 
         // Start and end take the same index because a bookmark marks a single point.
-        int indexWork_locatorId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().SaveBookmark(new Info.GarbeLia.Database.AnnotationWrapper()
+        int indexWork_locatorId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().AddAnnotation(new Info.GarbeLia.Database.AnnotationWrapper()
         {
             bookId = this._bookId,
             annotationId = string.IsNullOrEmpty(bookmark.BookmarkId) ? 0 : int.Parse(bookmark.BookmarkId),

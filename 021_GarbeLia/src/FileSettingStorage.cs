@@ -25,7 +25,7 @@ sealed class FileSettingStorage : ISettingStorage
     {
         this.filePath = filePath;
 
-        var settingPath = ViewModelLocator.GetUserRepository().__n1fe831ead2fa6069257924cd();
+        var settingPath = ViewModelLocator.GetUserRepository().DownloadDirectory;
         Path.GetDirectoryName(this.filePath);
 
         string[] val = this.filePath.Split('\\'); // 해당 HyBook의 본파일 명 가져오기
@@ -95,8 +95,8 @@ sealed class FileSettingStorage : ISettingStorage
                         WindowHeight = xml.windowHeight
                     };
 
-                    var codeGuid = ViewModelLocator.GetViewerLibraryRepository().__n788cc98f90f54ea5f4e802f1(filePath);
-                    var convertResultWrapper = ViewModelLocator.GetViewerRepository().__n8f2f9b9aa8671e7fde6ae414(codeGuid);
+                    var codeGuid = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(filePath);
+                    var convertResultWrapper = ViewModelLocator.GetViewerRepository().GetReadingInfo(codeGuid);
                     if (convertResultWrapper != null && convertResultWrapper.lastTurning != CLI_VIEWER_TURNING_TYPE.CLI_TURNING_UNKNOWN)
                     {
 
@@ -149,8 +149,8 @@ sealed class FileSettingStorage : ISettingStorage
                 turningValue = CLI_VIEWER_TURNING_TYPE.CLI_TURNING_LTR;
             }
 
-            var codeGuid = ViewModelLocator.GetViewerLibraryRepository().__n788cc98f90f54ea5f4e802f1(filePath);
-            ViewModelLocator.GetViewerRepository().__n8f2f9b9aa8671e7fde6ae414(codeGuid, turningValue);
+            var codeGuid = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(filePath);
+            ViewModelLocator.GetViewerRepository().SetTurningType(codeGuid, turningValue);
 
             settingXml = new SettingXml
             {
@@ -231,10 +231,10 @@ sealed class FileSettingStorage : ISettingStorage
                     PageStyle pageStyle;
                     if (!Enum.TryParse(xml.pageStyle.ToString(), out pageStyle))
                     {
-                        pageStyle = PageStyle.TwoPages;
+                        pageStyle = PageStyle.Slide;
                     }
 
-                    PageLayout pageLayout = (PageLayout)Enum.Parse(typeof(PageLayout), ((int)PageLayout.RightToLeft).ToString());
+                    PageLayout pageLayout = (PageLayout)Enum.Parse(typeof(PageLayout), ((int)PageLayout.Spread).ToString());
 
                     PageTransition pageTransition;
                     if (!Enum.TryParse(xml.pageTransition.ToString(), out pageTransition))

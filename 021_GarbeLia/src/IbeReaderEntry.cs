@@ -44,7 +44,7 @@ sealed class IbeReaderEntry : IReaderEntry
     public Stream OpenStream()
     {
         var rs = this.book.GetIbeFile().anc(this.ibeEntry);
-        if (this.book.EngineType == EngineType.Image || bitmapFormats.Any(this.HasExtension))
+        if (this.book.EngineType == EngineType.HyC || bitmapFormats.Any(this.HasExtension))
         {
             var ms = new MemoryStream((int)(rs.Length * 1.2));
             this.ibeFileReader.DecryptInto(rs, ms);

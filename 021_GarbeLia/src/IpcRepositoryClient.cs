@@ -299,9 +299,7 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
         Subscribe(new IdsHandler(commands.DeleteBooks));
         Subscribe(new IdsAndNamesHandler(commands.UpdateBookTitles));
         Subscribe(new ItemHandler(commands.SaveBook));
-        Subscribe(new ItemListHandler(commands.ApplyBackgroundChanges));
-        // ApplyBackgroundChanges is bound through two different delegate types, one for cursor
-        // lists and one for changed bookshelves, so it is called for both kinds of event.
+        Subscribe(new ItemListHandler(commands.SaveBooks));
         Subscribe(new BookshelfChangedHandler(commands.ApplyBackgroundChanges));
         Subscribe(new IntListHandler(commands.SetBookItems));
     }
@@ -330,7 +328,7 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
         Unsubscribe(new IdsHandler(this.bookshelfCommands.DeleteBooks));
         Unsubscribe(new IdsAndNamesHandler(this.bookshelfCommands.UpdateBookTitles));
         Unsubscribe(new ItemHandler(this.bookshelfCommands.SaveBook));
-        Unsubscribe(new ItemListHandler(this.bookshelfCommands.ApplyBackgroundChanges));
+        Unsubscribe(new ItemListHandler(this.bookshelfCommands.SaveBooks));
         Unsubscribe(new BookshelfChangedHandler(this.bookshelfCommands.ApplyBackgroundChanges));
         Unsubscribe(new IntListHandler(this.bookshelfCommands.SetBookItems));
     }
@@ -390,12 +388,12 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
             System.Threading.Thread.Sleep(sleepIntervalMilliSec);
 
             // ※※※イベント登録後に実行する※※※
-            if (AccountSession.Instance().HasDeviceId())
+            if (AccountSession.Instance.HasDeviceId())
             {
                 // Login must run only after host events and watcher tasks are registered, so that
                 // the engine's replies reach subscribers. ifReload is false here because a reload
                 // from inside the reload path would recurse under createMutex.
-                LoginInternal(AccountSession.Instance().SessionKey(), false, false);
+                LoginInternal(AccountSession.Instance.SessionKey, false, false);
             }
         }
         Trace.Debug(0, StringTable.Get(1605477046) + this.remoteSyncObject);
@@ -454,12 +452,12 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
                 System.Threading.Thread.Sleep(name);
 
                 // ※※※イベント登録後に実行する※※※
-                if (AccountSession.Instance().HasDeviceId())
+                if (AccountSession.Instance.HasDeviceId())
                 {
                     // Same order as in the reload path: log in only after callbacks are
                     // registered, with ifReload false so that it does not re-enter
                     // CheckMethopdCallInstance.
-                    LoginInternal(AccountSession.Instance().SessionKey(), false, false);
+                    LoginInternal(AccountSession.Instance.SessionKey, false, false);
                 }
             }
         }
@@ -654,7 +652,7 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
     {
         // Nothing is scheduled until a device id exists, which is the same condition the reconnect
         // paths use before logging in.
-        if (!AccountSession.Instance().HasDeviceId())
+        if (!AccountSession.Instance.HasDeviceId())
         {
             return;
         }

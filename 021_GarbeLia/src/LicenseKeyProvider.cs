@@ -77,10 +77,10 @@ internal sealed class LicenseKeyProvider : ISecureCredentialProvider
                 isReadingLimited = false;
                 // Only in demo mode: a matching library entry with a notification date or reading
                 // limit marks the book as limited.
-                int ExistLibraryDynamicAttributeId = (ViewModelLocator.GetViewerLibraryRepository().SearchLibraryIdBySampleId(productID));
+                int ExistLibraryDynamicAttributeId = (ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(productID));
                 if (0 < ExistLibraryDynamicAttributeId)
                 {
-                    LibraryProgramDetailWrapper wrapper = (ViewModelLocator.GetViewerLibraryRepository().SearchWrapper(ExistLibraryDynamicAttributeId));
+                    LibraryProgramDetailWrapper wrapper = (ViewModelLocator.GetViewerLibraryRepository().GetLibraryProgramDetail(ExistLibraryDynamicAttributeId));
                     if (wrapper != null)
                     {
                         if ((wrapper.readingNotificationDate != 0) || (wrapper.readingLimit != 0))
@@ -206,7 +206,7 @@ internal sealed class LicenseKeyProvider : ISecureCredentialProvider
         try
         {
             // Database errors are swallowed and treated as a cache miss returning null.
-            SecureString ret = GetRepository().GetLicenseKey(UserName, this.contentID);
+            SecureString ret = GetRepository().LoadPassword(UserName, this.contentID);
             if (ret != null)
             {
                 // IntPtr型に変換
@@ -268,7 +268,7 @@ internal sealed class LicenseKeyProvider : ISecureCredentialProvider
     {
         if (!string.IsNullOrWhiteSpace(ProductID))
         {
-            GetRepository().DelLicenseKey(AccountSession.CreateCredentials().UserName, ProductID);
+            GetRepository().RemoveLicense(AccountSession.CreateCredentials().UserName, ProductID);
         }
     }
 }

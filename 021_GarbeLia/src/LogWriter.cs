@@ -1,4 +1,3 @@
-using Info.Utils;
 
 sealed class LogWriter
 {

@@ -75,6 +75,7 @@ public interface IBookDataMapper : IActionRunner
 public interface IAccountService
 {
     string GetUserName();
+    string GetAssertionId();
     /// <summary>
     /// Returns the error code of the most recent call and passes its message out.
     /// </summary>
@@ -94,7 +95,7 @@ public interface ICloudSyncService
     /// The parameters are positional and unnamed, so the order must match the implementation
     /// exactly.
     /// </summary>
-    Info.GarbeLia.Database.SyncCloudProgramWrapper SyncPrograms(int first, int second, int third, bool fourth, int fifth, int sixth, bool seventh, bool eighth, string ninth);
+    Info.GarbeLia.Database.SyncCloudProgramWrapper getSyncBookList(int first, int second, int third, bool fourth, int fifth, int sixth, bool seventh, bool eighth, string ninth);
     Info.GarbeLia.Database.CLI_API_ERRORCODE GetLastError(out string message);
 }
 

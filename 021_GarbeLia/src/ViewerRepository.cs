@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows.Threading;
 using GarbeLia.Two.Business;
@@ -139,7 +139,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     {
         // Write operations go through CallOnThread instead of the explicit Exit/Enter pair. The
         // lambda's result is passed straight back to the caller.
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.deleteAnnotation(annotationId);
             });
@@ -151,7 +151,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool DeleteBookmark(int bookmarkId)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.deleteBookmark(bookmarkId);
             });
@@ -164,7 +164,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>アノテーションID</returns>
     public int AddAnnotation(Info.GarbeLia.Database.AnnotationWrapper object_)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.addAnnotation(object_);
             });
@@ -180,7 +180,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool SaveLocation(int bookId, string serializeData, int metadataId, string programMetadataUrl)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateBookLocalDataTwo(
                     bookId,
@@ -196,7 +196,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>アノテーションID</returns>
     public int SaveAnnotation(Info.GarbeLia.Database.AnnotationWrapper object_)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateAnnotation(object_);
             });
@@ -208,7 +208,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool SaveReadingState(Info.GarbeLia.Database.ReadingWrapper object_)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateReadingInfo(object_);
             });
@@ -222,7 +222,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool SetZoomLevel(int bookId, double lastTurning)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateLastTurning(bookId, lastTurning);
             });
@@ -238,7 +238,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     {
         // The trailing false is the only difference from SetLastReadTime, which passes true to the
         // same updateInsertDatetime call.
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateInsertDatetime(bookId, instert, false);
             });
@@ -252,7 +252,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool SetLastReadTime(int bookId, long instert)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateInsertDatetime(bookId, instert, true);
             });
@@ -264,15 +264,29 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// </summary>
     public bool SetTurningType(int bookId, Info.GarbeLia.Database.CLI_VIEWER_TURNING_TYPE lastTurningMethod)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateLastTurning(bookId, lastTurningMethod);
             });
     }
 
+    /// <summary>
+    /// 読書位置を更新する。
+    /// </summary>
+    /// <param name="bookId">蔵書id</param>
+    /// <param name="lastIndex">読書位置</param>
+    /// <returns>true:成功、false:失敗</returns>
+    public bool UpdateLastIndex(int bookId, long lastIndex)
+    {
+        return this.Invoke(() =>
+            {
+                return viewerDatabaseWrapper_.updateLastRead(bookId, lastIndex);
+            });
+    }
+
     public bool MarkPage(string filePath, int revision)
     {
-        return this.CallOnThread(() =>
+        return this.Invoke(() =>
             {
                 return viewerDatabaseWrapper_.updateRevision(filePath, revision);
             });

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Linq;
 using report::GarbeLia.Report.ViewModels;
-using AppInfo = report::GarbeLia.AppInfo;
 using Resources = report::GarbeLia.Properties.Resources;
 using Ionic.Zip;
 using Xunit;
@@ -32,7 +31,7 @@ namespace GarbeLia.Tests.ReportProgram
                 Assert.True(viewModel.IsCompleted);
                 Assert.Equal(Resources.ErrorNoErrorInformations, viewModel.Error);
 
-                var logDir = Path.Combine(appData, AppInfo.GetAppDataDir());
+                var logDir = Path.Combine(appData, report::GarbeLia.AppInfo.GetAppDataDir());
                 Directory.CreateDirectory(logDir);
                 foreach (var name in new[] { "report-lasterr.dat", "main-lasterr.dat", "assembly-lasterr.dat" })
                     File.WriteAllText(Path.Combine(logDir, name), name);

@@ -1,8 +1,6 @@
 using GarbeLia.Core.App.DataAccess.Service;
 using GarbeLia.Core.Viewer.Models;
 using Info.GarbeLia.Database;
-using Info.GarbeLia.Net.Contract;
-using IpcRemoteObject;
 using System.Windows;
 using System.Windows.Shell;
 

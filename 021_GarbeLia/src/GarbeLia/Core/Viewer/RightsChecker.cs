@@ -1,10 +1,7 @@
 using GarbeLia.Core.App.DataAccess.Service;
-using GarbeLia.Core.Library.Models.Contexts;
 using Info.GarbeLia.Database;
-using Info.GarbeLia.Net.Contract;
 using System.Windows;
 using System.Windows.Threading;
-using Info.Utils.Diagnostics;
 using System.Threading.Tasks;
 
 namespace GarbeLia.Core.Viewer

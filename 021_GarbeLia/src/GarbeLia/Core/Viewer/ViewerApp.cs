@@ -5,7 +5,6 @@ using GarbeLia.Core.Ebook.Engine.Font;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using GarbeLia.Core.Ebook.Reader;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Dto;
 using GarbeLia.Viewer.Util;
 using Info.GarbeLia.Database;
 using Dalneto.Utils.Diagnostics;

@@ -1,8 +1,7 @@
 using GarbeLia.Core.Library.Models;
-using GarbeLia.Core.Library.Models.Contexts;
+using GalaSoft.MvvmLight.Command;
 using GarbeLia.Two.ViewModel;
 using GarbeLia.Viewer.Util.Windows;
-using Info.Controls;
 using Info.GarbeLia.Database;
 using Dalneto.Utils.Diagnostics;
 using System;
@@ -203,6 +202,10 @@ namespace GarbeLia.Core.Viewer
         public ViewerWindow()
         {
             UIData = new WindowViewModel(this);
+
+            // The startup book opens once the window is loaded; a book dropped on it opens too.
+            this.Loaded += Window_Loaded;
+            this.Drop += OnDrop;
         }
 
         #endregion Constructors
@@ -294,10 +297,10 @@ namespace GarbeLia.Core.Viewer
 
         private bool IsReadingLimitExpired(string path)
         {
-            int programId = ViewModelLocator.GetViewerLibraryRepository().GetProgramId(path);
+            int programId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(path);
             if (programId > 0)
             {
-                LibraryProgramDetailWrapper detail = ViewModelLocator.GetViewerLibraryRepository().GetProgramDetail(programId);
+                LibraryProgramDetailWrapper detail = ViewModelLocator.GetViewerLibraryRepository().GetLibraryProgramDetail(programId);
                 if (detail != null)
                 {
                     // A book is checked only when it has a notification date or a limit. With a

@@ -8,5 +8,9 @@ namespace GarbeLia.Two.Business
 	public interface ILCRepository
 	{
 		void Authenticate(string id, string userName, SecureString password);
+
+		SecureString LoadPassword(string id, string userName);
+
+		void RemoveLicense(string id, string userName);
 	}
 }

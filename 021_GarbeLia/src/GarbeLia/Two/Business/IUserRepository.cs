@@ -21,8 +21,7 @@ namespace GarbeLia.Two.Business
 		void SetDeleteFlag(bool deleteFlag);
 		bool IsEnabled();
 		void SetEnabled(bool enabled);
-		bool IsActive();
-		void SetActive(bool active);
+		bool NeverShowConfirmUpdateApp { get; set; }
 		bool IsVerified();
 		void SetVerified(bool verified);
 		bool IsSubscribed();
@@ -52,10 +51,10 @@ namespace GarbeLia.Two.Business
 		bool AllowPush();
 		void SetShowPageNumber(bool showPageNumber);
 		bool AllowSharing();
-		void SetExtraOption(bool extraOption);
+		void SetLastDatetimeVisible(bool extraOption);
 		bool ShowPageNumber();
 		void SetEnableBookmarks(bool enableBookmarks);
-		bool ExtraOption();
+		bool FileSizeVisible { get; }
 		void SetEnableAnnotations(bool enableAnnotations);
 		bool EnableBookmarks();
 		void SetSyncEnabled(bool syncEnabled);
@@ -73,5 +72,6 @@ namespace GarbeLia.Two.Business
 		/// </summary>
 		void GetLoginInfo(out string id, out SecureString password);
 		void SetPassword(string id, SecureString password);
+		string DownloadDirectory { get; }
 	}
 }

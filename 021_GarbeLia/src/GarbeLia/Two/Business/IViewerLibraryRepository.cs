@@ -9,5 +9,7 @@ namespace GarbeLia.Two.Business
 		/// Maps a key to the numeric library id.
 		/// </summary>
 		int FindLibraryId(string key);
+
+		Info.GarbeLia.Database.LibraryProgramDetailWrapper GetLibraryProgramDetail(int bookId);
 	}
 }

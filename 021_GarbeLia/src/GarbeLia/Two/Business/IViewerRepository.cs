@@ -41,5 +41,19 @@ namespace GarbeLia.Two.Business
 		bool ImportBookmark(string zenkanPath, string bookFullPath, int viewerSetting_id);
 
 		bool CloseBook(int cloudId);
+
+		AnnotationWrapper[] GetAnnotationArray(int bookId);
+
+		AnnotationWrapper[] GetBookmarkArray(int bookId);
+
+		ReadingWrapper GetReadingInfo(int bookId);
+
+		bool DeleteAnnotation(int annotationId);
+
+		bool DeleteBookmark(int bookmarkId);
+
+		BookAuthorAndPublisherWrapper GetBookAuthorAndPublisher(int bookId);
+
+		bool UpdateLastIndex(int bookId, long lastIndex);
 	}
 }

@@ -8,18 +8,16 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
-using Dalneto.Utils.Env;
 using Dalneto.Utils.Diagnostics;
 using ns = GarbeLia.Core.Common.Configs.Application;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
 using Info.GarbeLia.Database;
 using GarbeLia.Two.ViewModel;
-using GarbeLia.Two.View;
 
 namespace GarbeLia.Two.Business
 {
-    public sealed class UserRepository : RepositoryBase, IUserRepository
+    public sealed class UserRepository : AppInitializerBase, IUserRepository
     {
         private object _lockLoginUserName = new object();
         private object _lockMachineId = new object();
@@ -37,6 +35,13 @@ namespace GarbeLia.Two.Business
         /// database writes themselves run later on the thread pool.
         /// </summary>
         private static object _writeLock = new object();
+
+        /// <summary>
+        /// Setting keys: USER_LAST holds the key of the last stored user, whose record lies under
+        /// USER_PREFIX plus the hashed login ID.
+        /// </summary>
+        private const string USER_LAST = "UserLast";
+        private const string USER_PREFIX = "User";
 
         public UserRepository(string This)
             : base()
@@ -112,7 +117,7 @@ namespace GarbeLia.Two.Business
         {
             User user = GetUser(ToHashValue(loginData.UserName, USER_PREFIX));
             user.LoginId = loginData.UserName;
-            user.MemberId = loginData.DummyMemberID;
+            user.MemberId = loginData.DeviceId;
             user.Password = ToSecureStringWithAES(securePassword);
             SetUser(user);
             user = null;
@@ -139,8 +144,8 @@ namespace GarbeLia.Two.Business
                 {
                     AccountSession.AccountCredentials ret = new AccountSession.AccountCredentials();
                     ret.UserName = user.LoginId;
-                    ret.DummyMemberID = ViewModelLocator.GetMainViewModel().GetUserName();
-                    ret.OwnLibraryID = ViewModelLocator.GetMainViewModel().ClearAssertionId();
+                    ret.DeviceId = ViewModelLocator.GetMainViewModel().GetUserName();
+                    ret.SessionKey = ViewModelLocator.GetMainViewModel().GetAssertionId();
                     return ret;
                 }
                 else
@@ -162,7 +167,7 @@ namespace GarbeLia.Two.Business
                     {
                         AccountSession.AccountCredentials ret = new AccountSession.AccountCredentials();
                         ret.UserName = user.LoginId;
-                        ret.DummyMemberID = user.MemberId;
+                        ret.DeviceId = user.MemberId;
                         return ret;
                     }
                 }

@@ -3,7 +3,7 @@ using System;
 using GarbeLia.Two.Model;
 
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace GarbeLia.Two.ViewModel
 {
@@ -158,7 +158,7 @@ namespace GarbeLia.Two.ViewModel
 
 		static private String GetBusinessRepositoryID()
 		{
-			return AccountSession.CreateCredentials().GetIdentifier();
+			return AccountSession.CreateCredentials().DeviceId;
 		} // end of GetBusinessRepositoryID()
 	}
 }

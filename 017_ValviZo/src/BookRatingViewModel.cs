@@ -7,13 +7,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Text;
-using GarbeLia.Core.Webservice.Store;
-using GarbeLia.Core.Webservice.Security;
-using GarbeLia.Core.Webservice.BookConfig;
-using GarbeLia.Dto.MyLibrary;
 using GarbeLia.Two.ViewModel;
 using GarbeLia.Properties;
-using GarbeLia.Core.Webservice;
 
 /// <summary>
 /// ユーザー評価情報クラス
@@ -53,7 +48,7 @@ public sealed partial class BookRatingViewModel : ValviZo.ViewModelBase
             return;
         }
 
-        BookWrapper bookWrapper = ViewModelLocator.GetViewerLibraryRepository().GetBooksRowFromBookId(m_nBookId);
+        BookWrapper bookWrapper = ViewModelLocator.GetViewerLibraryRepository().GetBookInformation(m_nBookId);
         // The stored rate uses a doubled scale; halving maps it to 0-5 stars.
         SetRating(bookWrapper.rate / 2);
         RateDate = GetRating();
@@ -96,11 +91,11 @@ public sealed partial class BookRatingViewModel : ValviZo.ViewModelBase
 
         // Both lookups start in parallel with the local save; their Result calls below block until
         // each finishes.
-        Task<string> storeItemDetailUrlTask = Task.Factory.StartNew(() => ViewModelLocator.BookConfigServiceSingleton.GetStoreItemDetailUrl(bookId));
+        Task<string> storeItemDetailUrlTask = Task.Factory.StartNew(() => ViewModelLocator.GetViewerRepository().GetStoreItemDetailUrl(ViewModelLocator.GetViewerCommonRepository().GetItemId(bookId)));
 
-        Task<string> itemIdTask = Task.Factory.StartNew(() => ViewModelLocator.GetViewerRepository().GetBookAuthorAndPublisher(bookId).ITEMID);
+        Task<string> itemIdTask = Task.Factory.StartNew(() => ViewModelLocator.GetViewerCommonRepository().GetItemId(bookId));
 
-        ViewModelLocator.GetViewerLibraryRepository().EntryBookRatings(bookId, tempRate, null, 0);
+        ViewModelLocator.GetViewerLibraryRepository().HasLibraryItem(bookId, tempRate, null, 0);
         PostRating(bookId, tempRate);
 
         //評価情報を登録
@@ -119,7 +114,7 @@ public sealed partial class BookRatingViewModel : ValviZo.ViewModelBase
     public void Tweet()
     {
         int bookId = Convert.ToInt32(m_nBookId);
-        string bookName = ViewModelLocator.GetViewerCommonRepository().getBooksName(bookId);
+        string bookName = ViewModelLocator.GetViewerCommonRepository().GetViewerPath(bookId);
 
         // Titles longer than 40 characters are cut to 40 and given an ellipsis.
         if (40 < bookName.Length)
@@ -131,7 +126,7 @@ public sealed partial class BookRatingViewModel : ValviZo.ViewModelBase
             AppConstants.GetViewerCode(),
             AppConstants.GetViewerPassword());
 
-        var storeItemDetailUrl = ViewModelLocator.GetViewerCommonRepository().getEvaluationUrl(bookId);
+        var storeItemDetailUrl = ViewModelLocator.GetViewerCommonRepository().GetItemId(bookId);
 
         if (!string.IsNullOrEmpty(storeItemDetailUrl))
         {
@@ -144,7 +139,7 @@ public sealed partial class BookRatingViewModel : ValviZo.ViewModelBase
         // The whole text is URL-encoded because it is appended to the blog-input URL as a query
         // value.
         strText = Uri.EscapeDataString(strText);
-        BrowserLauncher.Start(AppConstants.GetBlogInputUrl() + strText);
+        BrowserLauncher.OpenInBrowser(AppConstants.GetBlogInputUrl() + strText);
     }
 
     private bool TweetMyReviewLock()

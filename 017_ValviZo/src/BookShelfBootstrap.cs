@@ -5,12 +5,8 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using GarbeLia.Two.ViewModel;
-using GarbeLia.Utils;
-using Info.GarbeLia.BookshelfOperation;
 using Info.GarbeLia.Database;
-using Info.GarbeLia.Profile;
 using Info.GarbeLia.Service;
-using Info.Utils;
 using Microsoft.Win32;
 using Dalneto.Utils.Diagnostics;
 
@@ -278,8 +274,8 @@ public sealed class BookShelfBootstrap : DatabaseGuardBase
         NetConfigWrapper.ApiVersionSendSecretBookshelfResetMail = AppConstants.GetApiVersionSendSecretBookshelfResetMail();
 
         // Machine id and name come from the same singleton instance.
-        NetConfigWrapper.MachineId = Machine.GetInstance().Id;
-        NetConfigWrapper.MachineName = Machine.GetInstance().Name;
+        NetConfigWrapper.MachineId = MachineIdentity.GetInstance().Id;
+        NetConfigWrapper.MachineName = MachineIdentity.GetInstance().Name;
 
         // ブックの紙書籍WebカートURL取得
         NetConfigWrapper.ApiVersionGetBookWebCartUrl = AppConstants.GetApiVersionGetBookWebCartUrl();

@@ -1,6 +1,6 @@
 using System.Windows.Media;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
-using ValviZo.ViewerWindow;
+using static ValviZo.ViewerWindow;
 using GarbeLia.Properties;
 using System.Windows.Input;
 using ViewerSDK;

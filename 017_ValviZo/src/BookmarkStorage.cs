@@ -17,7 +17,7 @@ internal sealed class BookmarkStorage : IBookmarkStorage
 
     public BookmarkStorage(string url)
     {
-        m_nBookId = ViewModelLocator.GetViewerLibraryRepository().GetAndSetBookIdFromURL(url);
+        m_nBookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(url);
     }
 
     public bool CanSave
@@ -70,7 +70,7 @@ internal sealed class BookmarkStorage : IBookmarkStorage
             bookmarks.Add(new Bookmark
             {
                 BookmarkId = readingPosition.readingId,
-                Type = (short)Bookmark.BOOK_MARK_TYPE.OTHER,
+                Type = (short)Bookmark.BookmarkType.LastPage,
                 Title = StringResource.BOOKMARK_DEFAULT_TITLE,
                 CharacterIndex = readingPosition.lastIndex,
             });
@@ -92,7 +92,7 @@ internal sealed class BookmarkStorage : IBookmarkStorage
     {
         // OTHER-type bookmarks hold the reading position; it is written to the book record and no
         // bookmark row is created, so -1 is returned.
-        if (Bookmark.BOOK_MARK_TYPE.OTHER == (Bookmark.BOOK_MARK_TYPE)bookmark.Type)
+        if (Bookmark.BookmarkType.LastPage == (Bookmark.BookmarkType)bookmark.Type)
         {
             this.UpdateReadingPosition(bookmark);
             return -1;
@@ -117,7 +117,7 @@ internal sealed class BookmarkStorage : IBookmarkStorage
     /// <param name="bookmark">ブックマーク情報</param>
     public void UpdateReadingPosition(Bookmark bookmark)
     {
-        if (Bookmark.BOOK_MARK_TYPE.OTHER != (Bookmark.BOOK_MARK_TYPE)bookmark.Type)
+        if (Bookmark.BookmarkType.LastPage != (Bookmark.BookmarkType)bookmark.Type)
         {
             return;
         }

@@ -18,7 +18,7 @@ sealed partial class BookmarkStorage2 : IAnnotationStorage {
     private int _contentId = -1;
 
     public BookmarkStorage2(string contendId) {
-        _contentId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().ContentSynchroServiceFromGET(contendId);
+        _contentId = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(contendId);
     }
 
     public bool CanSave {
@@ -30,7 +30,7 @@ sealed partial class BookmarkStorage2 : IAnnotationStorage {
         var list = new List<Bookmark>();
         if (_contentId == -1)
             return list;
-        var bookmarkList = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().AnnotationInformationContentId(_contentId);
+        var bookmarkList = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetAnnotationArray(_contentId);
         if (bookmarkList != null) {
             foreach (var bm in bookmarkList) {
                 var color0 = ARGBColorUtil.Parse(bm.markColor, ResourceStrings.LoadString(1043342439));
@@ -55,7 +55,7 @@ sealed partial class BookmarkStorage2 : IAnnotationStorage {
                     b.GraffitiAnnotation.graffitiId = bm.graffiti.graffitiId;
                     b.GraffitiAnnotation.lastDate = bm.graffiti.lastDate;
                     b.GraffitiAnnotation.jsonVersion = bm.graffiti.jsonVersion;
-                    b.GraffitiAnnotation.lineWidth = bm.graffiti.lineWidth;
+                    b.GraffitiAnnotation.lineWidth = (GraffitiLineWidth)bm.graffiti.lineWidth;
 
                     List<GraffitiLine> lines = new List<GraffitiLine>();
                     
@@ -105,6 +105,6 @@ sealed partial class BookmarkStorage2 : IAnnotationStorage {
     }
 
     public void Remove(Bookmark bookmark) {
-        GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().AnnotationInformationDelete(bookmark.AnnotationIndex);
+        GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().DeleteAnnotation(bookmark.AnnotationIndex);
     }
 }

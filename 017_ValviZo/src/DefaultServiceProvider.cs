@@ -15,6 +15,15 @@ internal sealed class DefaultServiceProvider : GarbeLia.Core.App.DataAccess.Serv
     public ILicenseService LicenseService
     {
         // The license service is created on first access and reused afterwards.
-        get { return _licenseService ?? (_licenseService = new ViewerLicenceServiceImplementation()); }
+        get { return _licenseService ?? (_licenseService = new LicenseService()); }
     }
+
+    /// <summary>
+    /// The viewer uses the license service only; it has no login, rights or update-check service.
+    /// </summary>
+    public ILoginService LoginService { get { return null; } }
+
+    public IRightsService RightsService { get { return null; } }
+
+    public IUpdateCheckService UpdateCheckService { get { return null; } }
 }

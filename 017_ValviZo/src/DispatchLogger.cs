@@ -6,38 +6,38 @@ internal sealed partial class DispatchLogger
 	public static void LogDebug(string message)
 	{
 		// Each logger captures its arguments in a closure object and hands the closure's method to
-		// UiScheduler.ug as an Action.
-		UiScheduler.ug(new Action(new DebugClosure { Message = message }.RunDebug));
+		// UiScheduler.Post as an Action.
+		UiScheduler.Post(new Action(new DebugClosure { Message = message }.RunDebug));
 	}
 
 	public static void LogError(string message)
 	{
-		UiScheduler.ug(new Action(new ErrorClosure { Message = message }.RunError));
+		UiScheduler.Post(new Action(new ErrorClosure { Message = message }.RunError));
 	}
 
 	public static void LogDebugWith(string message, object argument)
 	{
-		UiScheduler.ug(new Action(new DebugWithClosure { Message = message, Argument = argument }.RunDebugWith));
+		UiScheduler.Post(new Action(new DebugWithClosure { Message = message, Argument = argument }.RunDebugWith));
 	}
 
 	public static void LogErrorWith(string message, object argument)
 	{
-		UiScheduler.ug(new Action(new ErrorWithClosure { Message = message, Argument = argument }.RunErrorWith));
+		UiScheduler.Post(new Action(new ErrorWithClosure { Message = message, Argument = argument }.RunErrorWith));
 	}
 
 	public static void LogWarning(string message)
 	{
-		UiScheduler.ug(new Action(new WarningClosure { Message = message }.RunWarning));
+		UiScheduler.Post(new Action(new WarningClosure { Message = message }.RunWarning));
 	}
 
 	public static void LogRequest(WebRequest request)
 	{
-		UiScheduler.ug(new Action(new RequestDebugClosure { Request = request }.RunRequestDebug));
+		UiScheduler.Post(new Action(new RequestDebugClosure { Request = request }.RunRequestDebug));
 	}
 
 	public static void LogResponse(WebRequest request)
 	{
-		UiScheduler.ug(new Action(new RequestErrorClosure { Request = request }.RunRequestError));
+		UiScheduler.Post(new Action(new RequestErrorClosure { Request = request }.RunRequestError));
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ internal sealed partial class DispatchLogger
 
 	public static void LogException(Exception exception)
 	{
-		UiScheduler.ug(new Action(new ExceptionClosure { Error = exception }.RunException));
+		UiScheduler.Post(new Action(new ExceptionClosure { Error = exception }.RunException));
 	}
 
 	private sealed class ExceptionClosure

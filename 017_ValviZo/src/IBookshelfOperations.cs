@@ -15,7 +15,7 @@ internal interface IBookshelfOperations
 
     void UpdateBookshelf(int id, int[] values);
 
-    void RefreshBookshelf(int id);
+    void ReportProgress(int id);
 
     void UpdateBookshelf(int id, int value);
 

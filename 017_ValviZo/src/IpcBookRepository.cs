@@ -792,6 +792,7 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
     }
 
     public void NotifyStatus(string userId, bool isOnline) {
+        SessionHost.GetInstance().SetUserId(userId);
         LoginCore(userId, isOnline, true);
     }
 

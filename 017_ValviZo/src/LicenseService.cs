@@ -149,7 +149,7 @@ sealed class LicenseService : ILicenseService {
 
         using (var client = HttpRequestBase.Create(ResourceStrings.LoadString(1043345271), ServerEnvironment.GetInstance().GetLicenseHost())) {
             if (trialFlag == false) {
-                client.Add(ResourceStrings.LoadString(1043344788), SessionHost.GetCurrent().GetUserId());
+                client.Add(ResourceStrings.LoadString(1043344788), SessionHost.GetInstance().GetUserId());
             }    
             client.Add(ResourceStrings.LoadString(1043345185), contentId);
             client.Add(ResourceStrings.LoadString(1043345196), AppConstants.GetMachineUid());

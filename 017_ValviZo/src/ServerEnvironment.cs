@@ -14,6 +14,12 @@ internal sealed partial class ServerEnvironment {
     private ServerEnvironment() {
     }
 
+    private enum EnvironmentKind {
+        Local,
+        Staging,
+        Production
+    }
+
     /// <summary>
     /// Created on first use and then shared, so each cached host below is resolved once per
     /// process.

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using ValviZo;
-using ValviZo.ViewerWindow;
+using static ValviZo.ViewerWindow;
 
 internal sealed class TableOfContentsItemViewModel : ViewModelBase
 {

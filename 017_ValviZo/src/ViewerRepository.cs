@@ -145,7 +145,7 @@ public sealed class ViewerRepository : DatabaseGuardBase, IUiDispatcher, GarbeLi
     /// <returns>アノテーションID</returns>
     public int AddAnnotation(AnnotationWrapper aw)
     {
-        return Invoke<int>((() => m_db.addAnnotation(aw)));
+        return Invoke((() => m_db.addAnnotation(aw)));
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public sealed class ViewerRepository : DatabaseGuardBase, IUiDispatcher, GarbeLi
     {
         // Despite the method name, this calls updateBookmark, and the returned int is taken as the
         // bookmark's ID.
-        return Invoke<int>((() => m_db.updateBookmark(aw)));
+        return Invoke((() => m_db.updateBookmark(aw)));
     }
 
     /// <summary>
@@ -423,6 +423,14 @@ public sealed class ViewerRepository : DatabaseGuardBase, IUiDispatcher, GarbeLi
             m_bookServiceWrapper = new BookServiceWrapper();
         }
         return m_bookServiceWrapper.registerBookRating(workId, reviewUrl, rate);
+    }
+
+    /// <summary>
+    /// グラフィティを書けるか: the book's information record must exist.
+    /// </summary>
+    public bool GraffitiExistsOrProtectionIsNotPermitted(int bookId)
+    {
+        return Invoke((() => m_db.checkJsonFile(bookId)));
     }
 
     /// <summary>

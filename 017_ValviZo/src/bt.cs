@@ -86,16 +86,16 @@ internal sealed partial class CommandLauncher {
 /// Command whose CanExecuteChanged is raised only by RaiseCanExecuteChanged, never by WPF's
 /// CommandManager, so bound controls re-query only when that method is called.
 /// </summary>
-public sealed class RelayCommand2: ICommand {
+public sealed class RelayCommand3: ICommand {
 	private Action _execute;
 	private Func<bool> _canExecute;
 	public event EventHandler CanExecuteChanged;
 
-	public RelayCommand2(Action execute) {
+	public RelayCommand3(Action execute) {
 		this._execute = execute;
 	}
 
-	public RelayCommand2(Action execute, Func<bool> canExecute) {
+	public RelayCommand3(Action execute, Func<bool> canExecute) {
 		this._execute = execute;
 		this._canExecute = canExecute;
 	}
@@ -125,19 +125,19 @@ public sealed class RelayCommand2: ICommand {
 /// The parameter is cast straight to T, so a parameter of another type throws InvalidCastException,
 /// and null throws when T is a value type.
 /// </summary>
-public sealed class ParameterizedRelayCommand<T> : ICommand
+public sealed class GenericRelayCommand<T> : ICommand
 {
 	private Action<T> _execute;
 	private Func<T, bool> _canExecute;
 	public event EventHandler CanExecuteChanged;
 
-	public ParameterizedRelayCommand(Action<T> execute)
+	public GenericRelayCommand(Action<T> execute)
 	{
 		this._execute = execute;
 	}
 
 
-	public ParameterizedRelayCommand(Action<T> execute, Func<T, bool> canExecute)
+	public GenericRelayCommand(Action<T> execute, Func<T, bool> canExecute)
 	{
 		this._execute = execute;
 		this._canExecute = canExecute;
@@ -488,9 +488,9 @@ internal sealed class FileSettingStorage : ISettingStorage {
 		}
 
 		if (viewerSetting != null) {
-			int num = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(this.BookPath);
+			int num = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(this.BookPath);
 			if (-1 != num) {
-				var reading = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().Read(num);
+				var reading = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().GetReadingInfo(num);
 				// A stored page-turn direction overrides the file's text direction. L2R gives 2,
 				// R2L gives 1, and any other known value gives 0. Unknown leaves the loaded value
 				// unchanged.
@@ -531,9 +531,9 @@ internal sealed class FileSettingStorage : ISettingStorage {
 				if (fs.Length > 0) {
 					var serializer = new System.Xml.Serialization.XmlSerializer(typeof(SettingXml));
 					var setting = (SettingXml)serializer.Deserialize(fs);
-					SpacingLevel level = SpacingLevel.Smallest;
+					SpacingLevel level = SpacingLevel.Small;
 					// A line-spacing number that is not defined in SpacingLevel falls back to
-					// Smallest.
+					// Small.
 					if (Enum.IsDefined(typeof(SpacingLevel), setting.lineSpacing)) {
 						level = (SpacingLevel)setting.lineSpacing;
 					}
@@ -590,9 +590,9 @@ internal sealed class FileSettingStorage : ISettingStorage {
 					break;
 			}
 
-			int num = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().GetBookId(this.BookPath);
+			int num = GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(this.BookPath);
 			if (-1 != num) {
-				GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().Write(num, turning);
+				GarbeLia.Two.ViewModel.ViewModelLocator.GetViewerRepository().SetTurningType(num, turning);
 			}
 
 			var setting_info = new SettingXml() {
@@ -664,7 +664,7 @@ internal sealed class FileSettingStorage : ISettingStorage {
 
 				PageBright bright;
 				if (!Enum.TryParse(setting.pageBright.ToString(), out bright)) {
-					bright = PageBright.Normal;
+					bright = PageBright.Standard;
 				}
 
 				return new CommonSetting() {
@@ -702,11 +702,11 @@ internal sealed class FileSettingStorage : ISettingStorage {
 		switch (transition) {
 			case PageTransition.None:
 			case PageTransition.Slide:
-			case PageTransition.Blind:
+			case PageTransition.Roll:
 				effect = PageEffect.None;
 				break;
 			case PageTransition.Curl:
-				effect = PageEffect.Cr2;
+				effect = PageEffect.UseShadow;
 				break;
 		}
 
@@ -761,12 +761,12 @@ internal sealed class LicenseRepository : DatabaseGuardBase, GarbeLia.Two.Busine
 	                    };
 
 	public LicenseRepository(string hash, MachineIdProvider getRandomString) {
-		DatabaseGuardBase.WriteEnter();
+		DatabaseGuardBase.BeginAccess();
 		if (LicenseDatabase == null) {
 			_getRandomString = getRandomString;
 			LicenseDatabase = new LicenseDatabaseWrapper(hash);
 		}
-		DatabaseGuardBase.WriteExit();
+		DatabaseGuardBase.EndAccess();
 	}
 
 	private static object _lock = new object();
@@ -789,7 +789,7 @@ internal sealed class LicenseRepository : DatabaseGuardBase, GarbeLia.Two.Busine
 	}
 
 	public SecureString LoadSecret(string keyid, string keyname) {
-		DatabaseGuardBase.WriteEnter();
+		DatabaseGuardBase.BeginAccess();
 
 		SecureString ss = null;
 
@@ -860,7 +860,7 @@ internal sealed class LicenseRepository : DatabaseGuardBase, GarbeLia.Two.Busine
 
 
 
-		DatabaseGuardBase.WriteExit();
+		DatabaseGuardBase.EndAccess();
 		return ss;
 	}
 
@@ -912,7 +912,7 @@ internal sealed class LicenseRepository : DatabaseGuardBase, GarbeLia.Two.Busine
 			Marshal.ZeroFreeBSTR(converted);
 		}
 
-		ExecuteDatabse(() => LicenseDatabase.saveLicenseWrapper(keyid, skeyname, skeyid, skeyvalue));
+		RunGuarded(() => LicenseDatabase.saveLicenseWrapper(keyid, skeyname, skeyid, skeyvalue));
 	}
 
 	public void DeleteSecret(string keyid, string keyname) {
@@ -920,7 +920,7 @@ internal sealed class LicenseRepository : DatabaseGuardBase, GarbeLia.Two.Busine
 		keyname = keyname ?? String.Empty;
 		keyname = keyname + _getRandomString();
 
-		ExecuteDatabse(() => {
+		RunGuarded(() => {
 			LicenseDatabase.deleteLicenseWrapper(keyid, keyname);
 		});
 	}

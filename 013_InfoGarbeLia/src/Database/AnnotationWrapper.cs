@@ -14,5 +14,6 @@ namespace Info.GarbeLia.Database
 		public string comment;
 		public string markColor;
 		public string updateDate;
+		public GraffitiAnnotationWrapper graffiti;
 	}
 }

@@ -3,9 +3,8 @@ using System.Linq.Expressions;
 using System.Windows.Input;
 using System.Windows.Media;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
-using Dalneto.Controls.ComponentModel;
 using ViewerSDK;
-using Windows = ViewerWindow.ViewerWindowViewModel;
+using Windows = ValviZo.ViewerWindow.ViewerWindowViewModel;
 
 namespace ValviZo
 {
@@ -282,13 +281,13 @@ namespace ValviZo
 
         public ICommand AnnnotationPresentColorCommand
         {
-            get { return this._annnotationPresentColorCommand ?? (this._annnotationPresentColorCommand = new ActionCommand(AnnotationPresentColorExecute)); }
+            get { return this._annnotationPresentColorCommand ?? (this._annnotationPresentColorCommand = new RelayCommand3(AnnotationPresentColorExecute)); }
         }
 
         private ICommand _annnotationBeforeColorCommand = null;
         public ICommand AnnnotationBeforeColorCommand
         {
-            get { return this._annnotationBeforeColorCommand ?? (this._annnotationBeforeColorCommand = new ActionCommand(AnnotationBeforeColorExecute)); }
+            get { return this._annnotationBeforeColorCommand ?? (this._annnotationBeforeColorCommand = new RelayCommand3(AnnotationBeforeColorExecute)); }
         }
 
         private ICommand _annnotationTypeCommand = null;
@@ -302,14 +301,14 @@ namespace ValviZo
 
         public ICommand SaveCommand
         {
-            get { return this._saveCommand ?? (this._saveCommand = new ActionCommand(SaveExecute)); }
+            get { return this._saveCommand ?? (this._saveCommand = new RelayCommand3(SaveExecute)); }
         }
 
         private ICommand _cancelCommand = null;
 
         public ICommand CloseCommand
         {
-            get { return this._cancelCommand ?? (this._cancelCommand = new ActionCommand(CancelExecute)); }
+            get { return this._cancelCommand ?? (this._cancelCommand = new RelayCommand3(CancelExecute)); }
         }
 
         /// <summary>

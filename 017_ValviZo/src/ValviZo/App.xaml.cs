@@ -33,6 +33,10 @@ namespace ValviZo
             // repository to be created at startup.
             IpcBookRepository.StartHost();
             ViewModelLocator.GetIpcRepository();
+
+            // The book guide of this viewer is served to other viewers over IPC.
+            RemotingChannelSetup.RegisterServerChannel();
+            BorderWindow.Open();
         }
 
         protected override void OnExit(ExitEventArgs e)

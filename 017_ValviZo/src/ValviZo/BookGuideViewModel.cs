@@ -1,11 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using GarbeLia.Core.Web.Protocol;
-using GarbeLia.Dto;
-using Info.GarbeLia.Contents;
 using Info.GarbeLia.Database;
-using Info.Utils;
-using log4net;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -113,19 +108,19 @@ namespace ValviZo
 		{
 			bool bAllow = false;
 
-			if(false == Info.UI.Resource.TypedResource.Env.IsNetConnected) 
+			if(false == SessionHost.GetInstance().IsConnected()) 
 			{
 				bookId = -1;
 				return false;
 			}
 
-			bookId = ViewModelLocator.Instance.GetBookId(contentFilePath);
+			bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(contentFilePath);
 			if (bookId < 0)
 			{
 				return false;
 			}
 
-			CLI_LOCAL_PURCHASE_TYPE purchaseType = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.Instance.GetPurchaseType(bookId);
+			CLI_LOCAL_PURCHASE_TYPE purchaseType = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.GetViewerLibraryRepository().GetPurchaseDeviceType(bookId);
 			if (
 				purchaseType == CLI_LOCAL_PURCHASE_TYPE.NONE_SAMPLE
 				|| purchaseType == CLI_LOCAL_PURCHASE_TYPE.ALREADY_EXPIRED
@@ -183,7 +178,7 @@ namespace ValviZo
 
 			// Same purchase-type rule as AllowToShowBookGuide; blocked titles never start the info
 			// lookup and leave the primary button disabled.
-			CLI_LOCAL_PURCHASE_TYPE purchaseType = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.Instance.GetPurchaseType(_bookId);
+			CLI_LOCAL_PURCHASE_TYPE purchaseType = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.GetViewerLibraryRepository().GetPurchaseDeviceType(_bookId);
 			if (
 				purchaseType == CLI_LOCAL_PURCHASE_TYPE.NONE_SAMPLE
 				|| purchaseType == CLI_LOCAL_PURCHASE_TYPE.ALREADY_EXPIRED
@@ -218,7 +213,7 @@ namespace ValviZo
             }
 
 			string strErrCommon = string.Empty;
-			CLI_API_ERRORCODE status = ViewModelLocator.GetShellViewModel().HandleApiError(out strErrCommon);
+			CLI_API_ERRORCODE status = ViewModelLocator.GetShellViewModel().Login(out strErrCommon);
             #endregion
 
             // Every status ends in the same generic message with the numeric error code; the
@@ -604,7 +599,7 @@ namespace ValviZo
 				int errorProgress = 0;
 				int nTime = 0;
 				string lastNextTitlePath = string.Empty;
-				Dalneto.Utils.Net.DownloadTask.DownloadState state = Dalneto.Utils.Net.DownloadTask.DownloadState.NOT_READY;
+				Dalneto.Utils.Net.DownloadTask.DownloadState state = Dalneto.Utils.Net.DownloadTask.DownloadState.Ready;
 
 				bool bCompleteCheck = true;
 
@@ -623,11 +618,11 @@ namespace ValviZo
 
 					switch (state)
 					{
-						case Dalneto.Utils.Net.DownloadTask.DownloadState.COMPLETED:
+						case Dalneto.Utils.Net.DownloadTask.DownloadState.Completed:
 							bCompleteCheck = false;
 							break;
 
-						case Dalneto.Utils.Net.DownloadTask.DownloadState.CANCELED:
+						case Dalneto.Utils.Net.DownloadTask.DownloadState.Canceled:
 							{
 								++errorProgress;
 								if(5 < errorProgress)
@@ -637,8 +632,7 @@ namespace ValviZo
 							}
 							break;
 
-						case Dalneto.Utils.Net.DownloadTask.DownloadState.STREAM_ERROR:
-						case Dalneto.Utils.Net.DownloadTask.DownloadState.ERROR:
+						case Dalneto.Utils.Net.DownloadTask.DownloadState.Error:
 							{					
 								bCompleteCheck = false;
 							}
@@ -701,7 +695,7 @@ namespace ValviZo
 
 			Task.Factory.StartNew(() =>
 			{
-				int programId = _cnt.programId;
+				string programId = _cnt.programId;
 				WindowHelper.GoToStoreWithNextTitle(programId, true);
 			});
 		}
@@ -716,7 +710,7 @@ namespace ValviZo
 			bool bOnline = SessionHost.GetInstance().IsConnected();
 
 			string strErrCommon = string.Empty;
-			CLI_API_ERRORCODE status = ViewModelLocator.GetShellViewModel().HandleApiError(out strErrCommon);
+			CLI_API_ERRORCODE status = ViewModelLocator.GetShellViewModel().Login(out strErrCommon);
 
 			try
 			{

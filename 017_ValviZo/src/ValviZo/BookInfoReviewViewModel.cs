@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Command;
 using System;
 using System.Windows.Input;
 using GarbeLia.Two.ViewModel;
-using Info.GarbeLia.Contents;
 
 namespace ValviZo
 {
@@ -58,10 +57,10 @@ namespace ValviZo
 			// The stored and sent value is twice the star rating, e.g. 4 stars sends 8.
 			int bookId2 = _praivm.GetRating() * 2;
 
-			string packageId = ViewModelLocator.GetViewerCommonRepository().GetPackageId(_bookId1);
-			string eucContentsId = ViewModelLocator.GetViewerCommonRepository().GetContentsId(_bookId1);
+			string packageId = ViewModelLocator.GetViewerCommonRepository().GetViewerName(_bookId1);
+			string eucContentsId = ViewModelLocator.GetViewerCommonRepository().GetItemId(_bookId1);
 
-			ViewModelLocator.GetViewerLibraryRepository().UpdateUserRating(_bookId1, bookId2, null, 0);
+			ViewModelLocator.GetViewerLibraryRepository().HasLibraryItem(_bookId1, bookId2, null, 0);
 
 			DoReviewRequest(_bookId1, bookId2);
 			DoReviewRequest(packageId, eucContentsId, bookId2);
@@ -83,7 +82,7 @@ namespace ValviZo
 			{
 				return;
 			}
-			ViewModelLocator.GetViewerRepository().BookToBookReviewAndWriteWithNoStoreInfo(packageId, contentsId, reviewPoint);
+			ViewModelLocator.GetViewerRepository().UpdateBookInfo(packageId, contentsId, reviewPoint);
 		}
 		#region PUBLIC METHODS
 		public BookRatingViewModel GuideReadModel

@@ -12,7 +12,7 @@ using GalaSoft.MvvmLight.Command;
 using GarbeLia.Two.ViewModel;
 using ViewerSDK;
 using Info.GarbeLia.Database;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows.Threading;
 
 namespace ValviZo {
@@ -50,7 +50,7 @@ namespace ValviZo {
 
             // The local detail is read synchronously before the store lookup starts, so the
             // properties that only read BookDetail work as soon as the constructor returns.
-            this.BookDetail = ViewModelLocator.GetViewerLibraryRepository().__n7ed6558a243a61e05ff1c7b1(this._bookId);
+            this.BookDetail = ViewModelLocator.GetViewerLibraryRepository().GetLibraryProgramDetail(this._bookId);
             this.Init();
         }
 
@@ -269,8 +269,8 @@ namespace ValviZo {
         /// </summary>
         public long Rate {
             set {
-                string book_uuid = ViewModelLocator.GetViewerCommonRepository().__n9d73f44afb48fedfc0f1e7d4(this._bookId);
-                this._rate = ViewModelLocator.GetViewerRepository().__n9f31e5070ac23d1ea8b811f4(book_uuid);
+                string book_uuid = ViewModelLocator.GetViewerCommonRepository().GetItemId(this._bookId);
+                this._rate = ViewModelLocator.GetViewerRepository().GetBookRating(book_uuid);
                 this.RaisePropertyChanged(() => this.Rate);
             }
             get {
@@ -278,8 +278,8 @@ namespace ValviZo {
                 // repositories and nothing is cached.
                 if (this._rate < 0) {
                     //レートを読み込み
-                    string book_uuid = ViewModelLocator.GetViewerCommonRepository().__n9d73f44afb48fedfc0f1e7d4(this._bookId);
-                    return ViewModelLocator.GetViewerRepository().__n9f31e5070ac23d1ea8b811f4(book_uuid);
+                    string book_uuid = ViewModelLocator.GetViewerCommonRepository().GetItemId(this._bookId);
+                    return ViewModelLocator.GetViewerRepository().GetBookRating(book_uuid);
                 }
                 return this._rate;
             }
@@ -333,9 +333,9 @@ namespace ValviZo {
             // Runs on a thread-pool thread, so StoreDetail is set and the Thumbnail notification
             // is raised off the UI thread.
             try {
-                string contentFilePath = ViewModelLocator.GetViewerCommonRepository().__n9d73f44afb48fedfc0f1e7d4(this._bookId);
-                string iuuid = ViewModelLocator.GetViewerCommonRepository().__n942d5a6d0e7c459e28597969(this._bookId);
-                var bookArray = ViewModelLocator.GetViewerRepository().__n9f31e5070ac23d1ea8b811f4(iuuid);
+                string contentFilePath = ViewModelLocator.GetViewerCommonRepository().GetItemId(this._bookId);
+                string iuuid = ViewModelLocator.GetViewerCommonRepository().GetViewerLanguage(this._bookId);
+                var bookArray = ViewModelLocator.GetViewerRepository().GetBibliography(iuuid);
                 foreach (ProgramWrapper book in bookArray) {
                     // The content path is compared with the first item ID of each store record.
                     // The first match wins and ends the loop. A record with an empty itemArray
@@ -360,14 +360,14 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowStorePageCommand {
             get {
-                return this.showStorePageCommand ?? (this.showStorePageCommand = new ActionCommand(
+                return this.showStorePageCommand ?? (this.showStorePageCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowStorePage();
                                                                }));
             }
         }
         void ShowStorePage() {
-            ProgramLauncher.tn(ViewModelLocator.GetViewerCommonRepository().__n32512248f034891b1d78217c(this._bookId), true);
+            WindowHelper.GoToStoreWithNextTitle(ViewModelLocator.GetViewerCommonRepository().GetItemId(this._bookId), true);
         }
 
         private RelayCommand<string> showAuthorSortCommand;
@@ -392,7 +392,7 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowPublisherSortCommand {
             get {
-                return this.showPublisherSortCommand ?? (this.showPublisherSortCommand = new ActionCommand(
+                return this.showPublisherSortCommand ?? (this.showPublisherSortCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowPublisherSort();
                                                                }));
@@ -409,7 +409,7 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowGenreSortCommand {
             get {
-                return this.showGenreSortCommand ?? (this.showGenreSortCommand = new ActionCommand(
+                return this.showGenreSortCommand ?? (this.showGenreSortCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowGenreSort();
                                                                }));
@@ -424,7 +424,7 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowReviewCommand {
             get {
-                return this.showReviewCommand ?? (this.showReviewCommand = new ActionCommand(
+                return this.showReviewCommand ?? (this.showReviewCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowReview();
                                                                }));
@@ -440,14 +440,14 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowTwieetCommand {
             get {
-                return this.showTwieetCommand ?? (this.showTwieetCommand = new ActionCommand(
+                return this.showTwieetCommand ?? (this.showTwieetCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowTwieet();
                                                                }));
             }
         }
         void ShowTwieet() {
-            string title = ViewModelLocator.GetViewerCommonRepository().__n9de6a7702e163ae82d0888c8(this._bookId);
+            string title = ViewModelLocator.GetViewerCommonRepository().GetViewerPath(this._bookId);
             // Titles longer than 40 characters are cut to 40 and given a suffix. For example, a
             // 55-character title keeps its first 40 characters plus the suffix.
             if (title.Length > 40)
@@ -455,10 +455,10 @@ namespace ValviZo {
             string message = string.Format(ResourceLocator.us(1043355093), title, LicenseChecker.pa(), LicenseChecker.pb());
 
             //購入書籍の場合、シリアルNo.ツイートする
-            string book_uuid = ViewModelLocator.GetViewerCommonRepository().__n9d73f44afb48fedfc0f1e7d4(this._bookId);
+            string book_uuid = ViewModelLocator.GetViewerCommonRepository().GetItemId(this._bookId);
             // The serial number is appended only when the book has a non-empty UUID.
             if (!string.IsNullOrEmpty(book_uuid)) {
-                string serialNo = ViewModelLocator.GetViewerRepository().__n9f31e5070ac23d1ea8b811f4(book_uuid);
+                string serialNo = ViewModelLocator.GetViewerRepository().GetStoreItemDetailUrl(book_uuid);
                 message += ResourceLocator.us(1043355060) + serialNo;
             }
 
@@ -467,7 +467,7 @@ namespace ValviZo {
             message = Encoding.UTF8.GetString(utf8Bytes);
             message = Uri.EscapeDataString(message);
 
-            BrowserLauncher.cmm(LicenseChecker.pd() + message);
+            BrowserLauncher.OpenInBrowser(LicenseChecker.pd() + message);
         }
 
         private ICommand showWikiCommand;
@@ -476,7 +476,7 @@ namespace ValviZo {
         /// </summary>
         public ICommand ShowWikiCommand {
             get {
-                return this.showWikiCommand ?? (this.showWikiCommand = new ActionCommand(
+                return this.showWikiCommand ?? (this.showWikiCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.ShowWki();
                                                                }));
@@ -492,7 +492,7 @@ namespace ValviZo {
 
             try {
                 //あくまで書名での検索が主な為、タイトルをハンドオーバー
-                ScriptRunner.akn().Exec(ResourceLocator.us(1043355456), author);
+                ScriptRunner.GetTextFunction().Exec(ResourceLocator.us(1043355456), author);
             } catch (ScriptExecException) {
             }
         }
@@ -503,7 +503,7 @@ namespace ValviZo {
         /// </summary>
         public ICommand CancelCommand {
             get {
-                return this.cancelCommand ?? (this.cancelCommand = new ActionCommand(
+                return this.cancelCommand ?? (this.cancelCommand = new RelayCommand3(
                                                                delegate() {
                                                                    this.Cancel();
                                                                }));
@@ -529,7 +529,7 @@ namespace ValviZo {
             // Both arguments are escaped separately. Uri.EscapeDataString throws on null, so
             // callers must pass string.Empty rather than null, as the author and publisher
             // commands do for the field they leave unused.
-            BrowserLauncher.cmm(ResourceLocator.us(1043355469) + Uri.EscapeDataString(author) + ResourceLocator.us(1043355621) + Uri.EscapeDataString(publisher));
+            BrowserLauncher.OpenInBrowser(ResourceLocator.us(1043355469) + Uri.EscapeDataString(author) + ResourceLocator.us(1043355621) + Uri.EscapeDataString(publisher));
         }
 
 
@@ -598,8 +598,8 @@ namespace ValviZo {
                 isRate = false;
                 return bookid;
             }
-            bookid = ViewModelLocator.GetViewerLibraryRepository().__n7ed6558a243a61e05ff1c7b1(contentFilePath);
-            var type = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.GetViewerLibraryRepository().__n7ed6558a243a61e05ff1c7b1(bookid);
+            bookid = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(contentFilePath);
+            var type = (CLI_LOCAL_PURCHASE_TYPE)ViewModelLocator.GetViewerLibraryRepository().GetPurchaseDeviceType(bookid);
             // Album, album-magazine and serial purchases cannot be rated. Every other purchase
             // type can.
             if (type == CLI_LOCAL_PURCHASE_TYPE.TYPE_ALBUM || type == CLI_LOCAL_PURCHASE_TYPE.TYPE_ALBUM_MAGAZINE || type == CLI_LOCAL_PURCHASE_TYPE.TYPE_SERIAL) {

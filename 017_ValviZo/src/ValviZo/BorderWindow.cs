@@ -4,12 +4,8 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Shell;
 using GalaSoft.MvvmLight;
-using GarbeLia.Core.App.IF;
 using GarbeLia.Properties;
-using GarbeLia.Two.View;
 using GarbeLia.Two.ViewModel;
-using zenlarenreader.CR;
-using OpenGlVersionLibrary;
 using ViewerSDK;
 
 namespace ValviZo {
@@ -17,7 +13,7 @@ namespace ValviZo {
     /// Window that switches between full screen, maximized and normal, saving and restoring its
     /// WindowChrome as it goes.
     /// </summary>
-    public class BorderWindow : ChromeWindow {
+    public partial class BorderWindow : ChromeWindow {
         public class BorderWindowViewModel : ViewModelBase {
             BorderWindow parent;
 
@@ -161,11 +157,11 @@ namespace ValviZo {
         }
 
         public ICommand CreateToggleFullScreenCommand() {
-            return _fullScreenCommand ?? (_fullScreenCommand = new ActionCommand(() => ExecuteFullScreen()));
+            return _fullScreenCommand ?? (_fullScreenCommand = new RelayCommand3(() => ExecuteFullScreen()));
         }
 
         public ICommand CreateWindowedCommand() {
-            return _restoreCommand ?? (_restoreCommand = new ActionCommand(() => ExecuteRestore()));
+            return _restoreCommand ?? (_restoreCommand = new RelayCommand3(() => ExecuteRestore()));
         }
 
         /// <summary>

@@ -1,7 +1,4 @@
 using GarbeLia.K.Models.Import;
-using GarbeLia.K.ViewModel;
-using GarbeLia.One;
-using GarbeLia.One.Models;
 using GarbeLia.Two.ViewModel;
 using System;
 using System.IO;
@@ -9,10 +6,7 @@ using System.Security;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Dalneto.Collections.Generic;
-using Dalneto.IO;
 using Dalneto.Utils.Diagnostics;
-using Dalneto.Utils.Log;
 
 using GarbeLia.Core.Ebook;
 using GarbeLia.Core.Ebook.Engine;
@@ -24,7 +18,6 @@ using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using ViewerSDK;
-using Info.Controls;
 using System.Windows.Shell;
 
 namespace ValviZo
@@ -311,7 +304,7 @@ namespace ValviZo
     /// </returns>
     private bool IsReadingLimitExpired(string filePath)
     {
-      var libId = ViewModelLocator.GetViewerLibraryRepository().IsLibraryContains(filePath);
+      var libId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(filePath);
       if (libId > 0)
       {
         var book = ViewModelLocator.GetViewerLibraryRepository().GetLibraryProgramDetail(libId);

@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using GarbeLia.Two.ViewModel;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight;
 using Dalneto.Utils;
 
@@ -17,11 +17,11 @@ namespace ValviZo
 {
     public partial class MainWindow : ViewerWindow
     {
-        public BaseWindow _basewin;
+        public BorderWindow _basewin;
 
         public string[] fileNames;
 
-        public MainWindow(BaseWindow basewin)
+        public MainWindow(BorderWindow basewin)
         {
             // In the designer, construction stops here, so no view model is set up and no renderer
             // callbacks are registered.
@@ -85,10 +85,10 @@ namespace ValviZo
             ViewerSdk.SetFuncGetPageDoubleClick(_vm.GetPageDoubleClick);
             ViewerSdk.SetFuncGetMaskTransmission(_vm.GetMaskTransmission);
             ViewerSdk.SetFuncGetIsSearchHit(_vm.GetIsSearchHit);
-            ViewerSdk.SetFuncRequestFormatOfIbe(_vm.RequestFormatOfIbe);
-            ViewerSdk.SetFuncRequestIbeInfo(_vm.RequestIbeInfo);
-            ViewerSdk.SetFuncGetCanSetBoomkark(_vm.CanSetBoomkark);
-            ViewerSdk.SetFuncGetCanSetAnnotation(_vm.CanSetAnnotation);
+            ViewerSdk.SetFuncRequestFormatOfIbe(_vm.WriteBookFormatId);
+            ViewerSdk.SetFuncRequestIbeInfo(_vm.WriteSecureKeyBuffers);
+            ViewerSdk.SetFuncGetCanSetBoomkark(_vm.SetCanBookmark);
+            ViewerSdk.SetFuncGetCanSetAnnotation(_vm.SetCanAnnotate);
             ViewerSdk.SetFuncGetStopAutoPlayTraceZoom(_vm.GetStopAutoPlayTraceZoom);
             ViewerSdk.SetFuncSetCursorHide(_vm.SetCursorHide);
             ViewerSdk.SetFuncOnPageViewForwardOver(_vm.OnPageViewForwardOver);

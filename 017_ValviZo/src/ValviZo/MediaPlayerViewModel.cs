@@ -3,12 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using ViewerSDK;
-using ViewerSDK.Wrapper;
 using GarbeLia.Core.Ebook.Engine;
-using GarbeLia.Core.Ebook.Engine.UIInfo;
-using GarbeLia.Core.Ebook.Engine.Util;
-using ViewerSDK.Wrapper.Define;
-using ViewerSDK.Wrapper.Struct;
 
 namespace ValviZo
 {
@@ -24,12 +19,12 @@ namespace ValviZo
 
         public ICommand PlayBackCommand
         {
-            get { return _playBackCommand ?? (_playBackCommand = new ActionCommand(CommandPlayBack)); }
+            get { return _playBackCommand ?? (_playBackCommand = new RelayCommand3(CommandPlayBack)); }
         }
 
         public ICommand CloseCommand
         {
-            get { return _closeCommand ?? (_closeCommand = new ActionCommand(CommandClose)); }
+            get { return _closeCommand ?? (_closeCommand = new RelayCommand3(CommandClose)); }
         }
         #endregion
 

@@ -3,11 +3,7 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight;
 using GarbeLia.Two.ViewModel;
 using GarbeLia.Core.Ebook.Engine;
-using GarbeLia.Core.Ebook.Engine.UIInfo;
-using GarbeLia.Core.Ebook.Engine.Util;
 using ViewerSDK;
-using ViewerSDK.Wrapper;
-using ViewerSDK.Wrapper.Define;
 
 namespace ValviZo
 {
@@ -86,7 +82,7 @@ namespace ValviZo
         /// </summary>
         public ICommand CloseCommand
         {
-            get { return _closeCommand ?? (_closeCommand = new ActionCommand(ActClose)); }
+            get { return _closeCommand ?? (_closeCommand = new RelayCommand3(ActClose)); }
         }
 
         #region Local
@@ -107,7 +103,7 @@ namespace ValviZo
         {
             if (IsCheckBox)
             {
-                ViewModelLocator.GetUserRepository().__nb60074e08e1cf8fb6ad67e87(FunctionMassage);
+                ViewModelLocator.GetUserRepository().IsOfflineReadingEnabled = FunctionMassage;
             }
             // Both dialog slots on the owner are cleared, so this view model closes whichever kind
             // of dialog it backs.

@@ -2,8 +2,6 @@ using GalaSoft.MvvmLight;
 using System.Windows;
 using System.Windows.Input;
 using ViewerSDK;
-using ViewerSDK.Wrapper;
-using ViewerSDK.Wrapper.Define;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
@@ -12,8 +10,6 @@ using System.Linq.Expressions;
 using GarbeLia.Two.ViewModel;
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
-using GarbeLia.Core.Ebook.Engine.UIInfo;
-using GarbeLia.Core.Ebook.Engine.Util;
 
 namespace ValviZo
 {
@@ -149,7 +145,7 @@ namespace ValviZo
         /// </summary>
         public ICommand UpdateCommentCommand
         {
-            get { return _updateCommentCommand ?? (_updateCommentCommand = new ActionCommand(CommentUpdate, CanUpdateComment)); }
+            get { return _updateCommentCommand ?? (_updateCommentCommand = new RelayCommand3(CommentUpdate, CanUpdateComment)); }
         }
 
         /// <summary>
@@ -157,7 +153,7 @@ namespace ValviZo
         /// </summary>
         public ICommand JumpToCloseCommand
         {
-            get { return _jumpToCloseCommand ?? (_jumpToCloseCommand = new ActionCommand(AnnotationJumpToClose)); }
+            get { return _jumpToCloseCommand ?? (_jumpToCloseCommand = new RelayCommand3(AnnotationJumpToClose)); }
         }
 
         #region CommandAction
@@ -195,7 +191,7 @@ namespace ValviZo
         /// </summary>
         public ICommand RemoveAnnotationCommand
         {
-            get { return _removeAnnotationCommand ?? (_removeAnnotationCommand = new ActionCommand(RemoveAnnotation)); }
+            get { return _removeAnnotationCommand ?? (_removeAnnotationCommand = new RelayCommand3(RemoveAnnotation)); }
         }
         #endregion
 

@@ -2,14 +2,10 @@ using GalaSoft.MvvmLight;
 using System.Windows;
 using System.Windows.Input;
 using ViewerSDK;
-using ViewerSDK.Wrapper;
-using ViewerSDK.Wrapper.Define;
 using System.Windows.Media.Animation;
 using System.Windows.Media;
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
-using GarbeLia.Core.Ebook.Engine.UIInfo;
-using GarbeLia.Core.Ebook.Engine.Util;
 
 namespace ValviZo
 {
@@ -110,7 +106,7 @@ namespace ValviZo
         /// </summary>
         public ICommand JumpCommand
         {
-            get { return _jumpCommand ?? (_jumpCommand = new ActionCommand(OnePageJump)); }
+            get { return _jumpCommand ?? (_jumpCommand = new RelayCommand3(OnePageJump)); }
         }
 
         /// <summary>
@@ -118,7 +114,7 @@ namespace ValviZo
         /// </summary>
         public ICommand JumpToCloseCommand
         {
-            get { return _jumpToCloseCommand ?? (_jumpToCloseCommand = new ActionCommand(OnePageJumpToClose)); }
+            get { return _jumpToCloseCommand ?? (_jumpToCloseCommand = new RelayCommand3(OnePageJumpToClose)); }
         }
 
         #region CommandAction
@@ -151,7 +147,7 @@ namespace ValviZo
         /// </summary>
         public ICommand RemoveBookmarkCommand
         {
-            get { return _removeBookmarkCommand ?? (_removeBookmarkCommand = new ActionCommand(RemoveBookmark)); }
+            get { return _removeBookmarkCommand ?? (_removeBookmarkCommand = new RelayCommand3(RemoveBookmark)); }
         }
 
         #region Local OnePage

@@ -2,8 +2,6 @@ using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
 using System.Windows.Controls;
 using ViewerSDK;
-using ViewerSDK.Wrapper;
-using ViewerSDK.Wrapper.Define;
 
 namespace ValviZo
 {

@@ -18,6 +18,7 @@ using System.Windows.Shapes;
 using Dalneto.Utils.Diagnostics;
 using Polygon = System.Windows.Shapes.Polygon;
 using Rectangle = System.Windows.Shapes.Rectangle;
+using FlowDirection = System.Windows.FlowDirection;
 
 namespace ValviZo
 {
@@ -101,7 +102,7 @@ namespace ValviZo
 
         public ICommand CloseCommand
         {
-            get { return _buttonCommand ?? (_buttonCommand = new ActionCommand(ClosingAction)); }
+            get { return _buttonCommand ?? (_buttonCommand = new RelayCommand3(ClosingAction)); }
         }
 
         private void ClosingAction()

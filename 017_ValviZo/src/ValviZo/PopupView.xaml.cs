@@ -1,4 +1,3 @@
-using ViewerSDK.Define;
 
 using System;
 using System.Windows;

@@ -10,8 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using ValviZo.Viewer.Util.ViewModel;
-using ViewerSDK.Define;
-using ViewerWindow;
+using static ValviZo.ViewerWindow;
 
 namespace ValviZo
 {

@@ -128,9 +128,9 @@ namespace ValviZo
                 new FontListFactory(),
                 new FontManagerFactory(),
                 new ReaderFactory(),
-                new BookInfoStorageFactory(),
+                new DefaultBookInfoStorageFactory(),
                 new BookmarkStorageFactory(),
-                new AnnotationStorageFactory(),
+                new BookmarkStorageFactory2(),
                 new SettingStorageFactory(),
                 new TextFunctionFactory(),
                 new ErrorHandlerFactory());

@@ -1,13 +1,8 @@
-using GalaSoft.MvvmLight.Extras;
 using GarbeLia.Core.Ebook;
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.Font;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
-using GarbeLia.Core.Viewer.Common;
 using GarbeLia.Core.Viewer.Models;
-using GarbeLia.Dto;
-using GarbeLia.Two.Common.Const;
-using Info.Controls;
 using Info.GarbeLia.Database;
 using System;
 using System.Collections.Concurrent;
@@ -21,10 +16,7 @@ using System.Security;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Dalneto.Collections.Generic;
 using Dalneto.Utils.Diagnostics;
-using Info.Utils;
-using Dalneto.IO;
 
 using System.Windows;
 using System.Windows.Data;
@@ -421,7 +413,7 @@ namespace ValviZo {
         }
         else
         {//キー単体
-          KeyboardAction action = KeyboardAction.NONE;
+          KeyboardAction action = KeyboardAction.KeyActionNone;
           switch (e.Key)
           {
             case Key.Left:
@@ -431,40 +423,40 @@ namespace ValviZo {
               {
                 // In vertical right-to-left books the left arrow moves forward and the right arrow
                 // moves back.
-                action = (this.IsPageDirectionRightToLeft) ? KeyboardAction.PAGE_FORWARD : KeyboardAction.PAGE_BACKWARD;
+                action = (this.IsPageDirectionRightToLeft) ? KeyboardAction.KeyActionNextPage : KeyboardAction.KeyActionPrevPage;
               }
               break;
             case Key.Right:
               if (IsTraceZoomMode || (magnificationInt == UI_MAGNIFICATION_UNIT))
               {
-                action = (this.IsPageDirectionRightToLeft) ? KeyboardAction.PAGE_BACKWARD : KeyboardAction.PAGE_FORWARD;
+                action = (this.IsPageDirectionRightToLeft) ? KeyboardAction.KeyActionPrevPage : KeyboardAction.KeyActionNextPage;
               }
               break;
             case Key.Space:
             case Key.Down:
               if (IsTraceZoomMode || (magnificationInt == UI_MAGNIFICATION_UNIT))
               {
-                action = KeyboardAction.PAGE_FORWARD;
+                action = KeyboardAction.KeyActionNextPage;
               }
               break;
             case Key.Back:
             case Key.Up:
               if (IsTraceZoomMode || (magnificationInt == UI_MAGNIFICATION_UNIT))
               {
-                action = KeyboardAction.PAGE_BACKWARD;
+                action = KeyboardAction.KeyActionPrevPage;
               }
               break;
             case Key.Home:
               // Home and End need 100% even in trace zoom.
               if (magnificationInt == UI_MAGNIFICATION_UNIT)
               {
-                action = KeyboardAction.PAGE_HOME;
+                action = KeyboardAction.KeyActionBeginPage;
               }
               break;
             case Key.End:
               if (magnificationInt == UI_MAGNIFICATION_UNIT)
               {
-                action = KeyboardAction.PAGE_END;
+                action = KeyboardAction.KeyActionEndPage;
               }
               break;
             case Key.Return:
@@ -489,7 +481,7 @@ namespace ValviZo {
               return;
           }
 
-          if (action != KeyboardAction.NONE)
+          if (action != KeyboardAction.KeyActionNone)
           {
             ViewerSdk.KeyboardEventAction(action);
           }
@@ -1254,7 +1246,7 @@ namespace ValviZo {
         {
           AddSearchTextToHistory();
         }
-        ViewerSdk.SearchStart(this.SearchText, SearchAction.INITIAL);
+        ViewerSdk.SearchStart(this.SearchText, SearchAction.Start);
       }
 
       /// <summary>
@@ -1288,12 +1280,12 @@ namespace ValviZo {
 
       private void SearchForward()
       {
-        ViewerSdk.SearchStart(this.SearchText, SearchAction.FOWARD);
+        ViewerSdk.SearchStart(this.SearchText, SearchAction.Next);
       }
 
       private void SearchBackward()
       {
-        ViewerSdk.SearchStart(this.SearchText, SearchAction.RETRACE);
+        ViewerSdk.SearchStart(this.SearchText, SearchAction.Prev);
       }
 
       /// <summary>
@@ -1651,28 +1643,28 @@ namespace ValviZo {
           {
             // The layout type comes from the render area's shape: wider than tall is horizontal,
             // otherwise vertical. With no MainWindow the change is dropped and nothing is stored.
-            HBPageLayoutType type = HBPageLayoutType.HORIZONTAL_SCROLL;
+            HBPageLayoutType type = HBPageLayoutType.SinglePageHorizontalScroll;
             var side = GetWindowOrientation();
             switch (side)
             {
               case WindowOrientation.Horizontal:
                 if (value == PageLayout.Spread)
                 {
-                  type = HBPageLayoutType.HORIZONTAL_SPREAD;
+                  type = HBPageLayoutType.Double;
                 }
                 else
                 {
-                  type = HBPageLayoutType.HORIZONTAL_SINGLE;
+                  type = HBPageLayoutType.Single;
                 }
                 break;
               case WindowOrientation.Vertical:
                 if (value == PageLayout.Spread)
                 {
-                  type = HBPageLayoutType.VERTICAL_SPREAD;
+                  type = HBPageLayoutType.DoublePageVerticalScroll;
                 }
                 else
                 {
-                  type = HBPageLayoutType.VERTICAL_SINGLE;
+                  type = HBPageLayoutType.SinglePageVerticalScroll;
                 }
                 break;
               default:
@@ -1681,7 +1673,7 @@ namespace ValviZo {
             pageLayout = value;
             // Choosing a layout always forces scroll transition, and the page effect is derived
             // from it.
-            pageTransition = PageTransition.Scroll;
+            pageTransition = PageTransition.Slide;
             RaisePropertyChanged(() => PageTransition);
             pageEffect = FileSettingStorage.MapTransitionToEffect(pageTransition);
             ViewerSdk.ChangePageLayout(type, pageLayout, pageTransition, pageEffect);
@@ -1700,17 +1692,17 @@ namespace ValviZo {
           {
             // Any transition change forces Single on a horizontal window and Scroll on a vertical
             // one, which matches the scroll layout type that is sent.
-            HBPageLayoutType type = HBPageLayoutType.HORIZONTAL_SCROLL;
+            HBPageLayoutType type = HBPageLayoutType.SinglePageHorizontalScroll;
             var side = GetWindowOrientation();
             switch (side)
             {
               case WindowOrientation.Horizontal:
                 pageLayout = PageLayout.Single;
-                type = HBPageLayoutType.HORIZONTAL_SCROLL;
+                type = HBPageLayoutType.SinglePageHorizontalScroll;
                 break;
               case WindowOrientation.Vertical:
-                pageLayout = PageLayout.Scroll;
-                type = HBPageLayoutType.VERTICAL_SCROLL;
+                pageLayout = PageLayout.VScroll;
+                type = HBPageLayoutType.SinglePageVerticalScroll;
                 break;
               default:
                 return;
@@ -2007,9 +1999,9 @@ namespace ValviZo {
 
       public bool UsePageShadow
       {
-        get { return PageEffect == PageEffect.Shadow; }
+        get { return PageEffect == PageEffect.UseShadow; }
         // Shadow is the only effect with a toggle; turning it off sets None.
-        set { PageEffect = value ? PageEffect.Shadow : PageEffect.None; }
+        set { PageEffect = value ? PageEffect.UseShadow : PageEffect.None; }
       }
 
       private bool canChangePageEffect;
@@ -2047,7 +2039,7 @@ namespace ValviZo {
           {
             _isCocosUseAngle = value;
 
-            if (_isCocosUseAngle && !ViewModelLocator.GetUserRepository().UseOpenGLOnRecentVersion())
+            if (_isCocosUseAngle && !ViewModelLocator.GetUserRepository().IsOfflineReadingEnabled)
             {
               ShowMessage(global::GarbeLia.Properties.Resources.OpenGlUnderVersionMassage, true);
             }
@@ -2698,7 +2690,7 @@ namespace ValviZo {
 
       public static SolidColorBrush _annotationColorBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 239, 0));
       public static SolidColorBrush _annotationBeforeColorBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 239, 0));
-      public static GraffitiLineWidth _graffitiBeforeLineWidth = GraffitiLineWidth.MIDDLE;
+      public static GraffitiLineWidth _graffitiBeforeLineWidth = GraffitiLineWidth.LineWidth_Middle;
 
       public SolidColorBrush AnnotationBeforeColorBrush
       {
@@ -3321,7 +3313,7 @@ namespace ValviZo {
       {
         get
         {
-          return TextDirection == GarbeLia.Core.Ebook.Engine.FlowDirection.VERTICAL_RIGHT_TO_LEFT;
+          return TextDirection == GarbeLia.Core.Ebook.Engine.FlowDirection.RightToLeft;
         }
       }
 
@@ -3755,7 +3747,7 @@ namespace ValviZo {
         {
           // A click on empty space toggles the side bar only when both margins are visible, which
           // means no graffiti editor is open.
-          case ContextMenuType.HITNONE:
+          case ContextMenuType.HBPageRectsTypeMenu:
             if (LeftPanelMarginIsVisible && AppBarBottomMarginIsVisible)
             {
               ToggleSideBar();
@@ -3763,7 +3755,7 @@ namespace ValviZo {
             }
             break;
 
-          case ContextMenuType.ANNOTATE:
+          case ContextMenuType.HBPageRectsTypeSelection:
             if (IsCursorHide)
             {
               SetCursorHide(false);
@@ -3772,7 +3764,7 @@ namespace ValviZo {
             ContextMenuAttributesIsVisible = true;
             return;
 
-          case ContextMenuType.GRAFFITI:
+          case ContextMenuType.HBPageRectsTypeAnnotation:
             if (IsCursorHide)
             {
               SetCursorHide(false);
@@ -3783,7 +3775,7 @@ namespace ValviZo {
 
           // Close hides the cursor and shuts the first open item it finds: the selection menu,
           // then the annotation menu, then the graffiti editor.
-          case ContextMenuType.CLOSE:
+          case ContextMenuType.HBPageRectsTypeNone:
             if (!IsCursorHide)
             {
               SetCursorHide(true);
@@ -3806,7 +3798,7 @@ namespace ValviZo {
             }
             break;
 
-          case ContextMenuType.EVENT_GRAFFITI_ONLY:
+          case ContextMenuType.HBPageRectsTypeCreateGriffti:
             if (IsCursorHide)
             {
               SetCursorHide(false);
@@ -3816,7 +3808,7 @@ namespace ValviZo {
             ShowGraffitiEditDialog(null);
             return;
 
-          case ContextMenuType.EVENT_GRAFFITI_ANNOTATION:
+          case ContextMenuType.HBPageRectsTypeUpdateGriffti:
             if (GraffitiSync)
             {
               return;
@@ -3830,7 +3822,7 @@ namespace ValviZo {
             ShowGraffitiEditDialog(_annotation);
             return;
 
-          case ContextMenuType.EVENT_GRAFFITI_SYNC_WITH_CONFIRM:
+          case ContextMenuType.HBPageRectsTypeSyncingGriffti:
             if (GraffitiSync)
             {
               return;
@@ -3842,7 +3834,7 @@ namespace ValviZo {
             Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(4000); GraffitiSync = false; GraffitiSyncText = string.Empty; }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
             return;
 
-          case ContextMenuType.EVENT_GRAFFITI_SYNC_NO_CONFIRM:
+          case ContextMenuType.HBPageRectsTypeSyncStartGriffti:
             // A sync without confirmation closes the editor, and the message stays until the
             // engine reports that it has finished.
             if (GraffitiEditDialog == null || GraffitiSync)
@@ -3854,7 +3846,7 @@ namespace ValviZo {
             GraffitiSync = true;
             return;
 
-          case ContextMenuType.EVENT_GRAFFITI_SYNC_FINISHED:
+          case ContextMenuType.HBPageRectsTypeSyncEndGriffti:
             Task.Factory.StartNew(() => { System.Threading.Thread.Sleep(4000); GraffitiSync = false; GraffitiSyncText = string.Empty; }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default);
             break;
 
@@ -3883,7 +3875,7 @@ namespace ValviZo {
       {
         // Warns once when the engine forces horizontal text after the user chose horizontal
         // themselves.
-        if (!textDirectionWarned && forceHori && GarbeLia.Core.Ebook.Engine.FlowDirection.HORIZONTAL == TextDirection && textDirectionChanged)
+        if (!textDirectionWarned && forceHori && GarbeLia.Core.Ebook.Engine.FlowDirection.LeftToRight == TextDirection && textDirectionChanged)
         {
           this.ShowMessage(global::GarbeLia.Properties.Resources.WarnForceHorizontal, false);
           textDirectionWarned = true;
@@ -4712,7 +4704,7 @@ namespace ValviZo {
       {
         BookInfoViewModel.BookFormatCode state = BookInfoViewModel.BookFormatCode.None;
 
-        var libid = ViewModelLocator.GetViewerLibraryRepository().IsLibraryContains(filepath);
+        var libid = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(filepath);
         if (libid > 0)
         {
           var libinfo = ViewModelLocator.GetViewerLibraryRepository().GetLibraryProgramDetail(libid);
@@ -4830,7 +4822,7 @@ namespace ValviZo {
         ViewerFileopenHelper(bookFilepath,
             delegate
             {
-              SDKSample.Open(bookFilepath, width, height, openTop);
+              ViewerSdk.Launch(bookFilepath, width, height, openTop);
             });
       }
 
@@ -4839,7 +4831,7 @@ namespace ValviZo {
         ViewerFileopenHelper(filepath,
             delegate
             {
-              SDKSample.ReLaunch(filepath, bOpenTop);
+              ViewerSdk.ReLaunch(filepath, bOpenTop);
             });
       }
 

@@ -32,6 +32,12 @@ namespace GarbeLia.Properties {
             }
         }
         
+        public static string ErrorActivate {
+            get {
+                return ResourceManager.GetString("ErrorActivate", resourceCulture);
+            }
+        }
+        
         public static string AboutViewCheckOk {
             get {
                 return ResourceManager.GetString(ResourceStrings.us(1043347309), resourceCulture);

@@ -37,10 +37,20 @@ namespace GarbeLia.Two.Business
         /// <param name="eventArgs">イベント引数（登録書籍情報のリスト）</param>
         void NotifyCloudBooksRegistered(List<IpcRemoteSyncObject.RegistCloudBookEventArgs> eventArgs);
 
-        void NotifyChanged();
+        void ReThrowDownloadRequest();
 
         void NotifyDisplayState(bool first, bool second);
 
         void Disconnect();
+
+        /// <summary>
+        /// 書籍のダウンロード依頼 (from the book guide of another viewer)
+        /// </summary>
+        void DownloadEbook(int[] bookIds);
+
+        /// <summary>
+        /// 閲覧中書籍の評価 (from the book guide of another viewer)
+        /// </summary>
+        void SetRateCurrentBook(int bookId, int rate);
     }
 }

@@ -11,9 +11,9 @@ namespace GarbeLia.Two.Business
         /// The account and its password are loaded together; the password comes back through the
         /// out parameter as a SecureString.
         /// </summary>
-        Auth.Credential LoadAccount(out SecureString password);
+        SessionHost.UserProfile LoadAccount(out SecureString password);
 
-        void SaveAccount(Auth.Credential credential, SecureString password);
+        void SaveAccount(SessionHost.UserProfile credential, SecureString password);
 
         void SetUserName(string userName);
 
@@ -28,24 +28,15 @@ namespace GarbeLia.Two.Business
         void SetRememberMe(bool value);
 
         /// <summary>
-        /// Paired members share a name: the overload without arguments reads the value and the one
-        /// with a bool writes it.
+        /// Paired settings are properties: the getter reads the value and the setter writes it.
         /// </summary>
-        bool IsNotificationEnabled();
+        bool IsNotificationEnabled { get; set; }
 
-        void IsNotificationEnabled(bool value);
+        bool IsAutoSyncEnabled { get; set; }
 
-        bool IsAutoSyncEnabled();
+        bool IsOfflineReadingEnabled { get; set; }
 
-        void IsAutoSyncEnabled(bool value);
-
-        bool IsOfflineReadingEnabled();
-
-        void IsOfflineReadingEnabled(bool value);
-
-        bool IsTrialModeEnabled();
-
-        void IsTrialModeEnabled(bool value);
+        bool IsTrialModeEnabled { get; set; }
 
         /// <summary>
         /// Read methods return a bool separately from the values passed out.
@@ -66,53 +57,47 @@ namespace GarbeLia.Two.Business
 
         void SetPageTurnAnimation(bool value);
 
-        bool FontSmoothing();
+        bool FontSmoothing { get; }
 
-        void SetHighlightColumn(bool value);
-
-        bool PageTurnAnimation();
+        bool PageTurnAnimation { get; }
 
         void SetShowProgressBar(bool value);
 
-        bool HighlightColumn();
+        bool Visible_publisher { get; set; }
 
-        void SetUseParallelProcessing(bool value);
+        bool ShowProgressBar { get; }
 
-        bool ShowProgressBar();
-
-        void SetHighlightSelection(bool value);
-
-        bool UseParallelProcessing();
+        bool Visible_newArrival { get; }
 
         void SetVerticalText(bool value);
 
-        bool HighlightSelection();
+        bool Visible_purchaseDate { get; }
 
         void SetAutoBookmark(bool value);
 
-        bool VerticalText();
+        bool VerticalText { get; }
 
         void SetKeepScreenOn(bool value);
 
-        bool AutoBookmark();
+        bool AutoBookmark { get; }
 
         void SetConfirmOnExit(bool value);
 
-        bool KeepScreenOn();
+        bool KeepScreenOn { get; }
 
         void SetShowToolbar(bool value);
 
-        bool ConfirmOnExit();
+        bool ConfirmOnExit { get; }
 
         void SetLandscapeLock(bool value);
 
         bool ReadAuthFlag(out bool value);
 
-        void SetSupportWanImage(bool value);
+        void SaveIsUsePinch(bool value);
 
         bool TryReadNotification(out bool value);
 
-        void SetExplainFlag(bool value);
+        void IsUseUserLocked(bool value);
 
         bool ReadBoolWithKey(out bool value, string key);
 
@@ -121,5 +106,7 @@ namespace GarbeLia.Two.Business
         void ReadPassword(out string userName, out SecureString password);
 
         void SavePassword(string userName, SecureString password);
+
+        string GetAppPath();
     }
 }

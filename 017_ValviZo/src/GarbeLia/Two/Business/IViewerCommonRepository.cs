@@ -12,7 +12,7 @@ namespace GarbeLia.Two.Business
 
         string GetViewerName(int viewerId);
 
-        string GetViewerType(int viewerId);
+        string GetItemId(int viewerId);
 
         string GetViewerPath(int viewerId);
 

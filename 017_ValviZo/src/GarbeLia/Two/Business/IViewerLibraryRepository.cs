@@ -8,5 +8,11 @@ namespace GarbeLia.Two.Business
         int FindLibraryId(string bookId);
 
         bool HasLibraryItem(int libraryId, int itemType, string bookId, int index);
+
+        int GetPurchaseDeviceType(int bookId);
+
+        Info.GarbeLia.Database.LibraryProgramDetailWrapper GetLibraryProgramDetail(int bookId);
+
+        Info.GarbeLia.Database.BookWrapper GetBookInformation(int bookId);
     }
 }

@@ -53,5 +53,25 @@ namespace GarbeLia.Two.Business
         bool UpdateBookInfo(string markMemo, string memoKind, int titleId);
 
         bool CloseBook(int titleId);
+
+        AnnotationWrapper[] GetAnnotationArray(int bookId);
+
+        AnnotationWrapper[] GetBookmarkArray(int bookId);
+
+        ReadingWrapper GetReadingInfo(int bookId);
+
+        bool DeleteAnnotation(int annotationId);
+
+        bool DeleteBookmark(int bookmarkId);
+
+        BookAuthorAndPublisherWrapper GetBookAuthorAndPublisher(int bookId);
+
+        string GetStoreItemDetailUrl(string itemId);
+
+        System.Collections.Generic.List<ProgramWrapper> GetBibliography(string workId);
+
+        int GetBookRating(string workId);
+
+        bool GraffitiExistsOrProtectionIsNotPermitted(int bookId);
     }
 }

@@ -1,7 +1,6 @@
 using Info.GarbeLia.Database;
 using GarbeLia.Two.ViewModel;
-using GarbeLia.BusinessRule.Constant;
-using GarbeLia.Core.Common.Configs.Application;
+using static GarbeLia.Core.Common.Configs.Application;
 using Dalneto.Utils.Diagnostics;
 using System;
 using System.Collections.Generic;
@@ -66,12 +65,12 @@ namespace GarbeLia.Two.Business
         public UserRepository(string wl)
         {
             // Creating the database wrapper happens inside the guard.
-            DatabaseGuardBase.EnterGuard();
+            DatabaseGuardBase.BeginAccess();
             if (_mappingDatabase == null)
             {
                 _mappingDatabase = new WinMetadataDatabaseWrapper(wl);
             }
-            DatabaseGuardBase.ExitGuard();
+            DatabaseGuardBase.EndAccess();
         }
 
         /// <summary>
@@ -118,6 +117,14 @@ namespace GarbeLia.Two.Business
                 }
             }
             return _defaultMidDirName;
+        }
+
+        /// <summary>
+        /// アプリ専用ユーザーディレクトリ (設定フォルダーの親)
+        /// </summary>
+        public string GetAppPath()
+        {
+            return GetDefaultMidDirName();
         }
 
         /// <summary>
@@ -175,7 +182,7 @@ namespace GarbeLia.Two.Business
                     SessionHost.UserProfile loginInfo = new SessionHost.UserProfile();
                     loginInfo.LoginId = user.LoginId;
                     loginInfo.MemberId = ViewModelLocator.GetShellViewModel().GetAccountName();
-                    loginInfo.Token = ViewModelLocator.GetShellViewModel().ClearAssertionId();
+                    loginInfo.Token = ViewModelLocator.GetShellViewModel().GetSessionToken();
                     return loginInfo;
                 }
                 else
@@ -274,7 +281,7 @@ namespace GarbeLia.Two.Business
         /// <param name="keyName">キー名</param>
         private void WriteLastLoginKeyFile(string keyName)
         {
-            Trace.Info(HBXStringConstants.UserRepository_LastLoginKeyLog + keyName);
+            Trace.Info(0, HBXStringConstants.UserRepository_LastLoginKeyLog + keyName);
             // The file is overwritten each time. An empty string marks that there is no last
             // login.
             File.WriteAllText(AppConstants.ACCOUNT_LASTLOGIN_FILEPATH, keyName);
@@ -1965,7 +1972,7 @@ namespace GarbeLia.Two.Business
             catch (NullReferenceException nle)
             {
                 // Only NullReferenceException is caught and logged. Other exceptions propagate.
-                Report.Info(nle);
+                Report.Info(0, nle);
             }
         }
         /// <summary>

@@ -41,7 +41,7 @@ namespace GarbeLia.Two.Business
         /// </summary>
         public int GetDownloadProgress(int bookId, out int progress, out DownloadTask.DownloadState state, out string filePath)
         {
-            state = DownloadTask.DownloadState.Failed;
+            state = DownloadTask.DownloadState.Error;
             progress = -1;
             filePath = string.Empty;
             return -1;

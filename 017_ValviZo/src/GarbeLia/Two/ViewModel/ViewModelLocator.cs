@@ -2,11 +2,8 @@ using System.ComponentModel;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
-using GarbeLia.Core.App.IF;
 using GarbeLia.Two.Business;
-using GarbeLiaDto;
-using Dalneto.Controls.ComponentModel;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ViewerSDK;
 
 namespace GarbeLia.Two.ViewModel
@@ -67,6 +64,14 @@ namespace GarbeLia.Two.ViewModel
         /// </summary>
         public static void EnsureInitialized()
         {
+        }
+
+        /// <summary>
+        /// ビューワー終了時の後始末: the link to the bookshelf host is closed.
+        /// </summary>
+        public static void CleanupExe()
+        {
+            GetIpcRepository().Disconnect();
         }
 
         /// <summary>

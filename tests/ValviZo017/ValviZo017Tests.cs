@@ -1,0 +1,151 @@
+extern alias valvizo;
+extern alias viewersdk;
+using System;
+using System.IO;
+using System.Linq;
+using System.Security;
+using Info.GarbeLia.Database;
+using Ionic.Zip;
+using Microsoft.Data.Sqlite;
+using valvizo::GarbeLia.Two.ViewModel;
+using viewersdk::GarbeLia.Core.Viewer.Models;
+using Xunit;
+
+namespace GarbeLia.Tests.ValviZo017
+{
+    using AppConstants = valvizo::AppConstants;
+    using CryptoHelper = valvizo::CryptoHelper;
+    using FileSettingStorage = valvizo::FileSettingStorage;
+    using LibraryRepository = valvizo::LibraryRepository;
+    using LicenseRepository = valvizo::LicenseRepository;
+    using LicenseService = valvizo::LicenseService;
+    using ReaderFactory = valvizo::ReaderFactory;
+    using ResourceStrings = valvizo::ResourceStrings;
+    using ViewerRepository = valvizo::ViewerRepository;
+
+    /// <summary>
+    /// The viewer's jobs that run without WPF: its library and annotation database, its licence
+    /// cache, the book files the engine asks for, its settings rules, and where its hidden strings
+    /// stop it. Every test works on files in its own temp folder.
+    /// </summary>
+    [Collection("ValviZo017")]
+    public class ValviZo017Tests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "h8v" + Guid.NewGuid().ToString("N"));
+
+        public ValviZo017Tests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            SqliteConnection.ClearAllPools();
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        /// <summary>A bookshelf database holding one book; returns the database path.</summary>
+        private string ShelfWithBook(string book)
+        {
+            string db = Path.Combine(folder, "shelf.db");
+            using (var common = new CommonDatabaseWrapper(db))
+            {
+                var program = new ProgramDetailWrapper { programId = "p1", title = "t1", shelfId = -1, authorArray = new AuthorWrapper[0] };
+                program.itemDetailArray = new[] { new ItemDetailWrapper { fileArray = new[] { new FileInformationWrapper { path = book, downloadStatus = (int)CLI_DOWNLOAD_STATUS.DL_DOWNLOAD_FINISHED } } } };
+                Assert.True(common.insertProgram(program));
+            }
+            return db;
+        }
+
+        [Fact]
+        public void Repositories_OpenTheActiveBookshelf_FindBookAndKeepItsAnnotations()
+        {
+            string book = Path.Combine(folder, "a.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+
+            int bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(book);
+            Assert.True(bookId > 0);
+            Assert.Equal(-1, ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(Path.Combine(folder, "none.epub")));
+
+            var viewer = ViewModelLocator.GetViewerRepository();
+            int id = viewer.AddAnnotation(new AnnotationWrapper { bookId = bookId, markType = CLI_ANNOTATION_TYPE.UserMarker, startIndex = 5, endIndex = 9, body = "word" });
+            Assert.Equal(new[] { "word" }, viewer.GetAnnotationArray(bookId).Select(a => a.body));
+            Assert.Empty(viewer.GetBookmarkArray(bookId));
+            Assert.True(viewer.DeleteAnnotation(id));
+            Assert.Empty(viewer.GetAnnotationArray(bookId));
+        }
+
+        [Fact]
+        public void Repository_CountsItsJobAsBusyOnlyWhileItRuns()
+        {
+            var viewer = new ViewerRepository(ShelfWithBook(Path.Combine(folder, "b.epub")));
+            bool busyInside = viewer.Invoke(() => viewer.Invoke());
+            Assert.True(busyInside);
+            Assert.False(viewer.Invoke());
+            Assert.Throws<InvalidOperationException>(() => viewer.Invoke(new Action(() => throw new InvalidOperationException())));
+            Assert.False(viewer.Invoke());
+        }
+
+        [Fact]
+        public void LicenceCache_UnknownKeyHasNoSecret()
+        {
+            var licences = new LicenseRepository(Path.Combine(folder, "licence.db"), () => "machine");
+            Assert.Null(licences.LoadSecret("key-id", "key-name"));
+        }
+
+        [Fact]
+        public void LicenceGrant_RefusesWithoutContentOrKey()
+        {
+            var service = new LicenseService();
+            Assert.Throws<ArgumentNullException>(() => service.Grant(null, "key"));
+            Assert.Throws<ArgumentNullException>(() => service.Grant("content", null));
+        }
+
+        [Fact]
+        public void ReaderFactory_ReadsTheEntriesOfABookFile()
+        {
+            string book = Path.Combine(folder, "c.epub");
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("OEBPS/page1.xhtml", "<p>1</p>");
+                zip.Save(book);
+            }
+            using (var reader = new ReaderFactory().Create(book))
+            {
+                Assert.Equal(1, reader.Count);
+                Assert.True(reader.ContainsEntry("OEBPS/page1.xhtml"));
+                Assert.False(reader.ContainsEntry("OEBPS/page2.xhtml"));
+                using (var text = new StreamReader(reader["OEBPS/page1.xhtml"].OpenStream()))
+                {
+                    Assert.Equal("<p>1</p>", text.ReadToEnd());
+                }
+                Assert.True(reader.ReadyForRead);
+            }
+            string notZip = Path.Combine(folder, "d.epub");
+            File.WriteAllText(notZip, "not a zip archive");
+            Assert.ThrowsAny<Exception>(() => new ReaderFactory().Create(notZip));
+        }
+
+        [Fact]
+        public void PageTransition_GivesThePageEffect()
+        {
+            Assert.Equal(PageEffect.UseShadow, FileSettingStorage.MapTransitionToEffect(PageTransition.Curl));
+            Assert.Equal(PageEffect.None, FileSettingStorage.MapTransitionToEffect(PageTransition.Slide));
+            Assert.Equal(PageEffect.None, FileSettingStorage.MapTransitionToEffect(PageTransition.Roll));
+        }
+
+        [Fact]
+        public void HiddenStrings_JobsThatNeedOneStopThere()
+        {
+            Assert.ThrowsAny<Exception>(() => ResourceStrings.LoadString(1043342401));
+            var secret = new SecureString();
+            secret.AppendChar('x');
+            Assert.ThrowsAny<Exception>(() => CryptoHelper.Encrypt(secret));
+            // A blank text is refused before the hidden key is needed.
+            string plain;
+            SecureString securePlain;
+            Assert.False(CryptoHelper.Decrypt(" ", false, out plain, out securePlain));
+        }
+    }
+}

@@ -77,6 +77,21 @@ namespace GarbeLia.Tests.ValviZo017
         }
 
         [Fact]
+        public void RatingIsStoredWithTheBookInTheLibrary()
+        {
+            string book = Path.Combine(folder, "r.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+            var library = ViewModelLocator.GetViewerLibraryRepository();
+            int bookId = library.FindLibraryId(book);
+
+            // As BookRatingViewModel stores a rate: doubled scale, no comment, not resent.
+            Assert.True(library.HasLibraryItem(bookId, 8, null, 0));
+
+            Assert.Equal(8, ((LibraryRepository)library).GetBookInformation(bookId).rate);
+        }
+
+        [Fact]
         public void Repository_CountsItsJobAsBusyOnlyWhileItRuns()
         {
             var viewer = new ViewerRepository(ShelfWithBook(Path.Combine(folder, "b.epub")));

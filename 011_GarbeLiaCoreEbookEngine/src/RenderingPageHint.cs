@@ -22,12 +22,8 @@ namespace GarbeLia.Core.Ebook.Engine
         /// </summary>
         SinglePage = 2,
 
-        /// <summary>
-        /// 見開きページを両側とも描画する
-        /// </summary>
-        Both = 3,
-
-        // Names the viewer uses.
+        // Names the viewer uses (Both: a page drawn across both sides of a spread, not split).
+        Both = SinglePage,
         Normal = SinglePage,
         Left = LeftPage,
         Right = RightPage,

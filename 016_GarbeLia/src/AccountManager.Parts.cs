@@ -61,9 +61,7 @@ public sealed partial class AccountManager
         public void qt(string value) { qo = value; }
         public string qu() { return qp; }
         public void qu(string value) { qp = value; }
-        public string qv() { return qq; }
         public void qv(string value) { qq = value; }
-        public string qw() { return qr; }
         public void qw(string value) { qr = value; }
 
         public string LoginId { get { return qp; } set { qp = value; } }

@@ -686,7 +686,7 @@ public sealed partial class AccountManager
         // Local cleanup runs in this order whether or not the server logout succeeded: the
         // database is reset before the account fields are cleared, and the event fires last with
         // all three flags true.
-        GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().UserOption();
+        GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().Clear();
         GarbeLia.Two.ViewModel.ViewModelLocator.GetCloudSyncService().__nad0fd13af57432a15ef282d2(true, true);
         Dalneto.Utils.Diagnostics.Trace.Info(7000, StringDecoder.GetString(-905199936));
         ShelfInitializer.SetupDatabase(true, false);

@@ -136,7 +136,7 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
         return vInfo;
     }
 
-    public BookAttributeWrapper CommonOperation(int bookId, out string[] bookAttrProps)
+    public BookAttributeWrapper GetLibraryBook(int bookId, out string[] bookAttrProps)
     {
         BeginBusy();
         var wrapper = GetBookAttributeWrapper(bookId);
@@ -867,15 +867,6 @@ public sealed class CommonRepository : BusyScope, IUiDispatcher, ICommonReposito
     public int GetOldProgramIDFromDB(int bookId)
     {
         return -1;
-    }
-
-    /// <summary>
-    /// The book's attributes, and the paths of its files on disk through pathsInDisk.
-    /// </summary>
-    public BookAttributeWrapper GetLibraryBook(int bookId, out string[] pathsInDisk)
-    {
-        pathsInDisk = ViewerRepo.GetFilePaths(bookId);
-        return GetBookAttributeWrapper(bookId);
     }
 
     public void Vacuum()

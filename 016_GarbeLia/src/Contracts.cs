@@ -171,6 +171,7 @@ namespace GarbeLia.Two.Business
         void SetLoginInfo(AccountManager.AccountInfo info, SecureString password);
         void DummyAccountSetting(out string id, out SecureString pass);
         void DummyAccountSetting(string id, SecureString pass);
+        void Clear();
         bool IsDownloadWhenSyncComplete { get; }
         string UserOption();
         string UserPreference();

@@ -28,17 +28,17 @@ internal sealed class MultiFormatBookFile : IValueHolder
     }
 
     /// <summary>
-    /// Removes the two side files that share the book's name. IOException is ignored so a missing
-    /// or locked file does not stop the removal, but other exceptions, such as denied access, still
-    /// propagate.
-    /// </summary>
-    /// <summary>
     /// Cover thumbnails are made by the reader's renderer, which is not part of the sync host.
     /// </summary>
     public static void CreateOpaxThumbnail(string path)
     {
     }
 
+    /// <summary>
+    /// Removes the two side files that share the book's name. IOException is ignored so a missing
+    /// or locked file does not stop the removal, but other exceptions, such as denied access, still
+    /// propagate.
+    /// </summary>
     public static void DeleteTempFiles(string path)
     {
         try

@@ -28,16 +28,16 @@ internal sealed class SingleFormatBookFile : IValueHolder
     }
 
     /// <summary>
-    /// The side file's name is the full path with a suffix added, unlike the multi-format case,
-    /// which replaces the extension. Only IOException is ignored.
-    /// </summary>
-    /// <summary>
     /// Cover thumbnails are made by the reader's renderer, which is not part of the sync host.
     /// </summary>
     public static void CreateOpaxThumbnail(string path)
     {
     }
 
+    /// <summary>
+    /// The side file's name is the full path with a suffix added, unlike the multi-format case,
+    /// which replaces the extension. Only IOException is ignored.
+    /// </summary>
     public static void DeleteFile(string path)
     {
         try

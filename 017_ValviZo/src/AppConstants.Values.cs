@@ -6,7 +6,8 @@ using System.IO;
 /// The values that AppConstants' callers read and the first commit does not hold. Folders and file
 /// names lie under the user's application data; the store servers' values (hosts, paths, API
 /// versions, keys, switches) are the product's own and not in the tree, so they are read from the
-/// program's configuration file (appSettings, by member name) and are null or off when unset.
+/// program's configuration file (appSettings, by member name) and are null or off when unset; a
+/// switch whose off state would skip a licence check is on when unset.
 /// </summary>
 internal sealed partial class AppConstants {
     public enum FlagMode {
@@ -127,7 +128,8 @@ internal sealed partial class AppConstants {
 
     private static bool Flag(string name) { return string.Equals(Setting(name), "true", StringComparison.OrdinalIgnoreCase); }
 
-    public static bool GetEmptyVersionAsExcluded() { return Flag(nameof(GetEmptyVersionAsExcluded)); }
+    /// <summary>On unless set to false, so the sample check asks the server.</summary>
+    public static bool GetEmptyVersionAsExcluded() { return !string.Equals(Setting(nameof(GetEmptyVersionAsExcluded)), "false", StringComparison.OrdinalIgnoreCase); }
     public static bool IsLicensePathAvailable() { return Flag(nameof(IsLicensePathAvailable)); }
     public static bool GetPreorderFlag() { return Flag(nameof(GetPreorderFlag)); }
     public static bool IsUseGraffiti() { return Flag(nameof(IsUseGraffiti)); }

@@ -2,8 +2,8 @@ using GarbeLia.Two.ViewModel;
 
 internal sealed partial class IpcBookRepository {
     /// <summary>
-    /// The sync host takes no download request for given books; it is asked to send its pending
-    /// download requests again, which include the books it has been asked for.
+    /// The sync host takes no download request for given books (the ids are not passed on); it is
+    /// asked to send its pending download requests again.
     /// </summary>
     public void DownloadEbook(int[] bookIds) {
         ReThrowDownloadRequest();

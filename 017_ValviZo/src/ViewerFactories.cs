@@ -41,8 +41,8 @@ internal sealed class SettingStorageFactory : ISettingStorageFactory
 }
 
 /// <summary>
-/// The viewer has no text functions of its own (web, wiki, dictionary search): the engine's null
-/// function answers that no command exists.
+/// The viewer's text functions (web, wiki and dictionary search, copy) are not in the tree: the
+/// engine's null function answers that no command exists.
 /// </summary>
 internal sealed class TextFunctionFactory : ITextFunctionFactory
 {

@@ -426,14 +426,6 @@ public sealed class ViewerRepository : DatabaseGuardBase, IUiDispatcher, GarbeLi
     }
 
     /// <summary>
-    /// グラフィティを書けるか: the book's information record must exist.
-    /// </summary>
-    public bool GraffitiExistsOrProtectionIsNotPermitted(int bookId)
-    {
-        return Invoke((() => m_db.checkJsonFile(bookId)));
-    }
-
-    /// <summary>
     /// ユーザーが作品に対して行った評価
     /// </summary>
     /// <param name="workId">作品ID</param>

@@ -1,3 +1,4 @@
+using Dalneto.Utils.Controls.Utils;
 using GarbeLia.Core.Ebook.Engine;
 using GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using System;
@@ -103,7 +104,8 @@ sealed class AnnotationStorage : IAnnotationStorage
                         Comment = indexTemp_annotations.comment,
                         Text = indexTemp_annotations.body,
                         Color = Dalneto.Utils.Controls.Utils.ARGBColorUtil.Parse(indexTemp_annotations.markColor, "Yellow"),
-                        MarkType = (GarbeLia.Core.Ebook.Engine.ReadingInfo.ANNOTATION_TYPE)indexTemp_annotations.markType
+                        // A line is stored as a user marker and a highlight as a common marker.
+                        MarkType = indexTemp_annotations.markType == Info.GarbeLia.Database.CLI_ANNOTATION_TYPE.UserMarker ? ANNOTATION_TYPE.ANNOTATION_TYPE_LINE : ANNOTATION_TYPE.ANNOTATION_TYPE_MARK
                     });
                 }
             }
@@ -144,7 +146,7 @@ sealed class AnnotationStorage : IAnnotationStorage
             body = bookInfo.Text,
             comment = bookInfo.Comment,
             markColor = Dalneto.Utils.Controls.Utils.ARGBColorUtil.ToStringRGB(bookInfo.Color),
-            markType = (Info.GarbeLia.Database.CLI_ANNOTATION_TYPE)bookInfo.MarkType,
+            markType = bookInfo.MarkType == ANNOTATION_TYPE.ANNOTATION_TYPE_LINE ? Info.GarbeLia.Database.CLI_ANNOTATION_TYPE.UserMarker : Info.GarbeLia.Database.CLI_ANNOTATION_TYPE.CommonMarker,
         });
 
         // 新規の場合はRowIdを取得して格納

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using Dalneto.Utils.Diagnostics;
 
 sealed class BackgroundLogger
 {

@@ -1,3 +1,4 @@
+using Dalneto.Utils.Diagnostics;
 
 sealed class LogWriter
 {

@@ -5,6 +5,7 @@ using System.Security;
 using Info.GarbeLia.Database;
 using Info.GarbeLia.Service;
 using Dalneto.Controls.Utils;
+using Dalneto.Utils.Diagnostics;
 using SOD = GarbeLia.Core.App.DataAccess.Service;
 
 internal sealed class LoginService : IAccountService

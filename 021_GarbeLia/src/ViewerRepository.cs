@@ -137,7 +137,7 @@ public sealed class ViewerRepository : AppInitializerBase, IActionRunner, IViewe
     /// <returns>true:成功、false:失敗</returns>
     public bool DeleteAnnotation(int annotationId)
     {
-        // Write operations go through CallOnThread instead of the explicit Exit/Enter pair. The
+        // Write operations go through Invoke instead of the explicit Exit/Enter pair. The
         // lambda's result is passed straight back to the caller.
         return this.Invoke(() =>
             {

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Expression.Interactions (Blend SDK, not served): the comparison that
-// 005's ComparisonTrigger and the DataTrigger here apply.
+// 005's ComparisonTrigger applies.
 namespace Microsoft.Expression.Interactivity.Core
 {
     public enum ComparisonConditionType

@@ -99,10 +99,11 @@ internal partial class Module1
 		return true;
 	}
 
-	/// <summary>With SYNC_DELETEFILE_PERMITDIR only files inside the permitted folder are removed.</summary>
+	/// <summary>With SYNC_DELETEFILE_PERMITDIR only files inside the permitted folder are removed; with E_SYNC_DELETE_NONE none.</summary>
 	private static bool DeletePermitted(string path) =>
-		NativeInitializerWrapper.getSyncDeleteFilePattern() != CLI_SYNC_DELETEFILE_PATTERN.SYNC_DELETEFILE_PERMITDIR ||
-		(!string.IsNullOrEmpty(deletePermitDir) && Path.GetFullPath(path).StartsWith(Path.GetFullPath(deletePermitDir), StringComparison.OrdinalIgnoreCase));
+		NativeInitializerWrapper.getSyncDeleteFilePattern() != CLI_SYNC_DELETEFILE_PATTERN.E_SYNC_DELETE_NONE &&
+		(NativeInitializerWrapper.getSyncDeleteFilePattern() != CLI_SYNC_DELETEFILE_PATTERN.SYNC_DELETEFILE_PERMITDIR ||
+		(!string.IsNullOrEmpty(deletePermitDir) && Path.GetFullPath(path).StartsWith(Path.GetFullPath(deletePermitDir), StringComparison.OrdinalIgnoreCase)));
 
 	internal static bool hop(IntPtr lib, int bookId, bool fileOnly, bool fileDelete) => hoo(lib, bookId, fileOnly, fileDelete, true);
 

@@ -59,14 +59,16 @@ internal partial class Module1
 		}
 		NativeDatabase db = Db(lib);
 		Dictionary<int, string> shelfNames = db.Query("SELECT shelf_id, name FROM shelf", r => new KeyValuePair<int, string>(r.Int("shelf_id"), r.Text("name"))).ToDictionary(p => p.Key, p => p.Value);
+		Dictionary<int, string> shelfSyncIds = db.Query("SELECT s.shelf_id, b.sync_id FROM shelf s JOIN bookshelf b ON b.bookshelf_id = s.bookshelf_id", r => new KeyValuePair<int, string>(r.Int("shelf_id"), r.Text("sync_id"))).ToDictionary(p => p.Key, p => p.Value);
 		Dictionary<string, string> genreNames = db.Query("SELECT genre_id, name FROM genre", r => new KeyValuePair<string, string>(r.Text("genre_id"), r.Text("name"))).ToDictionary(p => p.Key, p => p.Value);
 		SmartSearchConditionDetailWrapper c = condition.condition ?? new SmartSearchConditionDetailWrapper();
 		return books.Where(b =>
 		{
-			string shelfName, genreName;
+			string shelfName, shelfSyncId, genreName;
 			shelfNames.TryGetValue(b.shelfId, out shelfName);
+			shelfSyncIds.TryGetValue(b.shelfId, out shelfSyncId);
 			genreNames.TryGetValue(b.genreOrderIndex ?? "", out genreName);
-			Func<CLI_SMART_SEARCH_CONDITION, bool> test = t => Test(t, c, b, shelfName, genreName);
+			Func<CLI_SMART_SEARCH_CONDITION, bool> test = t => Test(t, c, b, shelfName, shelfSyncId, genreName);
 			return condition.isOrFlag ? condition.typeList.Any(test) : condition.typeList.All(test);
 		}).ToArray();
 	}
@@ -76,7 +78,7 @@ internal partial class Module1
 	private static bool Contains(string value, string[] words) =>
 		words == null || words.Length == 0 || (value != null && words.Any(w => value.IndexOf(w ?? "", StringComparison.OrdinalIgnoreCase) >= 0));
 
-	private static bool Test(CLI_SMART_SEARCH_CONDITION type, SmartSearchConditionDetailWrapper c, BookWrapper b, string shelfName, string genreName)
+	private static bool Test(CLI_SMART_SEARCH_CONDITION type, SmartSearchConditionDetailWrapper c, BookWrapper b, string shelfName, string shelfSyncId, string genreName)
 	{
 		long bought = b.addOrderIndex, read = b.readingOrderIndex;
 		switch (type)
@@ -98,6 +100,15 @@ internal partial class Module1
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_TITLE: return Contains(b.title, c.title);
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_PUBLISHER: return Contains(b.publisher, c.publisher);
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_SHELF: return Contains(shelfName, c.shelf);
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_SHELF_SYNCID: return Contains(shelfSyncId, c.shelf);
+			// The library keeps no tags and no download dates: a book meets such a condition only when it names none.
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_TAG: return Contains(null, c.tag);
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOAD: return c.download <= 0;
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADA: return c.downloadA <= 0;
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADY: return Within(0, c.downloadY, 365);
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADM: return Within(0, c.downloadM, 30);
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADW: return Within(0, c.downloadW, 7);
+			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADD: return Within(0, c.downloadD, 1);
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_GENRE: return Contains(genreName, c.genre);
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_TYPE: return b.format == c.type;
 			case CLI_SMART_SEARCH_CONDITION.SMART_SEARCH_DOWNLOADED: return b.downloaded == c.downloaded;

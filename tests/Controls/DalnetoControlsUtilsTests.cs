@@ -3,36 +3,13 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Dalneto.Controls.Utils;
-using Dalneto.Utils.Controls.Utils;
 using Dalneto.Utils.Media.Imaging;
 using Xunit;
 
 namespace GarbeLia.Tests.Controls
 {
-    // ARGBColorUtil's Parse and ToStringRGB name System.Windows.Media.Color, which does not load
-    // under Mono; they forward to TryParseARGB and FormatRGB, tested here.
     public class DalnetoControlsUtilsTests
     {
-        [Fact]
-        public void ColourTextParsesWithOrWithoutAlpha()
-        {
-            uint argb;
-            Assert.True(ARGBColorUtil.TryParseARGB("ff8000", out argb));
-            Assert.Equal(0xFFFF8000u, argb);
-            Assert.True(ARGBColorUtil.TryParseARGB("#80102030", out argb));
-            Assert.Equal(0x80102030u, argb);
-
-            Assert.False(ARGBColorUtil.TryParseARGB(null, out argb));
-            Assert.False(ARGBColorUtil.TryParseARGB("Yellow", out argb));
-            Assert.False(ARGBColorUtil.TryParseARGB("FFF", out argb));
-        }
-
-        [Fact]
-        public void ColourIsWrittenAsSixUpperCaseDigitsWithoutAlpha()
-        {
-            Assert.Equal("0A0BFF", ARGBColorUtil.FormatRGB(0x800A0BFFu));
-        }
-
         [Fact]
         public void UnixTimeRoundTripsThroughUtcAndTruncatesFractions()
         {

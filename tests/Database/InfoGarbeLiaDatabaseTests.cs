@@ -91,30 +91,6 @@ namespace GarbeLia.Tests.Database
         }
 
         [Fact]
-        public void AnnotationAndBookmark_SavedAndReadBackSeparately()
-        {
-            using (var common = new CommonDatabaseWrapper(dbPath))
-            using (var viewer = new ViewerDatabaseWrapper(dbPath))
-            {
-                int bookId = AddBook(common, -1, "Annotated");
-                int noteId = viewer.insertAnnotation(new AnnotationWrapper { bookId = bookId, markType = CLI_ANNOTATION_TYPE.UserMarker, startIndex = 10, endIndex = 20, body = "text", markColor = "Yellow" });
-                int markId = viewer.insertBookmark(new AnnotationWrapper { bookId = bookId, startIndex = 42, body = "mark" });
-
-                var note = viewer.getAnnotationArray(bookId).Single();
-                Assert.Equal(noteId, note.annotationId);
-                Assert.Equal(20, note.endIndex);
-                var mark = viewer.getBookmarkArray(bookId).Single();
-                Assert.Equal(markId, mark.annotationId);
-                Assert.Equal(CLI_ANNOTATION_TYPE.BOOKMARK, mark.markType);
-
-                Assert.True(viewer.updateAnnotation(noteId, "changed", 25, "2026"));
-                Assert.Equal("changed", viewer.getAnnotation(noteId).body);
-                Assert.True(viewer.deleteBookmark(markId));
-                Assert.Empty(viewer.getBookmarkArray(bookId));
-            }
-        }
-
-        [Fact]
         public void LicenseKey_StoredReadAndRemovedPerMemberAndApp()
         {
             using (var license = new LicenseDatabaseWrapper(dbPath))

@@ -54,6 +54,16 @@ namespace GarbeLia.Tests.Engines
         }
 
         [Fact]
+        public void HorizontalPage_RubyMarkedSentenceJoinsAsSideText()
+        {
+            var page = Page;
+            var sentences = new PDFSentenceCreator(null).create(Row("あいうえお", 100, 700).Concat(Row("かきくけこ", 100, 682)).ToList(), FlowDirection.LeftToRight, ref page);
+            // PDFCSegManager marks a ruby run with RUBY_COLUMN_NO; a paragraph takes it as side text.
+            sentences[0].Column = PDFSentence.RUBY_COLUMN_NO;
+            Assert.True(new PDFParagraph(sentences[1]).apply(sentences[0]));
+        }
+
+        [Fact]
         public void MixedPage_SegManagerSortsSentencesByDirection()
         {
             var chars = Row("あいうえお", 100, 700).Concat(Row("かきくけこ", 100, 682)).Concat(Column("さしすせそ", 500, 700)).ToList();

@@ -135,6 +135,21 @@ namespace GarbeLia.Tests.SyncHost016
         }
 
         [Fact]
+        public void AccountLogout_ForgetsTheMembersStoredLogin()
+        {
+            ShelfInitializer.ActivateDatabase("member-e");
+            string memberDb = AppSettings.GetActiveDbPath();
+            var password = new System.Security.SecureString();
+            password.AppendChar('p');
+            GarbeLia.Two.ViewModel.ViewModelLocator.GetUserRepository().SetLoginInfo(new AccountManager.AccountInfo { LoginId = "member-e" }, password);
+
+            AccountManager.Logout(true);
+
+            System.Security.SecureString stored;
+            Assert.Null(new GarbeLia.Two.Business.UserRepository(memberDb).GetLoginInfo(out stored));
+        }
+
+        [Fact]
         public void ShelfInitializer_CopiesTheTemplateOnlyForANewMember_AndSwitchesBackToTheDefault()
         {
             ShelfInitializer.ActivateDatabase("member-c");
@@ -154,7 +169,7 @@ namespace GarbeLia.Tests.SyncHost016
         }
 
         [Fact]
-        public void Repositories_OnOneDatabase_StoreAProgramAndFindItsShelf()
+        public void Repositories_OnOneDatabase_StoreAProgramAndItsDownloadStatus()
         {
             string db = Path.Combine(folder, "repo.db");
             var common = new CommonRepository(db);

@@ -14,6 +14,7 @@ using Xunit;
 namespace GarbeLia.Tests.ValviZo017
 {
     using AppConstants = valvizo::AppConstants;
+    using BookInfoStorageFactory = valvizo::BookInfoStorageFactory;
     using CryptoHelper = valvizo::CryptoHelper;
     using FileSettingStorage = valvizo::FileSettingStorage;
     using LibraryRepository = valvizo::LibraryRepository;
@@ -21,7 +22,6 @@ namespace GarbeLia.Tests.ValviZo017
     using LicenseService = valvizo::LicenseService;
     using ReaderFactory = valvizo::ReaderFactory;
     using ResourceStrings = valvizo::ResourceStrings;
-    using ViewerRepository = valvizo::ViewerRepository;
 
     /// <summary>
     /// The viewer's jobs that run without WPF: its library and annotation database, its licence
@@ -92,14 +92,17 @@ namespace GarbeLia.Tests.ValviZo017
         }
 
         [Fact]
-        public void Repository_CountsItsJobAsBusyOnlyWhileItRuns()
+        public void BookInfo_ForTheEngine_ComesFromTheBookshelf()
         {
-            var viewer = new ViewerRepository(ShelfWithBook(Path.Combine(folder, "b.epub")));
-            bool busyInside = viewer.Invoke(() => viewer.Invoke());
-            Assert.True(busyInside);
-            Assert.False(viewer.Invoke());
-            Assert.Throws<InvalidOperationException>(() => viewer.Invoke(new Action(() => throw new InvalidOperationException())));
-            Assert.False(viewer.Invoke());
+            string book = Path.Combine(folder, "i.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+
+            var info = new BookInfoStorageFactory().Get(book);
+            Assert.True(info.GetBookId() > 0);
+            Assert.Equal("t1", info.GetTitle());
+            Assert.True(info.CanSetBookmark());
+            Assert.False(new BookInfoStorageFactory().Get(Path.Combine(folder, "none.epub")).CanSetBookmark());
         }
 
         [Fact]
@@ -115,6 +118,8 @@ namespace GarbeLia.Tests.ValviZo017
             var service = new LicenseService();
             Assert.Throws<ArgumentNullException>(() => service.Grant(null, "key"));
             Assert.Throws<ArgumentNullException>(() => service.Grant("content", null));
+            // Unset settings do not pass the sample check: it needs the licence server.
+            Assert.ThrowsAny<Exception>(() => service.CheckSampleContentDownloadable("content"));
         }
 
         [Fact]

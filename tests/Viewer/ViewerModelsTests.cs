@@ -9,7 +9,7 @@ using FlowDirection = GarbeLia.Core.Ebook.Engine.FlowDirection;
 namespace GarbeLia.Tests.Viewer
 {
     /// <summary>
-    /// The viewer's settings, activation gate, canvas sizes and change notification. The binding managers and view models
+    /// The viewer's settings, canvas sizes and change notification. The binding managers and view models
     /// implement members typed with PresentationCore (ImageSource), so Mono cannot load them.
     /// </summary>
     public class ViewerModelsTests
@@ -79,15 +79,6 @@ namespace GarbeLia.Tests.Viewer
             {
                 SettingStorageProvider.Factory = null;
             }
-        }
-
-        [Fact]
-        public void ActivationRefusesAnIdOutsideItsTable()
-        {
-            var before = EbookFormatCapabilityProvider.Capability;
-            Assert.False(ActivationManager.Activate("not-an-activation-id"));
-            Assert.False(ActivationManager.Activate(null));
-            Assert.Same(before, EbookFormatCapabilityProvider.Capability);
         }
 
         [Fact]

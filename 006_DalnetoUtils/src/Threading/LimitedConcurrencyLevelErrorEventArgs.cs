@@ -3,15 +3,10 @@ namespace Dalneto.Utils.Threading
     using System;
 
     /// <summary>
-    /// Carries the exception that a task of the limited concurrency scheduler raised.
+    /// The event data that LimitedConcurrencyLevelEventHandler names; nothing in the tree raises
+    /// that event.
     /// </summary>
     public class LimitedConcurrencyLevelErrorEventArgs : EventArgs
     {
-        public LimitedConcurrencyLevelErrorEventArgs(Exception exception)
-        {
-            Exception = exception;
-        }
-
-        public Exception Exception { get; private set; }
     }
 }

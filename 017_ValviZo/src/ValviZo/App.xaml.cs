@@ -34,6 +34,11 @@ namespace ValviZo
             IpcBookRepository.StartHost();
             ViewModelLocator.GetIpcRepository();
 
+            if (IsClosing)
+            {
+                return;
+            }
+
             // The book guide of this viewer is served to other viewers over IPC.
             RemotingChannelSetup.RegisterServerChannel();
             BorderWindow.Open();

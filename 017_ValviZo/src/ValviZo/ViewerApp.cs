@@ -49,6 +49,11 @@ namespace ValviZo
             return arg?.Where(a => !string.IsNullOrWhiteSpace(a) && File.Exists(a)).FirstOrDefault();
         }
 
+        /// <summary>
+        /// True when a running copy took the book and this one shuts down.
+        /// </summary>
+        protected bool IsClosing { get; private set; }
+
         protected override void OnStartup(StartupEventArgs e)
         {
             SetStartupArgs(e.Args);
@@ -61,6 +66,7 @@ namespace ValviZo
             // 多重起動防止
             if (SingleInstanceGuard.Activate2(FindStartupFile()))
             {
+                IsClosing = true;
                 Shutdown(); // 閉じる
                 return;
             }
@@ -128,7 +134,7 @@ namespace ValviZo
                 new FontListFactory(),
                 new FontManagerFactory(),
                 new ReaderFactory(),
-                new DefaultBookInfoStorageFactory(),
+                new BookInfoStorageFactory(),
                 new BookmarkStorageFactory(),
                 new BookmarkStorageFactory2(),
                 new SettingStorageFactory(),

@@ -4918,7 +4918,7 @@ namespace ValviZo {
 
       public bool CheckGraffitiPossible(int bookId)
       {
-        var result = ViewModelLocator.GetViewerRepository().GraffitiExistsOrProtectionIsNotPermitted(bookId);
+        var result = ViewModelLocator.GetViewerRepository().CloseBook(bookId);
         if (!result)
         {
           ShowMessage(global::GarbeLia.Properties.Resources.CanNotGraffiti, false);

@@ -6,7 +6,7 @@ namespace GarbeLia.Watcher.Models
     /// </summary>
     internal sealed class LoadData
     {
-        public const string Disable = "No reader for EPUB books is set up on this PC.";
+        public const string Disable = "EPUB の電子書籍を開くリーダが設定されていません。";
 
         public LoadData(string message, string disableMessage)
         {

@@ -126,7 +126,8 @@ namespace GarbeLia
         public static int SyncType { get { return Number(nameof(SyncType)); } }
 
         public static int ManagerId { get { return Number(nameof(ManagerId)); } }
-        public static bool DemoEnable { get { return Flag(nameof(DemoEnable)); } }
+        /// <summary>Books with a reading limit ask the licence server each time, as the sync host's toggle does: always on.</summary>
+        public static bool DemoEnable { get { return true; } }
         public static bool IsSyncDeleteAll { get { return Flag(nameof(IsSyncDeleteAll)); } }
         public static bool IsSyncDeletePartial { get { return Flag(nameof(IsSyncDeletePartial)); } }
         public static bool IsSyncSecret { get { return Flag(nameof(IsSyncSecret)); } }

@@ -48,7 +48,7 @@ namespace Dalneto.Utils.Controls.Utils
         /// <summary>
         /// Writes the RGB part of a 0xAARRGGBB value as six upper-case hexadecimal digits.
         /// </summary>
-        public static string FormatRGB(uint argb)
+        private static string FormatRGB(uint argb)
         {
             return (argb & 0xFFFFFF).ToString("X6", CultureInfo.InvariantCulture);
         }
@@ -56,7 +56,7 @@ namespace Dalneto.Utils.Controls.Utils
         /// <summary>
         /// Reads "RRGGBB" as an opaque colour and "AARRGGBB" with its alpha, into 0xAARRGGBB.
         /// </summary>
-        public static bool TryParseARGB(string text, out uint argb)
+        private static bool TryParseARGB(string text, out uint argb)
         {
             argb = 0;
             if (text == null)

@@ -32,9 +32,12 @@ namespace GarbeLia.Properties {
             }
         }
         
+        /// <summary>
+        /// Stand-in: this resource's hidden name is not in the tree, so there is no text (null).
+        /// </summary>
         public static string ErrorActivate {
             get {
-                return ResourceManager.GetString("ErrorActivate", resourceCulture);
+                return null;
             }
         }
         

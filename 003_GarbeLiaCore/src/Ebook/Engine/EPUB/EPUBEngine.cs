@@ -444,10 +444,8 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
         {
             var pos = _library.GetLayout(index.PageIndex);
 
-            // Cover pages are reported as a single centred page; 011's positions name no cover
-            // of their own, so a cover already comes as Center.
-            if (pos == PageLayoutPosition.Center)
-                pos = PageLayoutPosition.Center;
+            // The library reports no cover position of its own (011's positions name none), so a
+            // cover page is passed on as the library places it.
 
             return pos;
         }

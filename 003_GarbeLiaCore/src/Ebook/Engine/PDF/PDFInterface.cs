@@ -758,8 +758,8 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 
 		/// <summary>
 		/// This uses the native page index directly, with no loaded page and no session check. It
-		/// returns null on failure and an empty list when the page has no characters. szPage and
-		/// the crop box are read but not used in the result.
+		/// returns null on failure and an empty list when the page has no characters. szPage is set
+		/// to the size of the page's crop box.
 		/// </summary>
 		public unsafe List<PDFCharacterInfo> collectCharacterInfo(int pageIndex, ref Size szPage)
 		{

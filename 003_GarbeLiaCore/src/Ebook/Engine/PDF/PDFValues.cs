@@ -32,9 +32,9 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         public const short H_DIRECTION_ROW = DIRECTION_LINEATED;
         public const short H_DIRECTION_COLUMN = DIRECTION_VERTICAL;
 
-        // 段組情報: 0 は単段、1 以上は段組の C 番目、SP_MN はルビなど脇に添う文章
+        // 段組情報: 0 は単段、1 以上は段組の C 番目、SP_MN はルビなど脇に添う文章 (PDFCSegManager がルビに付ける段番号と同じ)
         public const int H_COLUMN_0 = 0;
-        public const int H_COLUMN_SP_MN = -2;
+        public const int H_COLUMN_SP_MN = PDFSentence.RUBY_COLUMN_NO;
 
         // relation() で関係の定まらない場合
         public const int OTHER_SAMELINE = PDFRect.RELATION_UNKNOWN;

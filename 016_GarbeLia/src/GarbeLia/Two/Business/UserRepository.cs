@@ -1508,9 +1508,6 @@ namespace GarbeLia.Two.Business
             }
         }
         
-        /// <summary>
-        /// ユーザ情報
-        /// </summary>
         private string _bookshelfPath;
 
         /// <summary>ダウンロード先フォルダ</summary>
@@ -1567,6 +1564,9 @@ namespace GarbeLia.Two.Business
             return isAuthOut;
         }
 
+        /// <summary>
+        /// ユーザ情報
+        /// </summary>
         public class User
         {
             public string LoginId;

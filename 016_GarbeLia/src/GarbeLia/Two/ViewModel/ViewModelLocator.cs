@@ -17,7 +17,6 @@ namespace GarbeLia.Two.ViewModel
 			SimpleIoc.Default.Register<ICloudSyncService, StandardSettings>();
 			SimpleIoc.Default.Register<IDownloadService, DownloadQueue>();
 			SimpleIoc.Default.Register<IThumbnailRepository, ThumbnailRepository>();
-			SimpleIoc.Default.Register<IPasswordRepository, PasswordRepository>();
 			SimpleIoc.Default.Register(() => new AccountsRevisionsDataRepository(Path.Combine(AppSettings.ZenlarenUserPath, "revisions.xml")));
 			ReregisterRepositories();
 		}

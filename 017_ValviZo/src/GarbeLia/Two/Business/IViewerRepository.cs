@@ -71,7 +71,5 @@ namespace GarbeLia.Two.Business
         System.Collections.Generic.List<ProgramWrapper> GetBibliography(string workId);
 
         int GetBookRating(string workId);
-
-        bool GraffitiExistsOrProtectionIsNotPermitted(int bookId);
     }
 }

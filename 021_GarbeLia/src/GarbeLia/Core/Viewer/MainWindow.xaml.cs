@@ -1,6 +1,7 @@
 using GarbeLia.Core.App.DataAccess.Service;
 using GarbeLia.Core.Viewer.Models;
 using Info.GarbeLia.Database;
+using Dalneto.Utils.Diagnostics;
 using System.Windows;
 using System.Windows.Shell;
 

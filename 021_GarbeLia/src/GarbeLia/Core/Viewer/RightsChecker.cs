@@ -1,5 +1,6 @@
 using GarbeLia.Core.App.DataAccess.Service;
 using Info.GarbeLia.Database;
+using Dalneto.Utils.Diagnostics;
 using System.Windows;
 using System.Windows.Threading;
 using System.Threading.Tasks;

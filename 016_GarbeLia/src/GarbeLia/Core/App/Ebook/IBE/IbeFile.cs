@@ -619,14 +619,14 @@ namespace GarbeLia.Core.App.Ebook.IBE {
     }
 
     /// <summary>
-    ///     書籍ファイルを削除
-    /// </summary>
-    /// <summary>
     ///     Cover thumbnails are made by the reader's renderer, which is not part of the sync host.
     /// </summary>
     public void RefreshThumbImages() {
     }
 
+    /// <summary>
+    ///     書籍ファイルを削除
+    /// </summary>
     public void DeleteBook() {
       try {
         // The content index is told about the book path before deletion; a missing file or an

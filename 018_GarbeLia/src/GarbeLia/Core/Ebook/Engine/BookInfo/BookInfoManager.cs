@@ -10,13 +10,11 @@ namespace GarbeLia.Core.Ebook.Engine.BookInfo
         private readonly IBookInfoStorage _storage;
 
         /// <summary>
-        /// 参照するストレージのないとき用コールバック (null may be passed)
+        /// The storage comes from the application's factory; the bridge passes null as the second
+        /// argument, which is not used.
         /// </summary>
-        private readonly Func<string> _getTitle;
-
-        public BookInfoManager(string id, Func<string> getTitle)
+        public BookInfoManager(string id, Func<string> unused)
         {
-            _getTitle = getTitle;
             if (BookInfoStorageProvider.Factory != null)
             {
                 _storage = BookInfoStorageProvider.Factory.Get(id);
@@ -24,7 +22,7 @@ namespace GarbeLia.Core.Ebook.Engine.BookInfo
         }
 
         /// <summary>
-        /// Without a storage the book is unknown: id 0, and no bookmarks.
+        /// Without a storage the book is unknown: id 0, no title, and no bookmarks.
         /// </summary>
         public int GetBookId()
         {
@@ -33,11 +31,7 @@ namespace GarbeLia.Core.Ebook.Engine.BookInfo
 
         public string GetTitle()
         {
-            if (_storage == null)
-            {
-                return _getTitle?.Invoke();
-            }
-            return _storage.GetTitle();
+            return _storage?.GetTitle();
         }
 
         public bool CanSetBookmark()

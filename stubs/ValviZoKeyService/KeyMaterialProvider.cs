@@ -1,10 +1,9 @@
+// Stand-in for the content key service that 017_ValviZo asks for the key of a protected book: the
+// key is the store's and no licence server is here, so it always refuses; a protected book gets no
+// key and does not open.
 using System;
 using System.Security;
 
-/// <summary>
-/// Stand-in for the content key service of protected books (the key is the store's, and no
-/// licence server is here): it always refuses, so a protected book gets no key and does not open.
-/// </summary>
 internal sealed class KeyMaterialProvider
 {
     public KeyMaterialProvider(string password, string filePath)

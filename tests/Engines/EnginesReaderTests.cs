@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using GarbeLia.Core.Ebook.Engine.Layout;
 using GarbeLia.Core.Ebook.Reader;
 using GarbeLia.Core.Viewer.Models;
 using Ionic.Zip;
@@ -83,6 +84,18 @@ namespace GarbeLia.Tests.Engines
             Assert.True(ActivationManager.IsTrial("TRIAL-ACTIVATION-ID-PLACEHOLDER"));
             Assert.False(ActivationManager.Activate("TRIAL-ACTIVATION-ID-PLACEHOLDER"));
             Assert.Same(before, EbookFormatCapabilityProvider.Capability);
+        }
+
+        /// <summary>
+        /// MainViewModel admits an EPUB by the Omf grant when its layout is Omf and by the Epub grant
+        /// otherwise; EPUBLibrary.Layout answers Speak for a comic EPUB. That getter calls the absent
+        /// EPUB engine DLL and MainViewModel does not load under Mono, so the two layouts the rule
+        /// compares are checked: a comic EPUB must not pass for OMF.
+        /// </summary>
+        [Fact]
+        public void ComicEpubLayout_IsNotTheOmfLayout()
+        {
+            Assert.NotEqual(LayoutMode.Omf, LayoutMode.Speak);
         }
     }
 }

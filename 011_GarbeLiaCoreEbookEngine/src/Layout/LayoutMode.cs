@@ -25,8 +25,13 @@ namespace GarbeLia.Core.Ebook.Engine.Layout
         /// </summary>
         Arranged,
 
+        /// <summary>
+        /// OMF; the viewer admits it under its own capability, apart from the other EPUB layouts.
+        /// </summary>
+        Omf,
+
         // Names the engines and the viewer use for the comic and the reflowable layouts.
-        AlwaysTwo = Comic, Speak = Comic, Omf = Comic,
+        AlwaysTwo = Comic, Speak = Comic,
         Reflowable = Default,
     }
 }

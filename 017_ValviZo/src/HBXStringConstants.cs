@@ -1,6 +1,6 @@
 /// <summary>
 /// Stand-in for the user repository's hidden string table, whose data is not in the tree: every
-/// entry is null (see PLAN.md, "Hidden strings").
+/// entry is null (see README.md, "Hidden strings").
 /// </summary>
 internal static class HBXStringConstants
 {

@@ -1,5 +1,5 @@
 // Stand-in for the viewer's string table: the product hides its own strings and the encoded data
-// is not in the tree (PLAN.md, "Hidden strings"). No id is decoded: every call returns null.
+// is not in the tree (README.md, "Hidden strings"). No id is decoded: every call returns null.
 internal static class StringTable
 {
     public static string Get(int id)

@@ -392,7 +392,7 @@ namespace GarbeLia.Core.Viewer
 
         #region Tool
 
-        private void Tool_Loaded(object sender, RoutedEventArgs e)
+        protected void Tool_Loaded(object sender, RoutedEventArgs e)
         {
             var tool = sender as CheckBox;
             if (tool == null) return;
@@ -400,17 +400,17 @@ namespace GarbeLia.Core.Viewer
             _Viewer.IsAppBarPinned = tool.IsChecked ?? false;
         }
 
-        private void Tool_Checked(object sender, RoutedEventArgs e)
+        protected void Tool_Checked(object sender, RoutedEventArgs e)
         {
             _Viewer.IsAppBarPinned = true;
         }
 
-        private void Tool_Unchecked(object sender, RoutedEventArgs e)
+        protected void Tool_Unchecked(object sender, RoutedEventArgs e)
         {
             _Viewer.IsAppBarPinned = false;
         }
 
-        private void Tool_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        protected void Tool_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
             _Viewer.IsAppBarOpened = true;
         }

@@ -12,12 +12,32 @@ namespace ValviZo
 
         public Bookmark Annotation { get; private set; }
 
+        private int editedGraffitiCount;
+
+        private int savedGraffitiCount;
+
         /// <summary>
         /// Graffiti counts the engine reports: drawn in this session, and saved.
         /// </summary>
-        public int EditedGraffitiCount { get; set; }
+        public int EditedGraffitiCount
+        {
+            get { return editedGraffitiCount; }
+            set
+            {
+                editedGraffitiCount = value;
+                RaisePropertyChanged(() => EditedGraffitiCount);
+            }
+        }
 
-        public int SavedGraffitiCount { get; set; }
+        public int SavedGraffitiCount
+        {
+            get { return savedGraffitiCount; }
+            set
+            {
+                savedGraffitiCount = value;
+                RaisePropertyChanged(() => SavedGraffitiCount);
+            }
+        }
 
         public GraffitiEditViewModel(Bookmark annotation, ViewerWindow.ViewerWindowViewModel vwvm)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the native core under 013_InfoGarbeLia (Info.GarbeLia): the entry points behind the viewer,
-// common, licence, metadata and updater wrappers, on the SQLite file of NativeDatabase. Written from the
-// callers in 016, 017 and 021.
+// common, licence, metadata and updater wrappers, on the SQLite file of NativeDatabase (an annotation's
+// graffiti as JSON of GraffitiAnnotationWrapper). Written from the callers in 016, 017 and 021.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,7 @@ internal partial class Module1
 		comment = r.Text("comment"),
 		markColor = r.Text("mark_color"),
 		updateDate = r.Text("update_date"),
+		graffiti = FromJson<GraffitiAnnotationWrapper>(r.Text("graffiti")),
 	};
 
 	internal static AnnotationWrapper[] GetAnnotations(IntPtr db, int bookId, bool bookmarks) =>
@@ -35,13 +36,13 @@ internal partial class Module1
 		Db(db).Execute("DELETE FROM annotation WHERE annotation_id = @p0", annotationId) > 0;
 
 	internal static int InsertAnnotation(IntPtr db, AnnotationWrapper a) =>
-		(int)Db(db).Insert("INSERT INTO annotation (book_id, mark_type, start_index, end_index, body, comment, mark_color, update_date, server_update) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, 1)",
-			a.bookId, (int)a.markType, a.startIndex, a.endIndex, a.body, a.comment, a.markColor, a.updateDate);
+		(int)Db(db).Insert("INSERT INTO annotation (book_id, mark_type, start_index, end_index, body, comment, mark_color, update_date, graffiti, server_update) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, 1)",
+			a.bookId, (int)a.markType, a.startIndex, a.endIndex, a.body, a.comment, a.markColor, a.updateDate, ToJson(a.graffiti));
 
 	/// <summary>Updates the annotation with a's id, or inserts a when there is none; returns its id.</summary>
 	internal static int SaveAnnotation(IntPtr db, AnnotationWrapper a) =>
-		Db(db).Execute("UPDATE annotation SET book_id = @p1, mark_type = @p2, start_index = @p3, end_index = @p4, body = @p5, comment = @p6, mark_color = @p7, update_date = @p8, server_update = 1 WHERE annotation_id = @p0",
-			a.annotationId, a.bookId, (int)a.markType, a.startIndex, a.endIndex, a.body, a.comment, a.markColor, a.updateDate) > 0
+		Db(db).Execute("UPDATE annotation SET book_id = @p1, mark_type = @p2, start_index = @p3, end_index = @p4, body = @p5, comment = @p6, mark_color = @p7, update_date = @p8, graffiti = @p9, server_update = 1 WHERE annotation_id = @p0",
+			a.annotationId, a.bookId, (int)a.markType, a.startIndex, a.endIndex, a.body, a.comment, a.markColor, a.updateDate, ToJson(a.graffiti)) > 0
 			? a.annotationId
 			: InsertAnnotation(db, a);
 
@@ -51,8 +52,9 @@ internal partial class Module1
 	internal static string[] GetFilePath(IntPtr db, int bookId) =>
 		Db(db).Query("SELECT path FROM book_file WHERE book_id = @p0 AND path IS NOT NULL ORDER BY attribute_id", r => r.Text("path"), bookId).ToArray();
 
+	/// <summary>A book of the library has its reading state from the start: one not read yet is at position 0.</summary>
 	internal static ReadingWrapper GetReadingInfo(IntPtr db, int bookId) =>
-		Db(db).Query("SELECT * FROM reading WHERE book_id = @p0", r => new ReadingWrapper
+		Db(db).Query("SELECT b.book_id, r.font_size, r.last_index, r.last_date_time, r.last_turning FROM book b LEFT JOIN reading r ON r.book_id = b.book_id WHERE b.book_id = @p0", r => new ReadingWrapper
 		{
 			readingId = r.Int("book_id"),
 			bookId = r.Int("book_id"),

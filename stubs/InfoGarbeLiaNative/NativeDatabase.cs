@@ -15,7 +15,8 @@ internal enum SMART_SECTION { }
 
 /// <summary>
 /// One open database file. Every wrapper (library, viewer, common, licence, metadata) opens one through
-/// CDatabaseWrapper; values always go in as parameters @p0, @p1, ...
+/// CDatabaseWrapper; values always go in as parameters @p0, @p1, ... Callers on several threads share the
+/// connection: each use of it holds LockObject, which CDatabaseLock also holds around a whole write.
 /// </summary>
 internal sealed class NativeDatabase : IDisposable
 {
@@ -124,6 +125,7 @@ internal sealed class NativeDatabase : IDisposable
 
 	internal int Execute(string sql, params object[] args)
 	{
+		lock (LockObject)
 		using (SqliteCommand command = Command(sql, args))
 		{
 			return command.ExecuteNonQuery();
@@ -132,12 +134,16 @@ internal sealed class NativeDatabase : IDisposable
 
 	internal long Insert(string sql, params object[] args)
 	{
-		Execute(sql, args);
-		return Long("SELECT last_insert_rowid()");
+		lock (LockObject)
+		{
+			Execute(sql, args);
+			return Long("SELECT last_insert_rowid()");
+		}
 	}
 
 	internal object Scalar(string sql, params object[] args)
 	{
+		lock (LockObject)
 		using (SqliteCommand command = Command(sql, args))
 		{
 			object value = command.ExecuteScalar();
@@ -160,6 +166,7 @@ internal sealed class NativeDatabase : IDisposable
 	internal List<T> Query<T>(string sql, Func<Row, T> read, params object[] args)
 	{
 		List<T> list = new List<T>();
+		lock (LockObject)
 		using (SqliteCommand command = Command(sql, args))
 		using (SqliteDataReader reader = command.ExecuteReader())
 		{
@@ -174,6 +181,7 @@ internal sealed class NativeDatabase : IDisposable
 
 	public void Dispose()
 	{
+		lock (LockObject)
 		if (Connection != null)
 		{
 			Connection.Dispose();

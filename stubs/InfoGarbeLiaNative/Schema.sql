@@ -57,13 +57,13 @@ CREATE TABLE IF NOT EXISTS annotation (
   annotation_id INTEGER PRIMARY KEY AUTOINCREMENT,
   book_id INTEGER NOT NULL, mark_type INTEGER NOT NULL DEFAULT 0,
   start_index INTEGER NOT NULL DEFAULT 0, end_index INTEGER NOT NULL DEFAULT 0,
-  body TEXT, comment TEXT, mark_color TEXT, update_date TEXT,
+  body TEXT, comment TEXT, mark_color TEXT, update_date TEXT, graffiti TEXT,
   server_update INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE IF NOT EXISTS reading (
   book_id INTEGER PRIMARY KEY,
   font_size REAL NOT NULL DEFAULT 0, last_index INTEGER NOT NULL DEFAULT 0, last_date_time INTEGER NOT NULL DEFAULT 0,
   last_turning INTEGER NOT NULL DEFAULT 0, zoom REAL NOT NULL DEFAULT 0, progress REAL NOT NULL DEFAULT 0,
-  media_position INTEGER NOT NULL DEFAULT 0, media_duration INTEGER NOT NULL DEFAULT 0,
+  media_position INTEGER NOT NULL DEFAULT 0,
   insert_date INTEGER NOT NULL DEFAULT 0, local_data TEXT, metadata_id INTEGER NOT NULL DEFAULT 0, metadata_url TEXT,
   server_update INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE IF NOT EXISTS revision (contents_id TEXT PRIMARY KEY, revision INTEGER NOT NULL DEFAULT 0);

@@ -1,19 +1,25 @@
 extern alias valvizo;
 extern alias viewersdk;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security;
+using System.Threading.Tasks;
+using System.Windows;
 using Info.GarbeLia.Database;
 using Ionic.Zip;
 using Microsoft.Data.Sqlite;
 using valvizo::GarbeLia.Two.ViewModel;
+using viewersdk::GarbeLia.Core.Ebook.Engine.ReadingInfo;
 using viewersdk::GarbeLia.Core.Viewer.Models;
 using Xunit;
 
 namespace GarbeLia.Tests.ValviZo017
 {
     using AppConstants = valvizo::AppConstants;
+    using BookmarkStorageFactory = valvizo::BookmarkStorageFactory;
+    using BookmarkStorageFactory2 = valvizo::BookmarkStorageFactory2;
     using BookInfoStorageFactory = valvizo::BookInfoStorageFactory;
     using CryptoHelper = valvizo::CryptoHelper;
     using FileSettingStorage = valvizo::FileSettingStorage;
@@ -51,7 +57,7 @@ namespace GarbeLia.Tests.ValviZo017
             using (var common = new CommonDatabaseWrapper(db))
             {
                 var program = new ProgramDetailWrapper { programId = "p1", title = "t1", shelfId = -1, authorArray = new AuthorWrapper[0] };
-                program.itemDetailArray = new[] { new ItemDetailWrapper { fileArray = new[] { new FileInformationWrapper { path = book, downloadStatus = (int)CLI_DOWNLOAD_STATUS.DL_DOWNLOAD_FINISHED } } } };
+                program.itemDetailArray = new[] { new ItemDetailWrapper { itemId = "item-1", fileArray = new[] { new FileInformationWrapper { path = book, downloadStatus = (int)CLI_DOWNLOAD_STATUS.DL_DOWNLOAD_FINISHED } } } };
                 Assert.True(common.insertProgram(program));
             }
             return db;
@@ -89,6 +95,68 @@ namespace GarbeLia.Tests.ValviZo017
             Assert.True(library.HasLibraryItem(bookId, 8, null, 0));
 
             Assert.Equal(8, ((LibraryRepository)library).GetBookInformation(bookId).rate);
+        }
+
+        [Fact]
+        public void LastReadPage_SavedOnClose_ComesBackOnTheNextOpen()
+        {
+            string book = Path.Combine(folder, "l.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+
+            // As the bridge's SaveReadingState hands the engine's last page to the bookmark storage.
+            var lastPage = new Bookmark { Type = (short)Bookmark.BookmarkType.LastPage, CharacterIndex = 1234 };
+            new BookmarkStorageFactory().Get(book).Add(ref lastPage);
+
+            // The record that the storage's Load turns into the last-page bookmark (its title is a hidden string).
+            int bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(book);
+            Assert.Equal(1234, ViewModelLocator.GetViewerRepository().GetReadingInfo(bookId).lastIndex);
+        }
+
+        [Fact]
+        public void Graffiti_IsStoredWithItsAnnotation()
+        {
+            string book = Path.Combine(folder, "g.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+            var line = new GraffitiLine { startPoint = new Point(1, 2), endPoint = new Point(5, 6), pointArray = new List<Point> { new Point(3, 4.5) } };
+            var drawing = new Bookmark
+            {
+                MarkType = (int)CLI_ANNOTATION_TYPE.UserMarker, StartCharacterIndex = 10, EndCharacterIndex = 12,
+                GraffitiAnnotation = new GraffitiAnnotation { graffitiId = "g1", lastDate = 99, jsonVersion = 1.5, lineWidth = GraffitiLineWidth.LineWidth_Thick, graffitiLineArray = new List<GraffitiLine> { line } },
+            };
+
+            // As the bridge stores an annotation from the engine: new, then updated under its id.
+            var storage = new BookmarkStorageFactory2().Get(book);
+            storage.Add(ref drawing);
+            int bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(book);
+            var graffiti = ViewModelLocator.GetViewerRepository().GetAnnotationArray(bookId).Single().graffiti;
+            Assert.Equal(new object[] { "g1", 99L, 1.5, CLI_GRAFFITI_LINE_WIDTH.LINEWIDTH_THICK }, new object[] { graffiti.graffitiId, graffiti.lastDate, graffiti.jsonVersion, graffiti.lineWidth });
+            var stored = graffiti.graffitiLineArray.Single();
+            Assert.Equal(new[] { 1, 2, 5, 6, 3, 4.5 }, new[] { stored.startPoint.x, stored.startPoint.y, stored.endPoint.x, stored.endPoint.y, stored.pointArray.Single().x, stored.pointArray.Single().y });
+
+            drawing.GraffitiAnnotation.graffitiLineArray.Add(line);
+            storage.Add(ref drawing);
+            Assert.Equal(2, ViewModelLocator.GetViewerRepository().GetAnnotationArray(bookId).Single().graffiti.graffitiLineArray.Length);
+        }
+
+        [Fact]
+        public void TwoLookupsAtOnce_BothGetTheItemId()
+        {
+            string book = Path.Combine(folder, "t.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+            int bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(book);
+
+            // Two lookups at once, as BookRatingViewModel.SubmitRating starts them, each made many times over.
+            var together = new System.Threading.Barrier(2);
+            Func<int> lookups = () =>
+            {
+                together.SignalAndWait();
+                return Enumerable.Range(0, 10000).Count(_ => ViewModelLocator.GetViewerCommonRepository().GetItemId(bookId) == "item-1");
+            };
+            Task<int> first = Task.Factory.StartNew(lookups), second = Task.Factory.StartNew(lookups);
+            Assert.Equal(new[] { 10000, 10000 }, new[] { first.Result, second.Result });
         }
 
         [Fact]

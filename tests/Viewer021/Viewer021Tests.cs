@@ -143,6 +143,15 @@ namespace GarbeLia.Tests.Viewer021
             Assert.Empty(unknown.Load<Viewer021Index>());
         }
 
+        [Fact]
+        public void LibraryBookmarks_BookNeverRead_OpensAtTheStart()
+        {
+            string book = LibraryWithBook("New");
+            var loaded = new BookmarkStorageFactory2().Get(book).Load<Viewer021Index>();
+            Assert.Equal(new[] { "lastIndex" }, loaded.Select(b => b.Title));
+            Assert.Equal(0, ((Viewer021Index)loaded[0].Index).Value);
+        }
+
         /// <summary>Runs a job with the user's local application data in the test's folder.</summary>
         private void InLocalData(Action job)
         {

@@ -83,7 +83,8 @@ namespace Info.GarbeLia.Database
 
 		public bool updateBookUpdateInfoColrs(int bookId, long position) => Locked(() => Module1.SetReading(db.p(), bookId, "media_position", position));
 
-		public bool updateBookLastDispInfo(int bookId, long duration) => Locked(() => Module1.SetReading(db.p(), bookId, "media_duration", duration));
+		/// <summary>The last page shown: the reading position that getReadingInfo gives back as lastIndex.</summary>
+		public bool updateBookLastDispInfo(int bookId, long index) => Locked(() => Module1.SetReading(db.p(), bookId, "last_index", index));
 
 		public bool updateInsertDatetime(int bookId, long time, bool lastRead) =>
 			Locked(() => lastRead ? Module1.SetLastRead(db.p(), bookId, time) : Module1.SetReading(db.p(), bookId, "insert_date", time));

@@ -63,7 +63,7 @@ sealed partial class BookmarkStorage2 : IAnnotationStorage {
 
                         GraffitiLine gLine = new GraffitiLine();
 
-                        Point startPoint = new Point(line.startPoint.x, line.endPoint.y);
+                        Point startPoint = new Point(line.startPoint.x, line.startPoint.y);
                         Point endPoint = new Point(line.endPoint.x, line.endPoint.y);
 
                         gLine.startPoint = startPoint;

@@ -412,8 +412,8 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 		/// </summary>
 		public Stream GetThumbnail()
 		{
-			var originalWidth = Width;
-			var originalHeight = Height;
+			var originalWidth = _renderingSize.Width;
+			var originalHeight = _renderingSize.Height;
 			try {
 				Width = OriginalPageWidth;
 				Height = OriginalPageHeight;
@@ -449,7 +449,11 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 
 		public void Dispose()
 		{
-			((IDisposable)_nativeEngine).Dispose();
+			lock (_nativeEngine) {
+				if (_reflowCanceller != null)
+					_reflowCanceller.Cancel();
+				((IDisposable)_nativeEngine).Dispose();
+			}
 			_stream.Close();
 			if (_bookmarkManager != null) {
 				_bookmarkManager.Dispose();
@@ -549,8 +553,11 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 						{
 							_totalCharacters += charactersInPage;
 							pages.Add(pageToAdd);
-						}, CancellationToken.None, TaskCreationOptions.None, scheduler);
-						pagePair = LockedNext(reflower, pagePair.NextPage);
+						}, cancel, TaskCreationOptions.None, scheduler);
+						lock (_nativeEngine) {
+							cancel.ThrowIfCancellationRequested();
+							pagePair = LockedNext(reflower, pagePair.NextPage);
+						}
 					}
 				}, cancel, TaskCreationOptions.None, TaskScheduler.Default).ContinueWith(delegate(Task task)
 				{
@@ -561,12 +568,11 @@ namespace GarbeLia.Core.Ebook.Engine.DotBook
 						{
 							return true;
 						});
-					if (pagePair.CurrentPageEntity != null)
-						_totalCharacters += CountCharactersInPage(pagePair.CurrentPageEntity);
-
-					// Only the newest reflow may clear the flag and raise ReflowCompleted. A
-					// cancelled older run ends here without touching state.
+					// Only the newest reflow may count its last page, clear the flag and raise
+					// ReflowCompleted. A cancelled older run ends here without touching state.
 					if (pages == _pages) {
+						if (pagePair.CurrentPageEntity != null)
+							_totalCharacters += CountCharactersInPage(pagePair.CurrentPageEntity);
 						_reflowCanceller = null;
 						IsReflowing = false;
 						if (ReflowCompleted != null)

@@ -399,6 +399,8 @@ namespace GarbeLia.Core.Ebook.Engine.EPUB
                     var scale = context.Dpi.Value / 96d;
 
                     var image = _library.Render(index.PageIndex, pageElement, magnification, context.Dpi);
+                    if (image == null)
+                        return;
                     var rect = new Rect(0, 0, width, height);
                     // A result within one unit larger than the target box in both axes is treated
                     // as the requested size, so the image is drawn at its own size instead of

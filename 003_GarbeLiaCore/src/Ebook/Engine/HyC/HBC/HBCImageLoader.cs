@@ -39,9 +39,9 @@ namespace GarbeLia.Core.Ebook.Engine.HyC.HBC
 					return System.IO.File.ReadAllBytes(file);
 				} else {
 					using(var s = ReaderFactoryProvider.Factory.Create(file)[inner].OpenStream()) {
-						byte[] b = new byte[s.Length];
-						s.Read(b, 0, (int)s.Length);
-						return b;
+						var ms = new System.IO.MemoryStream();
+						s.CopyTo(ms);
+						return ms.ToArray();
 					}
 				}
 			} catch {

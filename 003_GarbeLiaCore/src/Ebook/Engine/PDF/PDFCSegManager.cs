@@ -2108,8 +2108,10 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
         }
 
         /// <summary>
-        /// Two sentences are column candidates when they sit beside each other across the reading
-        /// direction. In vertical writing that is left or right; otherwise above or below.
+        /// Two sentences are column candidates when they sit where columns do: in horizontal
+        /// writing left or right of each other, otherwise above or below. dir is a sentence
+        /// direction, so the slot index VERTICAL (1) matches PDFRect.HORIZONTAL here, and doReplace
+        /// orders a horizontal run by Left.
         /// </summary>
         private bool abilityOfMultiColumns(short dir, PDFSentence s1, PDFSentence s2)
         {
@@ -2599,8 +2601,8 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                                                     }
                                                     list.RemoveAt(j);
                                                     num--;
-                                                    j--;
-                                                    continue;
+                                                    i = -1;
+                                                    break;
                                                 }
                                             }
                                             else if ((rel == PDFRect.RIGHT || rel == PDFRect.LEFT)

@@ -263,13 +263,13 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 		}
 
 		/// <summary>
-		/// The tag is passed as ASCII bytes with no added terminator. The result holds at most 512
+		/// The tag is passed as ASCII bytes with a terminating zero. The result holds at most 512
 		/// UTF-16 chars. On any native error the result is an empty string, not null.
 		/// </summary>
 		public unsafe string getMetaString(string tag)
 		{
 			char[] buf = new char[512];
-			byte [] tag0 = Encoding.ASCII.GetBytes(tag);
+			byte [] tag0 = Encoding.ASCII.GetBytes(tag + "\0");
 			int len = 0;
 			fixed (byte* p = &tag0[0])
 			{
@@ -707,6 +707,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
 				}
 				srip.registResult(index, rects);
 			}
+			FPDF_Text_FindClose(fh);
 			FPDF_Text_CloseTextPage(tPage);
 			return srip.Count;
 		}

@@ -78,6 +78,17 @@ namespace GarbeLia.Tests.Engines
         }
 
         [Fact]
+        public void HorizontalPage_EvenlySpacedLineFarToTheSideStaysOut()
+        {
+            // Glyphs set edge to edge have no opening, so the paragraph's mean opening has no
+            // samples; a line just below but 300 units to the right must still be refused.
+            var page = Page;
+            var upper = new PDFSentenceCreator(null).create(Row("あいうえお", 100, 700).ToList(), FlowDirection.LeftToRight, ref page)[0];
+            var lower = new PDFSentenceCreator(null).create(Row("かきくけこ", 400, 682).ToList(), FlowDirection.LeftToRight, ref page)[0];
+            Assert.False(new PDFParagraph(upper).apply2(lower, Page));
+        }
+
+        [Fact]
         public void VerticalPage_SentencesFollowTheColumns()
         {
             var chars = Column("あいうえお", 500, 700).Concat(Column("かきくけこ", 482, 700)).ToList();

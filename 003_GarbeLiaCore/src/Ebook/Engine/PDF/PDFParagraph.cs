@@ -1699,7 +1699,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                     cnt++;
                 }
             }
-            return ret / cnt;
+            return (cnt == 0) ? 0 : ret / cnt;
         }
         #endregion
     }

@@ -149,12 +149,14 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                 // height 20.
                 mPdfInterface.pageToDevice(mHit.PageIndex, drawRect, pr, deviceRect);
 
+                int left = Math.Min(deviceRect[0], deviceRect[2]);
+                int top = Math.Min(deviceRect[1], deviceRect[3]);
                 deviceRect[2] = Math.Abs(deviceRect[2] - deviceRect[0]);
                 deviceRect[3] = Math.Abs(deviceRect[3] - deviceRect[1]);
 
                 // Device coordinates are relative to drawRect, so they are offset by its top-left
                 // corner.
-                r = new Rect(drawRect.Left + deviceRect[0], drawRect.Top + deviceRect[1], (double)deviceRect[2], (double)deviceRect[3]);
+                r = new Rect(drawRect.Left + left, drawRect.Top + top, (double)deviceRect[2], (double)deviceRect[3]);
 
                 context.DrawRectangle(hilightColorBrush, p, r);
             }
@@ -468,7 +470,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             // Searches from the start page to the last page, then wraps round from page 0 to the
             // page before the start.
             PDFCharacterIndex result = searchLoop(keyword, sPage, numPages - 1);
-            if (result == null)
+            if (result == null && sPage > 0)
             {
                 result = searchLoop(keyword, 0, sPage - 1);
             }
@@ -498,7 +500,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             char[] keyword = toCharArray(text);
 
             PDFCharacterIndex result = searchLoop(keyword, sPage, numPages - 1);
-            if (result == null)
+            if (result == null && sPage > 0)
             {
                 result = searchLoop(keyword, 0, sPage - 1);
             }
@@ -531,7 +533,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
             // after the start.
             PDFCharacterIndex result = searchLoop(keyword, sPage, 0);
 
-            if (result == null)
+            if (result == null && sPage < numPages - 1)
             {
                 result = searchLoop(keyword, numPages - 1, sPage + 1);
             }

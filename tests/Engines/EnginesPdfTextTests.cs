@@ -89,6 +89,17 @@ namespace GarbeLia.Tests.Engines
         }
 
         [Fact]
+        public void SentenceOfOneSpace_RelatesWithoutThrowing()
+        {
+            var space = new PDFSentence(0);
+            space.add(new PDFCharacterInfo(0, 0, '\u3000', 0, 0, 500, 700, 512, 688));
+            space.Direction = PDFValues.DIRECTION_VERTICAL;
+            var page = Page;
+            var column = new PDFSentenceCreator(null).create(Column("かきくけこ", 482, 700).ToList(), FlowDirection.RightToLeft, ref page)[0];
+            Assert.Equal(PDFRect.LEFT, space.relation(column));
+        }
+
+        [Fact]
         public void VerticalPage_SentencesFollowTheColumns()
         {
             var chars = Column("あいうえお", 500, 700).Concat(Column("かきくけこ", 482, 700)).ToList();

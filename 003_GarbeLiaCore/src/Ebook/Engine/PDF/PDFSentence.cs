@@ -756,7 +756,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                 return base.relation(another);
             }
 
-            if (lastCharIsSplitter) {
+            if (lastCharIsSplitter && Count > 1) {
                 // The relation is tested on the box without the trailing space. When the other
                 // sentence is below, the space is removed from this sentence, so the call changes
                 // it.

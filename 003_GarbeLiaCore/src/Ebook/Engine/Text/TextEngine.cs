@@ -101,13 +101,20 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             }
 
             Pages.Clear();
+            Link = new LinkManager();
             // With empty text no pages are created and TotalPage is 0.
             for (int ch = 0; ch < Text.Length;)
             {
                 Pages.Add(new TextPageIndex(this.Pages.Count, new SimpleCharacterIndex(ch)));
-                ch = (TextDirection == FlowDirection.LeftToRight)
+                var next = (TextDirection == FlowDirection.LeftToRight)
                     ? RenderHorizontal(null, ch, ch, null)
                     : RenderWithSingleVertGlyphRun(null, ch, ch, null);
+                if (next <= ch)
+                {
+                    // No character fits on a page, so stop after one page.
+                    break;
+                }
+                ch = next;
             }
         }
 
@@ -201,9 +208,10 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             // appears from them.
             var isSecondPage = (chIndex == firstChIndex) ? false : true;
 
-            // Link regions are rebuilt on every render or measurement pass. HitTest therefore sees
-            // only the last page processed, and Reflow leaves it holding the final page's links.
-            Link = new LinkManager();
+            // Link regions of this page are replaced on every render. Regions of other pages are
+            // kept, so HitTest works for each page of a spread, until the next Reflow clears them.
+            Link = Link ?? new LinkManager();
+            Link.Discard(pageStartIndex, Width, Height);
             RenderContext vertCtx = null;
             try
             {
@@ -233,6 +241,10 @@ namespace GarbeLia.Core.Ebook.Engine.Text
                         if (ch == '\n')
                         {
                             // 見つけたら改行終了
+                            if (Link.HasArea)
+                            {
+                                Link.Commit();
+                            }
                             break;
                         }
                         
@@ -366,8 +378,8 @@ namespace GarbeLia.Core.Ebook.Engine.Text
 
                     if (highlight.IsEmpty == false)
                     {
-                        // Drawn after the column's glyphs, so the fill covers them.
-                        context.DrawRectangle(Brushes.Orange, null, highlight);
+                        // Drawn after the column's glyphs as an outline, so they stay visible.
+                        context.DrawRectangle(null, new Pen(Brushes.Orange, 1), highlight);
                         highlight = Rect.Empty;
                     }
                 }
@@ -421,7 +433,8 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             var pageStartIndex = chIndex;
             var isSecondPage = (chIndex == firstChIndex) ? false : true;
 
-            Link = new LinkManager();
+            Link = Link ?? new LinkManager();
+            Link.Discard(pageStartIndex, Width, Height);
             for (var top = margin; top < Height - CharHeight - margin; top += (CharHeight + lineSpacing))
             {
                 var highlight = Rect.Empty;
@@ -457,7 +470,7 @@ namespace GarbeLia.Core.Ebook.Engine.Text
 
                         if ((ch >= 'a' && ch <= 'z') ||
                             (ch >= 'A' && ch <= 'Z') ||
-                            (ch == ' ' || ch == ':' || ch == '/' || ch == '.' || ch == ',' || ch == '_'))
+                            (ch == ':' || ch == '/' || ch == '.' || ch == ',' || ch == '_'))
                         {
                             // 文字矩形はoutline矩形に合わせる
                             if (drawChRect == true)
@@ -655,8 +668,8 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             }
         }
         /// <summary>
-        /// Changing direction does not reflow. The page table keeps the old layout until a size,
-        /// scale, spacing or margin setter runs.
+        /// Changing direction repaginates at once, like the size, scale, spacing and margin
+        /// setters.
         /// </summary>
         public FlowDirection TextDirection
         {
@@ -667,6 +680,7 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             set
             {
                 _textDirection = value;
+                Reflow();
             }
         }
         public double Width
@@ -1017,6 +1031,12 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             }
 
             public PageLink Link { get; set; }
+            public bool IsFor(int chIndex, double renderWidth, double renderHeight)
+            {
+                return _chIndex == chIndex
+                    && _renderWidth == renderWidth
+                    && _renderHeight == renderHeight;
+            }
             public List<Rect> CharacterRects
             {
                 get
@@ -1126,6 +1146,11 @@ namespace GarbeLia.Core.Ebook.Engine.Text
                 }
                 // Rejected runs are dropped here, so non-URL words leave no hit area.
                 _linkArea = null;
+            }
+
+            public void Discard(int chIndex, double renderWidth, double renderHeight)
+            {
+                LinkAreas.RemoveAll(a => a.IsFor(chIndex, renderWidth, renderHeight));
             }
 
             public PageLink HitTest(Point pt, int chIndex, double renderWidth, double renderHeight)

@@ -114,6 +114,8 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
         extern static int prevSearch(Byte[] target, int page);
         [DllImport("xmdf_core.dll", CallingConvention = CallingConvention.Cdecl)]
         extern static int cancelSearch();
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         
         // ライブラリのメソッドへ渡すデリゲート
         CALLBACK_ReflowState _callback      =  new CALLBACK_ReflowState(cb_ReflowState);
@@ -179,9 +181,12 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
                 CGSize size;
                 size.width = (float)width;
                 size.height = (float)height;
-                // The native return value is ignored, so the state becomes INITIALIZED even if
-                // native initialization fails.
-                initWithContextPath(size, fontSize, path, _callback, _fontWidth);
+                // A nonzero native result is returned as is, and the state stays UNINITIALIZE.
+                int result = initWithContextPath(size, fontSize, path, _callback, _fontWidth);
+                if (result != 0)
+                {
+                    return result;
+                }
 
                 _state = LibState.INITIALIZED;
             }
@@ -969,9 +974,12 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
                 PngBitmapEncoder encoder = new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
                 encoder.Save(memoryStream);
-                // The Bitmap is created from a stream that is disposed right after. GDI+ expects
-                // that stream to stay open for the bitmap's lifetime.
-                srcBmp = new System.Drawing.Bitmap(memoryStream);
+                // The decoded Bitmap is copied so the result does not depend on the stream,
+                // which is disposed right after.
+                using (System.Drawing.Bitmap streamBmp = new System.Drawing.Bitmap(memoryStream))
+                {
+                    srcBmp = new System.Drawing.Bitmap(streamBmp);
+                }
             }
 
             return srcBmp;
@@ -985,12 +993,19 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
         /// <returns>System.Windows.Media.Imaging.BitmapSource</returns>
         public System.Windows.Media.Imaging.BitmapSource _BitmapToBitmapSource(System.Drawing.Bitmap bitmap)
         {
-            // GetHbitmap creates a GDI handle that is never released here.
+            // GetHbitmap creates a GDI handle that is released once the source has been created.
             IntPtr hBitmap = bitmap.GetHbitmap();
 
             System.Windows.Media.Imaging.BitmapSizeOptions sizeOptions = System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions();
-            System.Windows.Media.Imaging.BitmapSource destSource =
-                System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, sizeOptions);
+            System.Windows.Media.Imaging.BitmapSource destSource;
+            try
+            {
+                destSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, sizeOptions);
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
 
             // Freezing makes the source usable across threads and immutable.
             destSource.Freeze();

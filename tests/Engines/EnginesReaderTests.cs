@@ -67,6 +67,16 @@ namespace GarbeLia.Tests.Engines
             Assert.Throws<IndexOutOfRangeException>(() => reader[1]);
             Assert.Throws<IndexOutOfRangeException>(() => reader["other.txt"]);
         }
+
+        [Fact]
+        public void FileReader_OpensABookThatIsOpenForReadingElsewhere()
+        {
+            var path = Path.Combine(EnginesTestFiles.NewDir(), "Story.txt");
+            File.WriteAllText(path, "once");
+            using (File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (var s = new StreamReader(new FileReader(path)[0].OpenStream()))
+                Assert.Equal("once", s.ReadToEnd());
+        }
     }
 
     /// <summary>

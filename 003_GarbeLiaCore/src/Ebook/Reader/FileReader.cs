@@ -90,7 +90,7 @@ namespace GarbeLia.Core.Ebook.Reader
         {
             // FileMode.Open throws if the file is missing. Reads go through a 1 MiB (1024 × 1024
             // byte) buffer, and the caller must dispose the stream.
-            return new BufferedStream(new FileStream(FilePath, FileMode.Open), 1048576);
+            return new BufferedStream(new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), 1048576);
         }
     }
 }

@@ -311,14 +311,18 @@ namespace GarbeLia.Core.Viewer.Behaviors
 			/// </summary>
 			public void StopAnimationSlide()
 			{
-				// Remove drops the animated values on Target, so the element falls back to the X
-				// and Y last set directly.
+				// Remove drops the animated values on Target, so the current values are kept
+				// and written back as the X and Y afterwards.
+				double currentX = Translate.X;
+				double currentY = Translate.Y;
 				Storyboard.Stop();
 				if (Target != null)
 				{
 					Storyboard.Remove(Target);
 				}
 				Storyboard.Children.Clear();
+				Translate.X = currentX;
+				Translate.Y = currentY;
 
 				// Raised on every stop, even when no animation ran, so listeners must tolerate
 				// extra calls.

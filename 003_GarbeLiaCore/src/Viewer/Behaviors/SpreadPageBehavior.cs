@@ -388,6 +388,7 @@ namespace GarbeLia.Core.Viewer.Behaviors
             _firstMousePoint = GetMousePosition(false);
             _firstMousePointOnDisplayArea = GetMousePosition(true);
 
+            ActualMouseArea.PreviewMouseLeftButtonUp -= OnPreviewMouseLeftButtonUp;
             ActualMouseArea.PreviewMouseLeftButtonUp += OnPreviewMouseLeftButtonUp;
 
             (sender as UIElement).CaptureMouse();

@@ -104,6 +104,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
                 try
                 {
                     EntryStream = entry.OpenStream();
+                    Pos = 0;
                 }
                 catch (Exception)
                 {
@@ -130,7 +131,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
 
             GetPos = () =>
                 {
-                    // Reports the position last set through SetPos.
+                    // Reports the position set through SetPos and advanced by Read.
                     return Pos;
                 };
 
@@ -154,6 +155,7 @@ namespace GarbeLia.Core.Viewer.Core.Ebook.Engine.EPUB
                 // Only the bytes actually read are copied, and their count is returned, so a short
                 // read at the end of an entry is reported correctly.
                 Marshal.Copy(dat, 0, dst, resize);
+                Pos += resize;
                 return resize;
             };
 

@@ -518,7 +518,7 @@ namespace GarbeLia.Core.Viewer.Models.BindingManager
             {
                 // コミックの場合は画像のサイズで考える
                 var imageSize = comicEngine.GetImageRect(currentIndex);
-                var pageR = new Rect(0, 0, windowWidth, windowHeight);
+                var pageR = GetImageRect(imageSize.Width, imageSize.Height, windowWidth, windowHeight);
 
                 pn.X = (pn.X - pageR.X) / (pageR.Width / imageSize.Width);
                 pn.Y = (pn.Y - pageR.Y) / (pageR.Height / imageSize.Height);

@@ -367,9 +367,12 @@ namespace GarbeLia.Core.Viewer.Models.BindingManager
 
             // Row bytes are rounded up to whole bytes per pixel, e.g. 32 bpp gives 4 bytes per
             // pixel; the GDI+ bitmap below reads the buffer as 32bpp premultiplied ARGB.
-            int stride = pixelWidth * ((imageSource.Format.BitsPerPixel + 7) / 8);
+            BitmapSource source32 = imageSource.Format == PixelFormats.Pbgra32
+                ? imageSource
+                : new FormatConvertedBitmap(imageSource, PixelFormats.Pbgra32, null, 0);
+            int stride = pixelWidth * ((source32.Format.BitsPerPixel + 7) / 8);
             byte[] pixels = new byte[pixelHeight * stride];
-            imageSource.CopyPixels(pixels, stride, 0);
+            source32.CopyPixels(pixels, stride, 0);
 
             // The GDI+ bitmap wraps the pinned managed buffer without copying it, so the resize
             // has to finish inside this fixed block, before the buffer can move.
@@ -385,7 +388,10 @@ namespace GarbeLia.Core.Viewer.Models.BindingManager
                                             ptrSrc);
                 if (srcBitmap != null)
                 {
-                    resizedBitmap = ResizeImage(srcBitmap, width, height);
+                    using (srcBitmap)
+                    {
+                        resizedBitmap = ResizeImage(srcBitmap, width, height);
+                    }
                 }
             }
 
@@ -409,6 +415,7 @@ namespace GarbeLia.Core.Viewer.Models.BindingManager
             finally
             {
                 DeleteObject(hbmResized);
+                resizedBitmap.Dispose();
             }
 
             if (resizedImage == null)
@@ -515,7 +522,9 @@ namespace GarbeLia.Core.Viewer.Models.BindingManager
             // The click point is divided by the magnification so it is in the same logical units
             // as windowWidth and windowHeight.
             var pt2 = new System.Windows.Point(pt.X / magnification, pt.Y / magnification);
-            if (pt2.X < (windowWidth / 2))
+            if (pt2.X < (windowWidth / 2)
+                || (rightPageIndex == null && leftPageIndex != null
+                    && (comic != null ? comic.GetLayout(leftPageIndex) : GetLayout(engine.AsArrangedLayout(), leftPageIndex)) == PageLayoutPosition.Both))
             {
                 if(leftPageIndex != null)
                 {

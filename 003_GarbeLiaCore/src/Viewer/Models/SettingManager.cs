@@ -39,11 +39,16 @@ namespace GarbeLia.Core.Viewer.Models
 		{
 			get
 			{
-				// Load replaces both settings, so this also overwrites a CommonSetting that was
-				// already set.
+				// Load replaces both settings, so a CommonSetting that was already set is kept
+				// and put back afterwards.
 				if (_viewerSetting is null)
 				{
+					var commonSetting = _commonSetting;
 					Load();
+					if (commonSetting != null)
+					{
+						_commonSetting = commonSetting;
+					}
 				}
 				return _viewerSetting;
 			}

@@ -2128,6 +2128,12 @@ namespace GarbeLia.Core.Viewer.ViewModels
                     this.WarmUpEngine();
                 }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).ContinueWith((warmTask) =>
                 {
+                    if (warmTask.Exception != null)
+                    {
+                        this.IsLoading = false;
+                        this.Error = ErrorHandlerProvider.Factory.Get(filePath).TranslateMessage(warmTask.Exception, Resources.InternalError);
+                        return;
+                    }
                     if (warmTask.Exception == null)
                     {
                         if (this.Engine != null)

@@ -632,8 +632,8 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         /// </summary>
         protected void GrowPages()
         {
-            // Position restarts at 0 here instead of continuing after the existing slides.
-            int position = 0;
+            // Position continues after the existing slides.
+            int position = _pagesMap.Values.Select(p => p.Position).DefaultIfEmpty(-1).Max() + 1;
             // An empty map gives -1, so growth then starts at page 0.
             int nextPage = _pagesMap.Keys.DefaultIfEmpty(-1).Max() + 1;
             for (int page = nextPage; page < PageInfo.TotalPages; page++)

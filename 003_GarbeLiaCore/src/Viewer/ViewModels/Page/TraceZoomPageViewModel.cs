@@ -101,7 +101,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         {
             // With no anchors (Count 0) and index 0 this goes straight to the next page, since 0 +
             // 1 >= 0.
-            if (_anchorIndex + 1 >= this._anchors.Count)
+            if (_anchorIndex + 1 >= (this._anchors?.Count ?? 0))
                 GoToNextPage();
             else
                 LoadAnchor(_anchorIndex + 1, true);
@@ -111,7 +111,7 @@ namespace GarbeLia.Core.Viewer.ViewModels.Page
         /// </summary>
         private bool HasNextAnchor()
         {
-            if (_anchorIndex + 1 >= this._anchors.Count && !HasNextPage())
+            if (_anchorIndex + 1 >= (this._anchors?.Count ?? 0) && !HasNextPage())
                 return false;
             return true;
         }

@@ -55,9 +55,12 @@ namespace GarbeLia.Core.Viewer.Views.Controls
         /// </summary>
         private object _itemsLock = new object();
 
+        private bool _wasUnloaded;
+
         public VirtualizingStackedItems()
         {
             this.Unloaded += OnUnloaded;
+            this.Loaded += OnLoaded;
 
             // Runs before any binding has set ItemsSource. The property-changed callback repeats
             // this work when the source arrives.
@@ -154,7 +157,7 @@ namespace GarbeLia.Core.Viewer.Views.Controls
             };
 
             var prevRect = new Rect(0, 0, 0, 0);
-            foreach (var child in _children)
+            foreach (var child in _children.OrderBy(c => c.Key))
             {
                 var elem = child.Value;
                 if (elem == null)
@@ -229,12 +232,12 @@ namespace GarbeLia.Core.Viewer.Views.Controls
                 {
                     if (this.Orientation == Orientation.Horizontal)
                     {
-                        return new Rect(prevRect.X + prevRect.Width, 0, elem.ActualWidth, elem.ActualHeight);
+                        return new Rect(prevRect.X + prevRect.Width, 0, elem.DesiredSize.Width, elem.DesiredSize.Height);
                     }
                     else
                     {
                         var yRect = prevRect.Y + prevRect.Height;
-                        return new Rect(0, yRect, elem.ActualWidth, elem.ActualHeight);
+                        return new Rect(0, yRect, elem.DesiredSize.Width, elem.DesiredSize.Height);
                     }
                 }
                 else
@@ -423,6 +426,11 @@ namespace GarbeLia.Core.Viewer.Views.Controls
         {
             lock (_itemsLock)
             {
+                if (e.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    InitItems();
+                }
+
                 if (e.OldItems != null)
                 {
                     foreach (var item in e.OldItems)
@@ -442,9 +450,9 @@ namespace GarbeLia.Core.Viewer.Views.Controls
                 }
             }
 
-            // Only additions rebuild children and display. A pure removal updates _items but
+            // Only additions and resets rebuild children and display. A pure removal updates _items but
             // leaves the visuals until the next display change.
-            if (e.NewItems != null)
+            if (e.NewItems != null || e.Action == NotifyCollectionChangedAction.Reset)
             {
                 this.PrepareChildren();
                 this.UpdateDisplayItems();
@@ -650,6 +658,20 @@ namespace GarbeLia.Core.Viewer.Views.Controls
             this.ClearItemElementCache();
             this._children.Clear();
             this._items.Clear();
+            _wasUnloaded = true;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (!_wasUnloaded)
+            {
+                return;
+            }
+
+            _wasUnloaded = false;
+            this.ClearValue(FrameworkElement.DataContextProperty);
+            this.Unloaded += OnUnloaded;
+            Init();
         }
     }
 }

@@ -43,7 +43,7 @@ namespace GarbeLia.Tests.Libraries
             vm.RaisePropertyChanged(() => vm.Count);
             vm.RaisePropertyChanged<object>(() => vm.Count);
             vm.Fail("  ");
-            Assert.Equal(new[] { "Count", "Count", "Error" }, names);
+            Assert.Equal(new[] { "Count", "Count", "Error", "HasError" }, names);
             Assert.False(vm.HasError);
             vm.Fail("bad");
             Assert.True(vm.HasError);

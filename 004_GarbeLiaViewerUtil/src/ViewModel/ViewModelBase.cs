@@ -66,6 +66,7 @@ namespace GarbeLia.Viewer.Util.ViewModel
             {
                 _error = value;
                 RaisePropertyChanged(() => Error);
+                RaisePropertyChanged(() => HasError);
             }
         }
 

@@ -36,6 +36,7 @@ namespace GarbeLia.Viewer.Util.Windows
         protected override void OnStateChanged(EventArgs e)
         {
             _garbeLiaViewer.RestoreFullScreenCommand = IsFullScreen ? RestoreFullScreenCommand : null;
+            base.OnStateChanged(e);
         }
 
         /// <summary>

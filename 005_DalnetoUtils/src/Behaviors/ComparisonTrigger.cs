@@ -75,9 +75,9 @@ namespace Dalneto.Utils.Behaviors
 
         protected void OnPropertyChanged()
         {
-            // Evaluation waits until the right operand has been set and the left operand is
-            // non-null; a null right operand passes only once the left has been set.
-            if (LeftOperand == null || (RightOperand == null && !_isInitLeftOperand) || !_isInitRightOperand)
+            // Evaluation waits until both operands have been set and the left operand is
+            // non-null.
+            if (LeftOperand == null || !_isInitLeftOperand || !_isInitRightOperand)
             {
                 return;
             }

@@ -65,7 +65,7 @@ namespace Dalneto.Utils.Behaviors
         private Storyboard _positionResetstoryboard = new Storyboard();
         /// <summary>
         /// Position the touch drag measures from. It is set on the first TouchMove rather than on
-        /// TouchDown, and it is never updated while the drag lasts.
+        /// TouchDown, and it is updated to the latest sample on each move while the drag lasts.
         /// </summary>
         private TouchPoint _firstTouchPoint;
         /// <summary>
@@ -303,23 +303,24 @@ namespace Dalneto.Utils.Behaviors
         /// </param>
         private void OnTouchMove(object sender, TouchEventArgs e)
         {
-            // Only moves from devices other than the one that started the drag get past this
-            // check. Moves before any drag has started are ignored.
-            if (!this._firstTouchDeviceId.HasValue || e.TouchDevice.Id == this._firstTouchDeviceId)
+            // Only moves from the device that started the drag get past this check. Moves before
+            // any drag has started are ignored.
+            if (!this._firstTouchDeviceId.HasValue || e.TouchDevice.Id != this._firstTouchDeviceId)
             {
                 return;
             }
 
             if (this._firstTouchPoint == null)
             {
-                // Each move is measured against this fixed point, not the previous sample, so the
-                // offset added to Left and Top is cumulative from here.
+                // Each move is measured against the previous sample, starting from this point, so
+                // the offset added to Left and Top is a delta.
                 this._firstTouchPoint = e.TouchDevice.GetTouchPoint(this.AssociatedObject);
             }
 
             var point = e.GetTouchPoint(this.AssociatedObject);
             Canvas.SetLeft(this.Target, Canvas.GetLeft(this.Target) + (point.Position.X - this._firstTouchPoint.Position.X));
             Canvas.SetTop(this.Target, Canvas.GetTop(this.Target) + (point.Position.Y - this._firstTouchPoint.Position.Y));
+            this._firstTouchPoint = point;
 
             var isExcuteCommand = this.InvokeOverCommand();
             if (isExcuteCommand)
@@ -484,9 +485,9 @@ namespace Dalneto.Utils.Behaviors
 
             if (this._positionResetstoryboard.Children.Count > 0)
             {
-                // With FillBehavior.Stop the animated value is dropped when the storyboard ends,
-                // so OnStoryboardCompleted must write the final position back.
-                this._positionResetstoryboard.FillBehavior = FillBehavior.Stop;
+                // With FillBehavior.HoldEnd the animated value is held when the storyboard ends,
+                // so OnStoryboardCompleted can write the final position back before removing it.
+                this._positionResetstoryboard.FillBehavior = FillBehavior.HoldEnd;
                 this._positionResetstoryboard.RepeatBehavior = new RepeatBehavior(1);
                 this._positionResetstoryboard.AutoReverse = false;
                 // Removing the handler before adding it keeps exactly one Completed handler, even
@@ -523,11 +524,13 @@ namespace Dalneto.Utils.Behaviors
         /// </summary>
         private void OnStoryboardCompleted(object sender, EventArgs e)
         {
-            this._positionResetstoryboard.Remove(this.Target);
-            // Reading after Remove and writing the value back keeps Left and Top as locally set
+            // Reading before Remove and writing the value back keeps Left and Top as locally set
             // values for the next drag and delta calculation.
-            Canvas.SetLeft(this.Target, Canvas.GetLeft(this.Target));
-            Canvas.SetTop(this.Target, Canvas.GetTop(this.Target));
+            var left = Canvas.GetLeft(this.Target);
+            var top = Canvas.GetTop(this.Target);
+            this._positionResetstoryboard.Remove(this.Target);
+            Canvas.SetLeft(this.Target, left);
+            Canvas.SetTop(this.Target, top);
         }
 
         /// <summary>

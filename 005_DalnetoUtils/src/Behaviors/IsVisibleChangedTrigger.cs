@@ -109,9 +109,13 @@ namespace Dalneto.Utils.Behaviors
         private static void OnSourceObjectPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var trigger = (IsVisibleChangedTrigger)d;
-            // Setting SourceObject moves the listening away from the associated element. This
-            // dereferences AssociatedObject, so it assumes the trigger is already attached when
-            // SourceObject changes.
+            // Setting SourceObject moves the listening away from the associated element. Before
+            // the trigger is attached, nothing is done here; OnAttached subscribes SourceObject.
+            if (trigger.AssociatedObject == null)
+            {
+                return;
+            }
+
             trigger.AssociatedObject.IsVisibleChanged -= trigger.OnIsVisibleChanged;
             var oldTarget = e.OldValue as FrameworkElement;
             if (oldTarget != null)

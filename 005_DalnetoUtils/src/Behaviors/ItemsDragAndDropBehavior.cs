@@ -257,6 +257,10 @@ namespace Dalneto.Utils.Behaviors
 
             // Both ItemsSource collections must implement IList.
             var itemSource = (itemWithParent1.Parent.ItemsSource as System.Collections.IList)[index1];
+            if (itemWithParent2.Level == itemWithParent1.Level - 1 &&
+                !(itemWithParent2.Item is ItemsControl &&
+                  ((ItemsControl)itemWithParent2.Item).ItemsSource is System.Collections.IList))
+                return;
             (itemWithParent1.Parent.ItemsSource as System.Collections.IList).RemoveAt(index1);
             if (itemWithParent2.Level == itemWithParent1.Level)
             {

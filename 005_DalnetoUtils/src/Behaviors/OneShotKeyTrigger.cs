@@ -165,7 +165,8 @@ namespace Dalneto.Utils.Behaviors
             {
                 return;
             }
-            if (keyEventArgs.Key != this.Key)
+            Key pressedKey = keyEventArgs.Key == Key.System ? keyEventArgs.SystemKey : keyEventArgs.Key;
+            if (pressedKey != this.Key)
             {
                 return;
             }

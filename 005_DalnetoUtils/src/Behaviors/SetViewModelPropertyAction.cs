@@ -1,6 +1,7 @@
 namespace Dalneto.Utils.Behaviors
 {
     using System;
+    using System.Globalization;
     using System.Windows;
     using System.Windows.Interactivity;
 
@@ -97,23 +98,23 @@ namespace Dalneto.Utils.Behaviors
                 // gets set.
                 if (this.Target is int)
                 {
-                    this.Target = int.Parse(this.Value);
+                    this.Target = int.Parse(this.Value, CultureInfo.InvariantCulture);
                 }
                 else if (this.Target is Int16)
                 {
-                    this.Target = Int16.Parse(this.Value);
+                    this.Target = Int16.Parse(this.Value, CultureInfo.InvariantCulture);
                 }
                 else if (this.Target is long)
                 {
-                    this.Target = long.Parse(this.Value);
+                    this.Target = long.Parse(this.Value, CultureInfo.InvariantCulture);
                 }
                 else if (this.Target is double)
                 {
-                    this.Target = double.Parse(this.Value);
+                    this.Target = double.Parse(this.Value, CultureInfo.InvariantCulture);
                 }
                 else if (this.Target is float)
                 {
-                    this.Target = float.Parse(this.Value);
+                    this.Target = float.Parse(this.Value, CultureInfo.InvariantCulture);
                 }
                 else if (this.Target is bool)
                 {

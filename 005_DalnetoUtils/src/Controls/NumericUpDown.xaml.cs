@@ -186,9 +186,9 @@ namespace Dalneto.Utils.Controls
       // typing.
       NUDTextBox.SelectionStart = NUDTextBox.Text.Length;
       Int32.TryParse(NUDTextBox.Text, out res);
-      // SetValue, not SetCurrentValue, replaces any one-way binding on Value; two-way bindings
+      // SetCurrentValue, not SetValue, keeps any one-way binding on Value; two-way bindings
       // still get the update.
-      SetValue(ValueProperty, res);
+      SetCurrentValue(ValueProperty, res);
     }
     
   }

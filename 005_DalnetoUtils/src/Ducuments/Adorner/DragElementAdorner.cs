@@ -81,19 +81,22 @@ namespace Dalneto.Utils.Ducuments.Adorner
         {
             get
             {
-                return 1;
+                return _dragImage == null ? 0 : 1;
             }
         }
 
         protected override Size MeasureOverride(Size constraint)
         {
+            if (_dragImage == null)
+                return new Size();
             _dragImage.Measure(constraint);
             return _dragImage.DesiredSize;
         }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
-            _dragImage.Arrange(new Rect(finalSize));
+            if (_dragImage != null)
+                _dragImage.Arrange(new Rect(finalSize));
             return finalSize;
         }
 

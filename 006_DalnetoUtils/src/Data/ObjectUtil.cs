@@ -21,12 +21,12 @@ namespace Dalneto.Utils.Data
                 var ignoreList = new List<string>(ignore);
                 foreach (var pi in type.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
                 {
-                    if (!ignoreList.Contains(pi.Name))
+                    if (!ignoreList.Contains(pi.Name) && pi.GetIndexParameters().Length == 0)
                     {
-                        // GetProperty by name throws AmbiguousMatchException when several
-                        // properties share the name, such as indexers.
-                        var selfValue = type.GetProperty(pi.Name).GetValue(self, null);
-                        var toValue = type.GetProperty(pi.Name).GetValue(to, null);
+                        // Indexers are skipped, and values are read through pi itself, since GetProperty
+                        // by name throws AmbiguousMatchException when several properties share the name.
+                        var selfValue = pi.GetValue(self, null);
+                        var toValue = pi.GetValue(to, null);
 
                         // Reference check first. Equal references, including two nulls, pass, and
                         // otherwise Equals decides.

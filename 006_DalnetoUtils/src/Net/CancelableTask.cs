@@ -75,7 +75,14 @@ namespace Dalneto.Utils.Net
             // Order matters: cancel, then wait for the task to finish, then dispose it.
             // Task.Dispose throws on a task that has not completed.
             Cancel();
-            Wait();
+            try
+            {
+                Wait();
+            }
+            catch (AggregateException)
+            {
+                // A cancelled or faulted task has still completed and can be disposed.
+            }
 
             Task.Dispose();
         }

@@ -99,6 +99,21 @@ namespace GarbeLia.Tests.Utils
         }
 
         [Fact]
+        public void ResumeDownloadWithHeadersStillAsksForTheRest()
+        {
+            var path = Path.Combine(_dir, "resume-headers.bin");
+            File.WriteAllBytes(path, Body.Take(20000).ToArray());
+            var info = new DownloadTaskInfo(_base + "book.bin", path) { BytesReceived = 20000 };
+            info.Headers.Add("X-Auth-User", "member");
+            var task = new ResumeDownloadTask(info);
+            task.Start();
+            task.Wait();
+
+            Assert.Equal("bytes=20000-", LastRange);
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void NotFoundBecomesItsWebErrorMessage()
         {
             var info = new DownloadTaskInfo(_base + "nothing.bin", Path.Combine(_dir, "none.bin"));

@@ -283,9 +283,12 @@ namespace Dalneto.Utils.Net
         {
             if (_headers.Count > 0)
             {
-                // Assigns this builder's own collection to the request, so the no-cache headers
-                // added below are also written into it.
-                request.Headers = _headers;
+                // Copies this builder's headers into the request's own collection, keeping the
+                // headers already set on the request.
+                foreach (var key in _headers.AllKeys)
+                {
+                    request.Headers.Add(key, _headers[key]);
+                }
             }
             if (!string.IsNullOrWhiteSpace(UserAgent))
             {
@@ -297,7 +300,7 @@ namespace Dalneto.Utils.Net
             }
             if (NoCache)
             {
-                // Add appends, so building twice from the same builder repeats these values.
+                // Add appends to any values already set for these names.
                 request.Headers.Add("Pragma", "no-cache");
                 request.Headers.Add("Cache-Control", "no-cache");
             }

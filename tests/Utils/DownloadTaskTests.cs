@@ -114,6 +114,19 @@ namespace GarbeLia.Tests.Utils
         }
 
         [Fact]
+        public void ResumeDownloadFromZeroOverALongerOldFileLeavesNoStaleBytes()
+        {
+            var path = Path.Combine(_dir, "stale-resume.bin");
+            File.WriteAllBytes(path, new byte[Body.Length + 1000]);
+            var task = new ResumeDownloadTask(new DownloadTaskInfo(_base + "book.bin", path));
+            task.Start();
+            task.Wait();
+
+            Assert.Null(LastRange);
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void NotFoundBecomesItsWebErrorMessage()
         {
             var info = new DownloadTaskInfo(_base + "nothing.bin", Path.Combine(_dir, "none.bin"));

@@ -306,8 +306,8 @@ namespace Dalneto.Utils.Net
             }
             using (Stream stream = response.GetResponseStream())
             {
-                // OpenOrCreate keeps existing bytes so a resumed body lands after them. Bytes past
-                // the new end are not truncated.
+                // OpenOrCreate keeps existing bytes so a resumed body lands after them. A download
+                // written from 0 truncates the file first.
                 using (FileStream fileStream = new FileStream(outputPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None, BUFFER_SIZE))
                 {
                     long bytesReceived = 0;
@@ -317,6 +317,10 @@ namespace Dalneto.Utils.Net
                         // position and the progress count both start there.
                         fileStream.Seek(offset, SeekOrigin.Begin);
                         bytesReceived = offset;
+                    }
+                    else
+                    {
+                        fileStream.SetLength(0);
                     }
 
                     byte[] buff = new byte[BUFFER_SIZE];

@@ -127,6 +127,18 @@ namespace GarbeLia.Tests.Utils
         }
 
         [Fact]
+        public void SimpleDownloadOverALongerOldFileLeavesNoStaleBytes()
+        {
+            var path = Path.Combine(_dir, "stale-simple.bin");
+            File.WriteAllBytes(path, new byte[Body.Length + 1000]);
+            var task = new SimpleDownloadTask2(new DownloadTaskInfo(_base + "book.bin", path));
+            task.Start();
+            task.Wait();
+
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void NotFoundBecomesItsWebErrorMessage()
         {
             var info = new DownloadTaskInfo(_base + "nothing.bin", Path.Combine(_dir, "none.bin"));

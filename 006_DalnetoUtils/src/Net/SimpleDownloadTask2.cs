@@ -257,8 +257,8 @@ namespace Dalneto.Utils.Net
 
             using (Stream input = response.GetResponseStream())
             {
-                // OpenOrCreate does not truncate, so if a shorter body overwrites an existing
-                // longer file, the old trailing bytes remain.
+                // OpenOrCreate does not truncate, so the file is cut to the written length once
+                // the body has been copied.
                 using (FileStream output = new FileStream(outputPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read | FileShare.Inheritable, BUFFER_SIZE))
                 {
                     long succeed = 0;
@@ -280,8 +280,8 @@ namespace Dalneto.Utils.Net
                         if (readSize == 0)
                         {
                             // With an unknown length (-1) the first empty read ends the loop.
-                            // Otherwise it waits 100 ms and reads again, giving up after the
-                            // fourth short read; the loop never reports the shortfall as an error.
+                            // Otherwise it waits 100 ms and reads again, and after the fourth
+                            // short read it reports the shortfall as a receive failure.
                             if (length <= succeed)
                             {
                                 break;
@@ -292,7 +292,7 @@ namespace Dalneto.Utils.Net
                                 Thread.Sleep(100);
                             }
                             if (errorCnt > 3)
-                                break;
+                                throw new WebException(Resources.WebErrorReceiveFailed, WebExceptionStatus.ReceiveFailure);
                         }
 
                         output.Write(buffer, 0, readSize);
@@ -316,6 +316,8 @@ namespace Dalneto.Utils.Net
                         // reports 0.
                         Progress(total, succeed, total > 0 ? (int)Math.Floor((double)succeed / total * 100) : 0);
                     }
+
+                    output.SetLength(succeed);
                 }
             }
         }

@@ -93,11 +93,13 @@ namespace GarbeLia.Core.Book
         {
             set
             {
-                // A blank value resets to PC only; a non-numeric or negative string throws from
-                // UInt64.Parse.
+                // A blank value resets to PC only; a negative string is read as the signed column
+                // value (-1 is DEVICE_ALL); a non-numeric string throws.
                 DeviceTypeCode =
                     string.IsNullOrWhiteSpace(value)
                     ? DEVICE_PC
+                    : value.TrimStart().StartsWith("-")
+                    ? unchecked((ulong)Int64.Parse(value))
                     : UInt64.Parse(value);
             }
         }

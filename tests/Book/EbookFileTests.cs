@@ -35,6 +35,13 @@ namespace GarbeLia.Tests.Book
         }
 
         [Fact]
+        public void AnAllDeviceItemReadsItsSignedColumnValue()
+        {
+            var item = new Item { DeviceTypeCodeText = "-1" };
+            Assert.Equal(Item.DEVICE_ALL, item.DeviceTypeCode);
+        }
+
+        [Fact]
         public void LocalPathIsTheFilePathOrAFileUrlWithoutScheme()
         {
             Assert.True(EbookFile.IsLocalFileUrl(null));

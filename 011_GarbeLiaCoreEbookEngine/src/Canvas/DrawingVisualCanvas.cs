@@ -255,14 +255,15 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas
         }
         else
         {
+          double start = x;
           foreach (char ch1 in text)
           {
             char ch = ch1;
             Size size = this.GlyphRenderer.GetGlyphOutlineSize(ch, useVertGlyph);
-            // The comparison is against the scaled width alone and ignores the starting x. Once
+            // The comparison is against the starting x plus the scaled width. Once
             // the next character would cross it, three dots are drawn instead and the label ends.
             // The dots themselves may run past the width.
-            if (x + size.Width > width)
+            if (x + size.Width > start + width)
             {
               char ch2 = '.';
               size = this.GlyphRenderer.GetGlyphOutlineSize(ch2, useVertGlyph);

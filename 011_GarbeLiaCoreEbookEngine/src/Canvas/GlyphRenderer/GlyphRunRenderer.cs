@@ -196,7 +196,16 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
         {
             // Below the limit, glyphs are only queued. They appear on the canvas only when
             // DrawCachedGlyph, SetFont with a new typeface, or Clear flushes them.
-            var glyphIndex = GetGlyphIndex(ch, isVert);
+            ushort glyphIndex;
+            try
+            {
+                glyphIndex = GetGlyphIndex(ch, isVert);
+            }
+            catch (KeyNotFoundException)
+            {
+                // 文字も「〓」も存在しない場合は何も描画しない
+                return;
+            }
 
             // GlyphRunの上限に達していない場合はGlyphRunのキャッシュに追加する
             if (GlyphRunCount < GlyphRunLimit)
@@ -242,7 +251,15 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
 
         public override Size GetGlyphOutlineSize(char ch, bool isVert)
         {
-            var glyphIndex = GetGlyphIndex(ch, isVert);
+            ushort glyphIndex;
+            try
+            {
+                glyphIndex = GetGlyphIndex(ch, isVert);
+            }
+            catch (KeyNotFoundException)
+            {
+                return Size.Empty;
+            }
             // The result is Size.Empty when the glyph index has no advance width.
             return GetGlyphOutlineSize(GlyphTypeface, glyphIndex, FontEmSize);
         }

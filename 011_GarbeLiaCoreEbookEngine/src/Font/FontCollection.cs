@@ -70,7 +70,7 @@ namespace GarbeLia.Core.Ebook.Engine.Font
 		/// </summary>
 		private GarbeLia.Core.Ebook.Engine.Font.FontCollection.FontWithStyle _gaijiBold = new GarbeLia.Core.Ebook.Engine.Font.FontCollection.FontWithStyle
 		{
-			FamilyName = "ymg",
+			FamilyName = "GarbeLia.Two.CustomResources.Font.ymg",
 			Style = System.Windows.Media.StyleSimulations.BoldSimulation
 		};
 

@@ -120,12 +120,12 @@ namespace GarbeLia.Core.Ebook.Engine.PageElement
 			if (elemRect.Top < _lineWidth.Top)
 			{
 				double num = _lineWidth.Top - elemRect.Top;
-				_lineWidth.Inflate(num, 0.0);
-				_lineWidth.Offset(num, 0.0);
+				_lineWidth.Y -= num;
+				_lineWidth.Height += num;
 			}
 			if (elemRect.Bottom > _lineWidth.Bottom)
 			{
-				_lineWidth.Inflate(elemRect.Bottom - _lineWidth.Bottom, 0.0);
+				_lineWidth.Height += elemRect.Bottom - _lineWidth.Bottom;
 			}
 		}
 

@@ -139,13 +139,10 @@ namespace GarbeLia.Core.Ebook.Engine.PageElement
             {
                 foreach (ElementWithIndex elem in _elements)
                 {
-                    // The CharacterElement object itself is handed to the destination, not a copy,
-                    // so this assignment also changes the rectangle this instance still holds.
-                    // Both instances then share the element with the destination's transform
-                    // applied.
-                    elem.Element.AttrRect =
-                        cdest.TransformRect(elem.Element.AttrRect);
-                    cdest.Add(elem.Element);
+                    // The destination receives a new element built from this one, with the
+                    // destination's transform applied to the rectangle this instance holds.
+                    cdest.Add(elem.Element.Unicode, elem.Element.SerializedCharIndex,
+                        elem.Element.AttrRect, elem.Element.IsVertical);
                 }
                 return;
             }
@@ -286,7 +283,7 @@ namespace GarbeLia.Core.Ebook.Engine.PageElement
             // Each element contributes exactly one character, so a position in this string is also
             // a position in _elements.
             string str = string.Concat(_elements.Select(e => e.Element.Unicode));
-            while (true)
+            while (searchText != string.Empty)
             {
                 int foundPos = str.IndexOf(searchText, offset);
                 if (foundPos < 0)
@@ -797,7 +794,7 @@ namespace GarbeLia.Core.Ebook.Engine.PageElement
             // null.
             _elements.Add(elem);
             // The line takes its Y and top from the first character. Later additions only adjust
-            // the horizontal extent, because Inflate is called with 0 height.
+            // the horizontal extent, because only X and Width are changed.
             _lineWidth = elem.AttrRect;
         }
         /// <summary>
@@ -922,12 +919,12 @@ namespace GarbeLia.Core.Ebook.Engine.PageElement
             if (elemRect.Left < _lineWidth.Left)
             {
                 double widthen = _lineWidth.Left - elemRect.Left;
-                _lineWidth.Inflate(widthen, 0);
-                _lineWidth.Offset(widthen, 0);
+                _lineWidth.X = elemRect.Left;
+                _lineWidth.Width += widthen;
             }
             if (elemRect.Right > _lineWidth.Right)
             {
-                _lineWidth.Inflate(elemRect.Right - _lineWidth.Right, 0);
+                _lineWidth.Width = elemRect.Right - _lineWidth.Left;
             }
         }
 

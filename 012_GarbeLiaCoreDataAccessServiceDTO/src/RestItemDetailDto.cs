@@ -1,3 +1,4 @@
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace GarbeLia.Core.DataAccess.Service.DTO
@@ -123,8 +124,18 @@ namespace GarbeLia.Core.DataAccess.Service.DTO
             /// 本のページ数
             /// 数値の入っていない場合はブランクにての返却となります。
             /// </summary>
-            [XmlElement("numberOfPages",IsNullable=true)]
+            [XmlIgnore]
             public int? numberOfPages { get; set; }
+
+            /// <summary>
+            /// numberOfPages要素の文字列表現（ブランクの場合はnull）
+            /// </summary>
+            [XmlElement("numberOfPages",IsNullable=true)]
+            public string numberOfPagesText
+            {
+                get { return numberOfPages.HasValue ? XmlConvert.ToString(numberOfPages.Value) : null; }
+                set { numberOfPages = string.IsNullOrWhiteSpace(value) ? (int?)null : XmlConvert.ToInt32(value.Trim()); }
+            }
 
             /// <summary>
             /// 日本十進分類記号の情報。（日本十進分類法：NDC）

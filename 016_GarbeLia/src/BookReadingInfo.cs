@@ -5,7 +5,7 @@ using GarbeLia.Two.Model;
 /// The getters are protected, so only subclasses read them back, while the tags can be read
 /// publicly.
 /// </summary>
-public sealed class BookReadingInfo : OneBookInfo
+public class BookReadingInfo : OneBookInfo
 {
     /// <summary>
     /// 讀書項目

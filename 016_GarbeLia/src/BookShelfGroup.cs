@@ -35,6 +35,10 @@ public sealed class BookShelfGroup : BookShelfInfo, IDisposable
     /// 書架集合改變回呼
     /// </summary>
     private NotifyCollectionChangedEventHandler shelvesChanged;
+    /// <summary>
+    /// 目前已設置介面互動方法的書架
+    /// </summary>
+    private List<ShelfWithBooks> attachedShelves;
     #endregion
 
     /// <summary>
@@ -226,6 +230,7 @@ public sealed class BookShelfGroup : BookShelfInfo, IDisposable
             {
                 item.SetListener(this.callBack);
             }
+            this.attachedShelves = new List<ShelfWithBooks>(this.cloudShelfObservableList);
         }
         // The listener is wired even when the shelf list is null, so group property changes still
         // reach it.
@@ -251,6 +256,7 @@ public sealed class BookShelfGroup : BookShelfInfo, IDisposable
             {
                 item.SetListener(null);
             }
+            this.attachedShelves = null;
         }
         this.PropertyChanged -= callBack.OnChangeApplied;
         this.RemoveShelvesChangedHandler(this.callBack.OnParentChanged);
@@ -285,6 +291,16 @@ public sealed class BookShelfGroup : BookShelfInfo, IDisposable
         // Only the first old or new item is type-checked; a batch whose first item is not a
         // ShelfWithBooks is skipped as a whole, and a later item that is not one makes the cast in
         // the loop throw.
+        if (e.Action == NotifyCollectionChangedAction.Reset && attachedShelves != null)
+        {
+            foreach (ShelfWithBooks shelf in attachedShelves)
+            {
+                if (cloudShelfObservableList == null || !cloudShelfObservableList.Contains(shelf))
+                {
+                    shelf.SetListener(null);
+                }
+            }
+        }
         if (e.OldItems != null
             && e.OldItems[0] is ShelfWithBooks)
         {
@@ -301,6 +317,10 @@ public sealed class BookShelfGroup : BookShelfInfo, IDisposable
                 // Shelves that are added take the group's current listener, which can be null.
                 shelf.SetListener(callBack);
             }
+        }
+        if (callBack != null && cloudShelfObservableList != null)
+        {
+            attachedShelves = new List<ShelfWithBooks>(cloudShelfObservableList);
         }
         // Shelf-list changes are passed on after the shelves have been rewired, with this group as
         // the sender.

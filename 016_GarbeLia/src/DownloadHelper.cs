@@ -389,18 +389,25 @@ internal sealed partial class DownloadHelper
                 var ebook = IbeFile.Open(path);
                 if (ebook != null)
                 {
-                    var fn = Path.GetFileName(ebook.GetFilePath());
-
-                    var bookPath = ServiceHost.RequestUrlWithType(ViewModelLocator.GetUserRepository().GetThumbnailDirectory(),
-                        Path.GetFileNameWithoutExtension(fn), StringDecoder.GetString(-905199661));
-
-                    if (ebook.SaveContentTo(bookPath))
+                    try
                     {
-                        int w;
-                        int h;
+                        var fn = Path.GetFileName(ebook.GetFilePath());
 
-                        ImageFactory.GetImageSize(bookPath, out w, out h);
-                        ViewModelLocator.GetCommonRepository().UpdateThumbnail(bookId, bookPath, w, h);
+                        var bookPath = ServiceHost.RequestUrlWithType(ViewModelLocator.GetUserRepository().GetThumbnailDirectory(),
+                            Path.GetFileNameWithoutExtension(fn), StringDecoder.GetString(-905199661));
+
+                        if (ebook.SaveContentTo(bookPath))
+                        {
+                            int w;
+                            int h;
+
+                            ImageFactory.GetImageSize(bookPath, out w, out h);
+                            ViewModelLocator.GetCommonRepository().UpdateThumbnail(bookId, bookPath, w, h);
+                        }
+                    }
+                    finally
+                    {
+                        ebook.Dispose();
                     }
                 }
             }

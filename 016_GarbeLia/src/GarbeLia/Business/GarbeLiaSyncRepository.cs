@@ -178,8 +178,8 @@ namespace GarbeLia.Business
             try
             {
                 // The Bitmap is never disposed, so the file may stay locked until it is collected.
-                // Other exceptions from a bad image, such as ArgumentException, are not caught
-                // here.
+                // A bad image raises ArgumentException, which is caught
+                // below.
                 Bitmap bmp = new Bitmap(fp);
                 int width = bmp.Width;
                 int height = bmp.Height;
@@ -190,7 +190,7 @@ namespace GarbeLia.Business
                 // 何らかの理由で削除されちゃってた時は
                 // 成功にしちゃってOK
             }
-            catch (ArgumentNullException)
+            catch (ArgumentException)
             {
                 // 何らかの理由で壊れちゃってた時は
                 // 成功にしちゃってOK

@@ -138,8 +138,8 @@ namespace GarbeLia.Core.App.Ebook.IBE {
     /// </summary>
     /// <returns></returns>
     public bool HasScanError() {
-      // True only while an error has been recorded and the scan has not yet finished.
-      return this._isError && !this._asyncLoadFileState;
+      // True when an error has been recorded during the scan.
+      return this._isError;
     }
 
     /// <returns></returns>
@@ -538,7 +538,9 @@ namespace GarbeLia.Core.App.Ebook.IBE {
             }
           }
           catch (System.Exception) {
-            System.Diagnostics.Debugger.Break();
+            if (System.Diagnostics.Debugger.IsAttached) {
+              System.Diagnostics.Debugger.Break();
+            }
           }
 
           offset--;
@@ -697,8 +699,11 @@ namespace GarbeLia.Core.App.Ebook.IBE {
         this.AsyncLoadFile();
       } catch (System.Exception) {
         this._asyncTaskStarted = true;
+        this._isError = true;
         this._asyncLoadFileState = true;
-        System.Diagnostics.Debugger.Break();
+        if (System.Diagnostics.Debugger.IsAttached) {
+          System.Diagnostics.Debugger.Break();
+        }
       }
     }
 

@@ -135,6 +135,19 @@ namespace GarbeLia.Tests.SyncHost016
         }
 
         [Fact]
+        public void AccountRevisions_SetInANewSession_KeepTheRevisionsStoredBefore()
+        {
+            string file = Path.Combine(folder, "revisions.xml");
+            new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file).SetRevision("member-r", 2, 7);
+
+            new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file).SetRevision("member-s", 0, 3);
+
+            var reread = new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file);
+            Assert.Equal(7, reread.GetRevision("member-r", 2));
+            Assert.Equal(3, reread.GetRevision("member-s", 0));
+        }
+
+        [Fact]
         public void AccountLogout_ForgetsTheMembersStoredLogin()
         {
             ShelfInitializer.ActivateDatabase("member-e");

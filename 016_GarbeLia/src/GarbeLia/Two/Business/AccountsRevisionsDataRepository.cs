@@ -30,6 +30,11 @@ namespace GarbeLia.Two.Business
         public void SetRevision(string memberID, int revisionWich, long revisionNumber)
         {
 
+            if (_accountsBook.Count <= 0)
+            {
+                LoadFromFile();
+            }
+
             //Get object
             AccountRevisionDataHolder holder = null;
             bool newObject = false;

@@ -260,9 +260,13 @@ namespace GarbeLia.Two.Business
                     return new User();
                 }
                 // Decrypt returns null when the cipher text cannot be decrypted with this
-                // machine's key, such as a record copied from another PC; SecureStringToBSTR then
-                // receives null.
+                // machine's key, such as a record copied from another PC; such a record is
+                // treated like a missing one.
                 var secureStr = Decrypt(str);
+                if (secureStr == null)
+                {
+                    return new User();
+                }
 
                 var xmlSerializer = new XmlSerializer(typeof(User));
                 // The decrypted XML is copied into a BSTR only long enough to deserialize it; the
@@ -878,7 +882,7 @@ namespace GarbeLia.Two.Business
         {
             get
             {
-                GetTempDirectory();
+                _dirName = GetTempDirectory();
                 if (string.IsNullOrWhiteSpace(_dirName))
                 {
                     _dirName = Path.Combine(Path.GetTempPath(), AppSettings.GetApplicationName());
@@ -1398,9 +1402,8 @@ namespace GarbeLia.Two.Business
         {
 
             var IncrimentalSetting = useremenber ? 1 : -1;//0は2.0.0で使われているので使用禁止
-            // Writes only when a value already exists and differs. A record whose LibraryMaxSize
-            // is still null never receives a value through this path.
-            UpdateUserInfo(info => ((info.LibraryMaxSize != null) && !info.LibraryMaxSize.Equals(IncrimentalSetting.ToString())), info => info.LibraryMaxSize = IncrimentalSetting.ToString());
+            // Writes when no value exists yet or the stored value differs.
+            UpdateUserInfo(info => ((info.LibraryMaxSize == null) || !info.LibraryMaxSize.Equals(IncrimentalSetting.ToString())), info => info.LibraryMaxSize = IncrimentalSetting.ToString());
 
         }
         #endregion
@@ -1443,9 +1446,9 @@ namespace GarbeLia.Two.Business
         {
 
             var storeValue = isLocked ? 1 : -1;//0は2.0.0で使われているので使用禁止
-            // Like the library size setting, this only changes an IsLock value that already
-            // exists; a null IsLock is left as it is.
-            UpdateUserInfo(info => ((info.IsLock != null) && !info.IsLock.Equals(storeValue.ToString())), info => info.IsLock = storeValue.ToString());
+            // Like the library size setting, this writes IsLock when it is still null or
+            // differs from the new value.
+            UpdateUserInfo(info => ((info.IsLock == null) || !info.IsLock.Equals(storeValue.ToString())), info => info.IsLock = storeValue.ToString());
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace GarbeLia.Two.Model
             // A missing label font colour marks incomplete data, so the full background definition
             // is looked up by name and replaces the wrapper when found; otherwise the given
             // wrapper is kept as is.
-            if (string.IsNullOrWhiteSpace(_src.labelFontColor))
+            if (_src != null && string.IsNullOrWhiteSpace(_src.labelFontColor))
             {
                 IBookShelfBackgroundService backgroundService = ViewModel.ViewModelLocator.GetBookShelfBackgroundService();
                 Info.GarbeLia.Database.BookShelfBackgroundDataWrapper newBgData = null;
@@ -85,7 +85,7 @@ namespace GarbeLia.Two.Model
                 Info.GarbeLia.Database.BookShelfBackgroundDataWrapper newBgData = null;
                 Info.GarbeLia.Database.CLI_BOOKSHELF_DISPLAY_TYPE displayType;
                 // The result of the lookup is ignored; if it fails, newBgData stays null and the
-                // constructor below dereferences it.
+                // constructor below keeps the null wrapper, so the empty defaults apply.
                 backgroundService.TryGetBackground(BookshelfOptions.PrimaryKey, out newBgData, out displayType);
                 _defaultBgData = new BookShelfBackgroundData(newBgData);
             }
@@ -224,11 +224,16 @@ namespace GarbeLia.Two.Model
         {
             get
             {
-                // Built from the label font colour, not from fontColor; SetFontColor writes
-                // fontColor but this getter never reads it.
+                // Built from the stored font colour, or from the label font colour when no font
+                // colour is stored.
                 if (_fontColorBrush == null)
                 {
-                    if (_src != null && !string.IsNullOrWhiteSpace(_src.labelFontColor))
+                    if (_src != null && !string.IsNullOrWhiteSpace(_src.fontColor))
+                    {
+                        System.Windows.Media.Color color = Dalneto.Utils.Controls.Utils.ARGBColorUtil.Parse(_src.fontColor);
+                        _fontColorBrush = new System.Windows.Media.SolidColorBrush(color);
+                    }
+                    else if (_src != null && !string.IsNullOrWhiteSpace(_src.labelFontColor))
                     {
                         System.Windows.Media.Color color = Dalneto.Utils.Controls.Utils.ARGBColorUtil.Parse(_src.labelFontColor);
                         _fontColorBrush = new System.Windows.Media.SolidColorBrush(color);
@@ -273,9 +278,8 @@ namespace GarbeLia.Two.Model
         {
             get
             {
-                // GetBrush dereferences its argument, so reading this on an instance built without
-                // a wrapper throws.
-                return _wallpaperBrush ?? (_wallpaperBrush = GetBrush(_src));
+                // An instance built without a wrapper has no brush.
+                return _wallpaperBrush ?? (_wallpaperBrush = _src != null ? GetBrush(_src) : null);
             }
             set
             {
@@ -450,7 +454,7 @@ namespace GarbeLia.Two.Model
             {
                 // This constructor does not go through CreateImage, so a load failure here throws
                 // instead of returning null.
-                bitmapDefaultImage = new BitmapImage(new Uri(AppSettings.GetServerResourceURLFromDB() + WALLPAPER_DEFAULT_URI, UriKind.Absolute));
+                bitmapDefaultImage = new BitmapImage(new Uri(WALLPAPER_DEFAULT_URI, UriKind.Absolute));
             }
             imageBrush.ImageSource = bitmapDefaultImage;
             imageBrush.TileMode = TileMode.Tile;

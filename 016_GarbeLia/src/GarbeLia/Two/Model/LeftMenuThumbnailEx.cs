@@ -84,9 +84,9 @@ namespace GarbeLia.Two.Model
         {
             var fullPath = System.IO.Path.Combine(ViewModel.ViewModelLocator.GetUserRepository().GetLocalStorageFolder(), _thumbnail.thunbnailPath);
 
-            _hasOrgThumnail = System.IO.File.Exists(fullPath);
-            // A path assigned through ThumbnailFullPath is kept; the existence check still tests
-            // the DB-derived path, not that one.
+            _hasOrgThumnail = System.IO.File.Exists(string.IsNullOrEmpty(_thumbnailFullPath) ? fullPath : _thumbnailFullPath);
+            // A path assigned through ThumbnailFullPath is kept, and the existence check tests
+            // that path instead of the DB-derived one.
             if (string.IsNullOrEmpty(_thumbnailFullPath))
             {
                 _thumbnailFullPath = fullPath;
@@ -179,7 +179,15 @@ namespace GarbeLia.Two.Model
         {
             // The thumbnail is decoded at 160 pixels. On failure, _hasOrgThumnail stays unchanged
             // and no notification is raised, so the next read of ThumbnailImgSrc tries again.
-            _thumbnailImgSrc = ImageFactory.CreateUnlockedLocalThumbnail(ThumbnailFullPath, 160);
+            var path = ThumbnailFullPath;
+            var img = ImageFactory.CreateUnlockedLocalThumbnail(path, 160);
+            if (path != _thumbnailFullPath)
+            {
+                _thumbnailImgThreadLock = false;
+                SetThumbnaiImgSrc();
+                return;
+            }
+            _thumbnailImgSrc = img;
 
             if (_thumbnailImgSrc != null)
             {

@@ -497,7 +497,8 @@ namespace GarbeLia.Two.Model
         private void AutoFreeProcess()
         {
             isThumbnailLoading_ = false;
-            ThumbnailImgSrc = null;
+            imgThumbnail_ = null;
+            RaisePropertyChanged(() => ThumbnailImgSrc);
         }
 
         public bool HideThumbnail

@@ -81,6 +81,15 @@ internal sealed partial class ImageCache
         images.AddOrUpdate(key, image, (k, old) => image);
         // The key is queued again on every add, so the queue can hold duplicates.
         recentKeys.Enqueue(key);
+        string oldest;
+        while (images.Count > capacity && recentKeys.TryDequeue(out oldest))
+        {
+            if (!recentKeys.Contains(oldest))
+            {
+                ImageSource evicted;
+                images.TryRemove(oldest, out evicted);
+            }
+        }
 
         if (changedHandlers != null)
         {

@@ -474,11 +474,17 @@ internal sealed class IpcSyncHost
         }
 
         //サーバへサインアウトのメッセージを送る
-        mBookShelfRepository.CancelSync();
+        if (mBookShelfRepository != null)
+        {
+            mBookShelfRepository.CancelSync();
+        }
 
         bool logoutResult = mLogonService.logout(NetUtilityWrapper.makeRequestId(requestId));
 
-        mBookShelfRepository.ClearPending();
+        if (mBookShelfRepository != null)
+        {
+            mBookShelfRepository.ClearPending();
+        }
 
         SetCurrentMemberId(null);
 

@@ -135,6 +135,20 @@ namespace GarbeLia.Tests.SyncHost016
         }
 
         [Fact]
+        public void Logout_BeforeAnyDatabaseConnect_StillSignsOutAndTellsTheReader()
+        {
+            typeof(IpcSyncHost).GetField("mBookShelfRepository", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(host, null);
+            client.Login("member-f", false);
+            Task<int> changed = Wait(client.SyncAccountChangedRequest, 47);
+
+            client.Logout("request-2");
+
+            Assert.True(changed.Wait(10000));
+            Assert.Equal(0, changed.Result);
+            Assert.Null(host.CurrentMemberId());
+        }
+
+        [Fact]
         public void AccountRevisions_SetInANewSession_KeepTheRevisionsStoredBefore()
         {
             string file = Path.Combine(folder, "revisions.xml");

@@ -314,6 +314,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
                 if ( !isModified )
                 {
                     sectionInfos.Add( null );
+                    pre_progress += booksData.Length;
                     continue;
                 }
             }
@@ -384,7 +385,7 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
                     for ( int book_data_index = 0; book_data_index < booksData.Length; book_data_index++ )
                     {
                         var book = booksData[book_data_index];
-                        var oldBook = shelves[ shilf_index++ ] as OneBookInfo;
+                        var oldBook = shilf_index < shelves.Count ? shelves[ shilf_index++ ] as OneBookInfo : null;
                         while( oldBook == null && shilf_index < shelves.Count )
                         {
                             oldBook = shelves[ shilf_index++ ] as OneBookInfo;
@@ -433,6 +434,10 @@ public sealed partial class LibraryRepository : BusyScope, IUiDispatcher, ILibra
         }
 
         returnShelves.Assign( ret, newShelves, books );
+        if ( shelves != null && shilf_index < shelves.Count )
+        {
+            returnShelves.SetCommitted( true );
+        }
 
         EndBusy();
         return returnShelves;

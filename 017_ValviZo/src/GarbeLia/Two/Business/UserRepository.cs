@@ -513,7 +513,7 @@ namespace GarbeLia.Two.Business
                                 {
                                     ms2.Write(buffer, 0, readlen);
                                 }
-                                plainText = Encoding.UTF8.GetString(ms2.ToArray());
+                                plainText = Encoding.UTF8.GetString(ms2.ToArray()).TrimEnd('\0');
                             }
                         }
                     }

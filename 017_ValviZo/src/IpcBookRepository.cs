@@ -747,8 +747,8 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
                 const int RETRY_SLEEP = 200;
                 ipcSyncObj = IpcClientConnection.GetRemoteObject(ResourceStrings.GetString(1043349790), typeof(IpcRemoteSyncObject)) as IpcRemoteSyncObject;
                 if (ipcSyncObj == null) {
-                    Dalneto.Utils.Diagnostics.Trace.Error(0, "サーバとの接続に失敗");//後続の処理でによりnullPointExceptionがErrorLogに記録される状態になる
-                    return;
+                    Dalneto.Utils.Diagnostics.Trace.Error(0, "サーバとの接続に失敗");//呼び出し元のRemotingException処理に委ねる
+                    throw new System.Runtime.Remoting.RemotingException("サーバとの接続に失敗");
                 }
                 SubscribeSyncSource(bookshelfOperations);
                 SyncObjEventSetting();
@@ -910,7 +910,7 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
         // Registration waits while a teardown is running, unless a login is pending. A login in
         // progress proceeds without waiting.
         while (_closing && !_loginMustFailedFlag) {
-            Thread.Sleep(200);
+            Monitor.Wait(MUTEX, 200);
         }
         // isConnected is set before the callbacks are registered. A Connect call that comes in
         // meanwhile then returns at once instead of reconnecting.

@@ -452,6 +452,11 @@ namespace ValviZo
 		{
 			// With no local path yet, the status picks the action; once a download has set
 			// nextTitlePath, the button opens that file and cancels any running loop first.
+			if (_cnt == null)
+			{
+				return;
+			}
+
 			if(true == string.IsNullOrWhiteSpace(_cnt.nextTitlePath))
 			{
 				CLI_CHECK_NEXT_TITLE status = _cnt.status;

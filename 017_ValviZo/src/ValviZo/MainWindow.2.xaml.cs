@@ -472,7 +472,7 @@ namespace ValviZo
       // The PNG goes into the user's profile under the vendor and app folders and is named after
       // the book, for example x__bookimport_cover.png. An existing file with that name is
       // overwritten.
-      string dirPath = System.IO.Path.Combine(Environment.GetEnvironmentVariable("USERPROFILE", EnvironmentVariableTarget.User), AppConstants.GetVendorFolderName(), AppConstants.GetAppFolderName());
+      string dirPath = System.IO.Path.Combine(Environment.GetEnvironmentVariable("USERPROFILE"), AppConstants.GetVendorFolderName(), AppConstants.GetAppFolderName());
       string ofile = System.IO.Path.GetFileNameWithoutExtension(bookImportInfo.rowFile) + "__bookimport_cover.png";
       string outPath = System.IO.Path.Combine(dirPath, ofile);
 

@@ -203,12 +203,12 @@ namespace ValviZo
         }
 
         /// <summary>
-        /// Evaluated by the command to enable the update; it needs ViewerModel to be non-null,
-        /// unlike the jump action.
+        /// Evaluated by the command to enable the update; it is false while ViewerModel is null,
+        /// like the jump action, which does nothing then.
         /// </summary>
         private bool CanUpdateComment()
         {
-            return _plvm.ViewerModel.CanAnnotate;
+            return _plvm.ViewerModel != null && _plvm.ViewerModel.CanAnnotate;
         }
         #endregion
 

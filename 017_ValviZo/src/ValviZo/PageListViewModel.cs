@@ -408,12 +408,13 @@ namespace ValviZo
                 _imgTotalColumnCount = 0;
                 // Counts how many column widths start inside the panel width, which rounds up.
                 // Example: a width of 300 with columns of 132 gives 3, since starts at 0, 132 and
-                // 264 are all below 300. A zero width gives 0 columns, which the divisions below
-                // then rely on being non-zero.
+                // 264 are all below 300. A zero width is counted as 1 column, since the divisions
+                // below rely on the count being non-zero.
                 for (double i = 0; i < haveWidth; i += _imgColumnWidth)
                 {
                     _imgTotalColumnCount++;
                 }
+                if (_imgTotalColumnCount == 0) _imgTotalColumnCount = 1;
 
                 // Integer division truncates before the assignment to double, so lastRow is a
                 // whole row count. Example: 100 pages over 3 columns gives 33, and the loop below

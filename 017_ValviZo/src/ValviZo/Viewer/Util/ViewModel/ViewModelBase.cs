@@ -85,6 +85,7 @@ namespace ValviZo.Viewer.Util.ViewModel
             {
                 this._error = value;
                 this.RaisePropertyChanged(() => this.Error);
+                this.RaisePropertyChanged(() => this.HasError);
             }
         }
 

@@ -910,12 +910,12 @@ namespace ValviZo {
       {
         get { return magnification; }
         // Set from the engine. 1.5 gives magnificationInt 15, and the tooltip is built as 15*10
-        // followed by "100%", so the tooltip text carries the default suffix after the number.
+        // followed by "%", so the tooltip text shows "150%".
         set
         {
           magnification = value;
           magnificationInt = (int) (magnification * UI_MAGNIFICATION_UNIT);
-          pageScaleToolTip = (magnificationInt * UI_MAGNIFICATION_UNIT) + UI_PAGE_SCALE_DISP_DEFAULT;
+          pageScaleToolTip = (magnificationInt * UI_MAGNIFICATION_UNIT) + "%";
           HasMouseScroll = (magnificationInt == UI_MAGNIFICATION_UNIT);
           RaisePropertyChanged(() => Magnification);
           RaisePropertyChanged(() => MagnificationInt);
@@ -1593,7 +1593,7 @@ namespace ValviZo {
           // Rounded to one decimal and turned into tenths: 1.24 becomes 12. This sets the field
           // directly, so the engine is not told again.
           fontScaleValue = (int) (System.Math.Round(fontScale, 1) * UI_FONT_SCALE_UNIT);
-          fontScaleToolTip = (fontScaleValue * UI_FONT_SCALE_UNIT) + UI_PAGE_SCALE_DISP_DEFAULT;
+          fontScaleToolTip = (fontScaleValue * UI_FONT_SCALE_UNIT) + "%";
           RaisePropertyChanged(() => FontScale);
           RaisePropertyChanged(() => FontScaleValue);
           RaisePropertyChanged(() => FontScaleToolTip);
@@ -2540,7 +2540,11 @@ namespace ValviZo {
 
       private IEnumerable<Bookmark> CreateBookmarkSequence()
       {
-        return new[] { bookmarkList.FirstOrDefault(p => p.Type == -1 && p.PageIndex == CurrentPageIndex) };
+        if (bookmarkList == null)
+        {
+          return Enumerable.Empty<Bookmark>();
+        }
+        return bookmarkList.Where(p => p.Type == -1 && p.PageIndex == CurrentPageIndex);
       }
 
       private void RefreshBookmarkAdded()

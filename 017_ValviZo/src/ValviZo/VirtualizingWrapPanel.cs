@@ -174,6 +174,7 @@ namespace ValviZo
             pt.Y += this.VerticalOffset;
 
             ObservableCollection<T> target = owner.Items.SourceCollection as ObservableCollection<T>;
+            if (target == null) return null;
             object selectObj = null;
 
             int i;
@@ -600,7 +601,9 @@ namespace ValviZo
                 
                             return elementSize;
                         }
-                        else if (child is FrameworkElement) {
+                        else if (child is FrameworkElement &&
+                            !double.IsNaN(((FrameworkElement)child).Width) &&
+                            !double.IsNaN(((FrameworkElement)child).Height)) {
                             // return items size, because they do not override DesiredSize property or OnRenderSize methode
                             // return last rendered size
                             var framework = (FrameworkElement)child;

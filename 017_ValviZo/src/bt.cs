@@ -382,7 +382,7 @@ internal sealed class SingleInstanceGuard
 
 	public static void Unregister2(string fullname) {
 
-		if (_mutex != null && _fname == fullname) {
+		if (_mutex != null && _fname == System.IO.Path.GetFileName(fullname ?? string.Empty).ToLower()) {
 			_mutex.Close();
 			_mutex = null;
 			_fname = string.Empty;

@@ -93,9 +93,10 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
         }
 
         /// <summary>
-        /// Keyed first by charHeight, then by glyph index; the bold flag is not part of the key.
+        /// Keyed first by charHeight, then by glyph index; bold sizes are kept in boldSizeCache.
         /// </summary>
         private ConcurrentDictionary<double, ConcurrentDictionary<uint, GlyphMetrics>> sizeCache = new ConcurrentDictionary<double, ConcurrentDictionary<uint, GlyphMetrics>>();
+        private ConcurrentDictionary<double, ConcurrentDictionary<uint, GlyphMetrics>> boldSizeCache = new ConcurrentDictionary<double, ConcurrentDictionary<uint, GlyphMetrics>>();
 
         private struct GlyphMetrics
         {
@@ -110,17 +111,17 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
             ConcurrentDictionary<uint, GlyphMetrics> glyphSizeCache;
             // The cache lookups run outside the lock, which is why concurrent dictionaries are
             // used.
-            if (!sizeCache.TryGetValue(charHeight, out glyphSizeCache))
+            var heightCache = isBold ? boldSizeCache : sizeCache;
+            if (!heightCache.TryGetValue(charHeight, out glyphSizeCache))
             {
                 glyphSizeCache = new ConcurrentDictionary<uint, GlyphMetrics>();
                 // If another thread adds the same height first, TryAdd fails and this call fills a
                 // dictionary that is then dropped, so that result is simply not cached.
-                sizeCache.TryAdd(charHeight, glyphSizeCache);
+                heightCache.TryAdd(charHeight, glyphSizeCache);
             }
 
             GlyphMetrics extent;
-            // A cached size is returned even when isBold differs from the first request for that
-            // glyph and height.
+            // A cached size is returned only for the same isBold, glyph and height.
             if (glyphSizeCache.TryGetValue(glyphIndex, out extent))
             {
                 width = extent.Width;

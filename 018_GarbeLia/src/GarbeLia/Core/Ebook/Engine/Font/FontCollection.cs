@@ -150,7 +150,7 @@ namespace GarbeLia.Core.Ebook.Engine.Font
             }
             if (font.GetFallback() == null)
             {
-                font.SetFallback(CheckAlternativeFont(checkFont.Style));
+                font.SetFallback(CheckAlternativeFont(font.Style));
                 return;
             }
 

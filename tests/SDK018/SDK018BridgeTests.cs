@@ -27,9 +27,23 @@ namespace GarbeLia.Tests.SDK018
             public Stream OpenStream() { return new MemoryStream(Data); }
         }
 
+        /// <summary>Gives at most two bytes a read, as a zip entry's stream may.</summary>
+        private sealed class ChunkedStream : MemoryStream
+        {
+            public ChunkedStream(byte[] data) : base(data) { }
+            public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, 2)); }
+        }
+
+        private sealed class ChunkedEntry : IReaderEntry
+        {
+            public string FileName { get; set; }
+            public byte[] Data { get; set; }
+            public Stream OpenStream() { return new ChunkedStream(Data); }
+        }
+
         private sealed class Reader : IReader
         {
-            public List<Entry> List = new List<Entry>();
+            public List<IReaderEntry> List = new List<IReaderEntry>();
             public string FilePath { get; set; }
             public EngineType EngineType { get; set; }
             public int Count { get { return List.Count; } }
@@ -137,6 +151,28 @@ namespace GarbeLia.Tests.SDK018
                 Assert.Equal(5L, Marshal.ReadInt64(size));
             }
             finally { Marshal.FreeHGlobal(size); }
+        }
+
+        [Fact]
+        public void EntryByName_AStreamThatGivesPartsIsCopiedWhole()
+        {
+            var factory = new Factory();
+            ReaderFactoryProvider.SetFactory(factory);
+            new CShapeAndCppBridge();
+            var hub = new Cocos2dBridge();
+            int id = Request(hub, "/books/one.book");
+            factory.Made.List.Clear();
+            factory.Made.List.Add(new ChunkedEntry { FileName = "c.txt", Data = new byte[] { 1, 2, 3, 4, 5 } });
+            IntPtr name = Marshal.StringToHGlobalAuto("c.txt"), size = Marshal.AllocHGlobal(8), buf = Marshal.AllocHGlobal(5);
+            try
+            {
+                hub._FileReaderGetEntryStreamDataFromName(id, name, buf, size);
+                Assert.Equal(5L, Marshal.ReadInt64(size));
+                var copied = new byte[5];
+                Marshal.Copy(buf, copied, 0, 5);
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, copied);
+            }
+            finally { Marshal.FreeHGlobal(name); Marshal.FreeHGlobal(size); Marshal.FreeHGlobal(buf); }
         }
 
         [Fact]

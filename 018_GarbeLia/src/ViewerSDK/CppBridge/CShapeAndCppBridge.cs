@@ -1877,12 +1877,13 @@ namespace ViewerSDK.CppBridge
 			bookmarkInfo.Stride = bookmark.MarkType;
 			// Format is 1 only when there are lines, which matches how the engine's records are
 			// read.
-			bookmarkInfo.Format = bookmark.GraffitiAnnotation.graffitiLineArray.Count() > 0 ? 1 : 0;
-			bookmarkInfo.Summary = bookmark.GraffitiAnnotation.graffitiId;
-			bookmarkInfo.Offset = bookmark.GraffitiAnnotation.lastDate;
-			bookmarkInfo.Count = (int)bookmark.GraffitiAnnotation.lineWidth;
-			bookmarkInfo.Ratio = bookmark.GraffitiAnnotation.jsonVersion;
-			bookmarkInfo.Index = bookmark.GraffitiAnnotation.graffitiLineArray.Count();
+			bool hasGraffitiData = bookmark.GraffitiAnnotation != null;
+			bookmarkInfo.Format = hasGraffitiData && bookmark.GraffitiAnnotation.graffitiLineArray.Count() > 0 ? 1 : 0;
+			bookmarkInfo.Summary = hasGraffitiData ? bookmark.GraffitiAnnotation.graffitiId : string.Empty;
+			bookmarkInfo.Offset = hasGraffitiData ? bookmark.GraffitiAnnotation.lastDate : 0L;
+			bookmarkInfo.Count = hasGraffitiData ? (int)bookmark.GraffitiAnnotation.lineWidth : 0;
+			bookmarkInfo.Ratio = hasGraffitiData ? bookmark.GraffitiAnnotation.jsonVersion : 0d;
+			bookmarkInfo.Index = hasGraffitiData ? bookmark.GraffitiAnnotation.graffitiLineArray.Count() : 0;
 
 			IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeExtendedRecord)));
 			Marshal.StructureToPtr(bookmarkInfo, intPtr, false);
@@ -2741,8 +2742,13 @@ namespace ViewerSDK.CppBridge
 					if (IntPtr.Zero != _pBuf)
 					{
 						byte[] buffer = new byte[size];
-						stream.Read(buffer, 0, buffer.Length);
-						Marshal.Copy(buffer, 0, _pBuf, buffer.Length);
+						int totalRead = 0;
+						int readCount;
+						while (totalRead < buffer.Length && (readCount = stream.Read(buffer, totalRead, buffer.Length - totalRead)) > 0)
+						{
+							totalRead += readCount;
+						}
+						Marshal.Copy(buffer, 0, _pBuf, totalRead);
 						buffer = null;
 					}
 				}

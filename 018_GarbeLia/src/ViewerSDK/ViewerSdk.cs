@@ -307,6 +307,10 @@ namespace ViewerSDK
             cShapeAndCppBridge = new CShapeAndCppBridge();
             cShapeAndCppBridge.ResetLastContentPath();
             cShapeAndCppBridge.ApplyFileSettings(bookFilepath);
+            if (!string.IsNullOrWhiteSpace(g_lockFolderPath))
+            {
+                cShapeAndCppBridge.ApplyGraffitiLockFolder(g_lockFolderPath);
+            }
             cShapeAndCppBridge.ReLaunchViewer(openTop);
             cShapeAndCppBridge.ApplyWindowInfo();
         }
@@ -737,8 +741,14 @@ namespace ViewerSDK
             // AlternativeFont, but only 1 to 4 fit the four columns.
             if (fontHandleList[targetFontsIndex, fontType - 1] != IntPtr.Zero)
             {
-                System.Runtime.InteropServices.Marshal.WriteInt64(ptr_fontSize, fontSizeList[targetFontsIndex, fontType - 1]);
-                System.Runtime.InteropServices.Marshal.WriteIntPtr(ptr_fontHandle, fontHandleList[targetFontsIndex, fontType - 1]);
+                if (IntPtr.Zero != ptr_fontSize)
+                {
+                    System.Runtime.InteropServices.Marshal.WriteInt64(ptr_fontSize, fontSizeList[targetFontsIndex, fontType - 1]);
+                }
+                if (IntPtr.Zero != ptr_fontHandle)
+                {
+                    System.Runtime.InteropServices.Marshal.WriteIntPtr(ptr_fontHandle, fontHandleList[targetFontsIndex, fontType - 1]);
+                }
                 return;
             }
 

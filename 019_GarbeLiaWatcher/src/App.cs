@@ -73,15 +73,15 @@ namespace GarbeLia.Watcher
 
                 LoadData loadData = null;
 
-                lock (this._sync)
-                {
-                    // The constructor already locks the book file, so the lock is held even when
-                    // Open fails.
-                    this._reader = new OpenReader(path, message, disableButton);
-                }
-
                 try
                 {
+                    lock (this._sync)
+                    {
+                        // The constructor already locks the book file, so the lock is held even when
+                        // Open fails.
+                        this._reader = new OpenReader(path, message, disableButton);
+                    }
+
                     // Subscribed before Open so that a reader that exits at once is still
                     // reported.
                     this._reader.ReaderClosed += reader_Completed;
@@ -115,7 +115,10 @@ namespace GarbeLia.Watcher
                 {
                     lock (this._sync)
                     {
-                        this._reader.Dispose();
+                        if (this._reader != null)
+                        {
+                            this._reader.Dispose();
+                        }
                         this._reader = null;
                     }
 

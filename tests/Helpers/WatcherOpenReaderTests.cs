@@ -100,6 +100,13 @@ namespace GarbeLia.Tests.Helpers
         }
 
         [Fact]
+        public void AFolderGivenAsTheBookIsReportedAsNotFound()
+        {
+            using (var reader = new OpenReader(dir, null, false))
+                Assert.Equal(Text("ErrorEbookNotFound"), Assert.Throws<FileNotFoundException>(() => reader.Open()).Message);
+        }
+
+        [Fact]
         public void DeleteTempFilesRemovesTheTmpFilesOfBothTempFoldersOnly()
         {
             var id = Guid.NewGuid().ToString("N");

@@ -358,6 +358,9 @@ namespace GarbeLia.Watcher.Models
                 catch (IOException)
                 {
                 }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 

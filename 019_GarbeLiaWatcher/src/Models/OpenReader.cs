@@ -429,6 +429,9 @@ namespace GarbeLia.Watcher.Models
                 catch (IOException)
                 {
                 }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 

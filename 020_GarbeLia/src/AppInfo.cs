@@ -358,6 +358,7 @@ namespace GarbeLia
             foreach (Process p in processes)
             {
                 string path = null;
+                if (IgnoreCurrentProcess && p.Id == Process.GetCurrentProcess().Id) continue;
                 try
                 {
                     if (p.StartInfo == null) continue;

@@ -16,7 +16,7 @@ using GarbeLia.Two.Business;
 public sealed class ShelfViewModel : GarbeLia.Two.Model.BookShelfInfo, IDisposable
 {
     /// <summary>
-    /// Separate locks guard the books and host setters. Both setters call Attach and Detach, which
+    /// One lock guards both the books and host setters, because both call Attach and Detach, which
     /// read both fields.
     /// </summary>
     object booksLock = new object();
@@ -164,7 +164,7 @@ public sealed class ShelfViewModel : GarbeLia.Two.Model.BookShelfInfo, IDisposab
     /// </summary>
     public void SetHost(IChangeListener bignCommonListSetting)
     {
-        lock (hostLock)
+        lock (booksLock)
         {
             if(host != null)
                 Detach();

@@ -201,8 +201,9 @@ sealed class BookmarkStorage : IBookmarkStorage
     /// <param name="bookmark">削除するしおり情報</param>
     public void Remove(Bookmark bookmark)
     {
-        // A bookmark without an id has no row, so there is nothing to delete.
-        if (string.IsNullOrEmpty(bookmark.BookmarkId))
+        // A bookmark without an id has no row, and a Type 1 entry's id belongs to the reading
+        // record, so there is nothing to delete.
+        if (1 == bookmark.Type || string.IsNullOrEmpty(bookmark.BookmarkId))
         {
             return;
         }

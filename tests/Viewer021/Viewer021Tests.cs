@@ -144,6 +144,20 @@ namespace GarbeLia.Tests.Viewer021
         }
 
         [Fact]
+        public void LibraryBookmarks_RemovingTheReadingPosition_KeepsTheBookmarkWithItsId()
+        {
+            string book = LibraryWithBook("Essay");
+            IBookmarkStorage storage = new BookmarkStorageFactory2().Get(book);
+            storage.Add(Mark("chapter 1", 100));
+            var loaded = storage.Load<Viewer021Index>();
+            // In a new library the first bookmark row and the book's reading record share an id.
+            Assert.Equal(loaded[0].BookmarkId, loaded[1].BookmarkId);
+
+            storage.Remove(loaded[1]);
+            Assert.Equal(new[] { "chapter 1", "lastIndex" }, storage.Load<Viewer021Index>().Select(b => b.Title));
+        }
+
+        [Fact]
         public void LibraryBookmarks_BookNeverRead_OpensAtTheStart()
         {
             string book = LibraryWithBook("New");

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using GarbeLia.Core.App.Ebook.IBE;
 using GarbeLia.Core.Ebook;
@@ -39,6 +40,12 @@ internal sealed class ContentCleaner
         {
         }
         catch (EbookException)
+        {
+        }
+        catch (IOException)
+        {
+        }
+        catch (UnauthorizedAccessException)
         {
         }
         try

@@ -41,19 +41,24 @@ public sealed partial class DefaultFontList : IFontList
     public IEnumerable<FontCollection> GetFonts()
     {
         // The collection type is temporarily switched while enumerating and restored afterwards;
-        // the restore runs only if the enumeration is read to the end.
+        // the restore runs when the enumeration ends or is disposed.
         FONT_TYPE previousType = SetFontCollectionType(FONT_TYPE.Previous);
 
-        // 要求フォントフルリストを回し、フォントが要求タイプであれば返す
-        foreach (FontCollection f in FontCollectionFactory.AllList)
+        try
         {
-            if (HasProperFontType(f, fontCollectionType))
+            // 要求フォントフルリストを回し、フォントが要求タイプであれば返す
+            foreach (FontCollection f in FontCollectionFactory.AllList)
             {
-                yield return f;
+                if (HasProperFontType(f, fontCollectionType))
+                {
+                    yield return f;
+                }
             }
         }
-
-        SetFontCollectionType(previousType);
+        finally
+        {
+            SetFontCollectionType(previousType);
+        }
     }
 
 

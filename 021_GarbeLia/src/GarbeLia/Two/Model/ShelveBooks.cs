@@ -340,6 +340,10 @@ namespace GarbeLia.Two.Model
 			{
 				LoadFromCollections();
 			}
+			else if (this.BookCollection != null)
+			{
+				ReplaceBooks(this.BookCollection);
+			}
 		} // end of BuildMerge()
 
 		/// <summary>
@@ -601,11 +605,10 @@ namespace GarbeLia.Two.Model
 
 						res.Add(newOne);
 
-						// Matches books by BookShelfId here but by ShelfId in the shelf-tree
-						// overload, so the two can group differently.
+						// Matches books by ShelfId, as in the shelf-tree overload.
 						var aaa = from subjectIn in bookList
 
-								  where subjectIn.Value.BelongShelfId == thisOne.Value.BookShelfId
+								  where subjectIn.Value.BelongShelfId == thisOne.Value.ShelfId
 
 								  orderby subjectIn.Value.ShelfPosition ascending  // 棚の本の順にソートする
 

@@ -342,6 +342,8 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
         // This is set before taking createMutex so that CheckMethopdCallInstance and SetFlags on
         // other threads back off while the reconnect runs.
         _isReConnecting = true;
+        try
+        {
         lock (createMutex)
         {
             try
@@ -397,7 +399,11 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
             }
         }
         Trace.Debug(0, StringTable.Get(1605477046) + this.remoteSyncObject);
-        _isReConnecting = false;
+        }
+        finally
+        {
+            _isReConnecting = false;
+        }
     }
 
     /// <summary>
@@ -419,17 +425,21 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
             Trace.Debug(0, StringTable.Get(1605476719));
             // The engine is not running, so this keeps restarting it until a remote object is
             // obtained. ReloadMethodCallInstance returns with the object still null when the
-            // lookup fails, so this loop only ends once a lookup succeeds.
+            // lookup fails, and that case is reported to the caller as a RemotingException.
             while (this.remoteSyncObject == null)
             {
                 ReloadMethodCallInstance();
+                if (this.remoteSyncObject == null)
+                {
+                    throw new System.Runtime.Remoting.RemotingException();
+                }
                 System.Threading.Thread.Sleep(200);
             }
             return;
         }
 
-        // Skipped while another thread is inside ReloadMethodCallInstance; in that case the object
-        // may still be null and the remote call below throws.
+        // Skipped while another thread is inside ReloadMethodCallInstance; in that case a still
+        // null object is reported to the caller as a RemotingException.
         if (this.remoteSyncObject == null && !_isReConnecting)
         {
             Trace.Debug(0, StringTable.Get(1605476652));
@@ -441,7 +451,7 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
                 if (this.remoteSyncObject == null)
                 {
                     Trace.Error(0, StringTable.Get(1605476838));
-                    return;
+                    throw new System.Runtime.Remoting.RemotingException();
                 }
 
                 // コールバックの登録をやりなおす
@@ -460,6 +470,10 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
                     LoginInternal(AccountSession.Instance.SessionKey, false, false);
                 }
             }
+        }
+        else if (this.remoteSyncObject == null)
+        {
+            throw new System.Runtime.Remoting.RemotingException();
         }
     }
 

@@ -120,6 +120,36 @@ namespace GarbeLia.Tests.Viewer021
         }
 
         [Fact]
+        public void XmlBookmarks_FileThatCannotBeReadIsNotOverwritten()
+        {
+            string book = Path.Combine(folder, "d.epub");
+            var first = new XmlBookmarkAnnotationStorage(book);
+            first.Add(new CompatibleAnnotation { Body = "kept", BookmarkFlag = true });
+            first.Save();
+
+            var second = new XmlBookmarkAnnotationStorage(book);
+            using (File.Open(book + ".xml", FileMode.Open, FileAccess.Read, FileShare.None))
+                Assert.Empty(second.LoadCompatibleAnnotation());
+            second.Save();
+
+            Assert.Equal(new[] { "kept" }, new XmlBookmarkAnnotationStorage(book).LoadCompatibleAnnotation().Select(a => a.Body));
+        }
+
+        [Fact]
+        public void XmlBookmarks_TextThatCannotBeWrittenLeavesTheFile()
+        {
+            string book = Path.Combine(folder, "e.epub");
+            var storage = new XmlBookmarkAnnotationStorage(book);
+            storage.Add(new CompatibleAnnotation { Body = "kept", BookmarkFlag = true });
+            storage.Save();
+
+            storage.Add(new CompatibleAnnotation { Body = "half \uD800", BookmarkFlag = true });
+            storage.Save();
+
+            Assert.Equal(new[] { "kept" }, new XmlBookmarkAnnotationStorage(book).LoadCompatibleAnnotation().Select(a => a.Body));
+        }
+
+        [Fact]
         public void LibraryBookmarks_SavedInTheDatabase_ReadingPositionKeptApart()
         {
             string book = LibraryWithBook("Novel");

@@ -108,6 +108,11 @@ namespace ValviZo
 
         List<CompatibleAnnotation> _cAnnotations = new List<CompatibleAnnotation>();
 
+        /// <summary>
+        /// Set while the file exists but could not be read, so that Save does not write over it.
+        /// </summary>
+        bool _readFailed;
+
         public XmlBookmarkAnnotationStorage(string filePath)
         {
             // ".xml" is appended to the whole path, so "book.epub" is stored as "book.epub.xml".
@@ -126,7 +131,8 @@ namespace ValviZo
 
         /// <summary>
         /// A missing, empty or malformed file yields an empty list, and that list replaces the
-        /// in-memory set, so the next Save will overwrite the bad file.
+        /// in-memory set, so the next Save will overwrite the bad file. A file that exists but
+        /// cannot be read yields an empty list too, but keeps the in-memory set and the file.
         /// </summary>
         public override List<CompatibleAnnotation> LoadCompatibleAnnotation()
         {
@@ -134,8 +140,8 @@ namespace ValviZo
 
             try
             {
-                // A missing file raises FileNotFoundException, which is an IOException, so it is
-                // handled like a read failure.
+                // A missing file raises FileNotFoundException, which is handled like an empty file;
+                // other read failures keep the file from being overwritten by Save.
                 using (var fileStream = new FileStream(this._filePath, FileMode.Open))
                 {
                     if (fileStream.Length > 0)
@@ -159,15 +165,25 @@ namespace ValviZo
                     }
                 }
             }
-            catch (IOException)
+            catch (FileNotFoundException)
             {
 
+            }
+            catch (DirectoryNotFoundException)
+            {
+
+            }
+            catch (IOException)
+            {
+                this._readFailed = true;
+                return annotations;
             }
             catch (InvalidOperationException)
             {
 
             }
 
+            this._readFailed = false;
             this._cAnnotations = annotations;
 
             return annotations;
@@ -175,15 +191,20 @@ namespace ValviZo
 
         /// <summary>
         /// Writes only what is in memory; call LoadCompatibleAnnotation first, or Save will write
-        /// an empty list over an existing file.
+        /// an empty list over an existing file. After a failed read nothing is written.
         /// </summary>
         public override void Save()
         {
+            if (this._readFailed)
+            {
+                return;
+            }
+
             try
             {
-                // FileMode.Create truncates at once, so a failed serialization can leave a partly
-                // written or empty file.
-                using (var stream = new FileStream(this._filePath, FileMode.Create))
+                // The list is serialized in memory first, so a failed serialization leaves the file
+                // as it was.
+                using (var buffer = new MemoryStream())
                 {
                     var list = new CompatibleAnnotationListXml { annotation = this._cAnnotations.Select(a => new CompatibleAnnotationListXml.CompatibleAnnotationXml
                          {
@@ -199,7 +220,8 @@ namespace ValviZo
                      };
 
                     var serializer = new XmlSerializer(typeof(CompatibleAnnotationListXml));
-                    serializer.Serialize(stream, list);
+                    serializer.Serialize(buffer, list);
+                    File.WriteAllBytes(this._filePath, buffer.ToArray());
                 }
             }
             catch (IOException)

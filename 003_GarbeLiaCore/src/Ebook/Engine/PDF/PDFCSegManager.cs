@@ -2469,6 +2469,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                                                         }
                                                         list.RemoveAt(j);
                                                         num--;
+                                                        if (j < i) --i;
                                                         j = -1;
                                                         continue;
                                                     }
@@ -2622,6 +2623,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                                                             par1.add(par2.Sentences[0]);
                                                             list.RemoveAt(j);
                                                             num--;
+                                                            if (j < i) --i;
                                                             --j;
                                                         }
                                                     }
@@ -2632,6 +2634,7 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                                                             par1.addHead(par2.Sentences[0]);
                                                             list.RemoveAt(j);
                                                             num--;
+                                                            if (j < i) --i;
                                                             j = -1;
                                                         }
                                                     }

@@ -260,11 +260,11 @@ namespace GarbeLia.Core.Ebook.Engine.Text
                             }
 
                             // Punctuation counts as Latin only once the rotated context exists, so
-                            // a leading space or period stays in vertical glyph form. After any
-                            // Latin letter on the page, those marks continue the run.
+                            // a leading period stays in vertical glyph form. After any Latin letter
+                            // on the page, those marks continue the run; a space ends it.
                             if ((ch >= 'a' && ch <= 'z') ||
                                 (ch >= 'A' && ch <= 'Z') ||
-                                (vertCtx != null && (ch == ' ' || ch == ':' || ch == '/' || ch == '.' || ch == ',' || ch == '_')))
+                                (vertCtx != null && (ch == ':' || ch == '/' || ch == '.' || ch == ',' || ch == '_')))
                             {
                                 //--英数字記号 --
                                 //半角英数記号の場合、横ベースラインからcharを縦書きで作成する
@@ -454,6 +454,10 @@ namespace GarbeLia.Core.Ebook.Engine.Text
                     }
                     if (ch == '\n')
                     {
+                        if (Link.HasArea)
+                        {
+                            Link.Commit();
+                        }
                         break;
                     }
 
@@ -559,7 +563,7 @@ namespace GarbeLia.Core.Ebook.Engine.Text
 
                 if (highlight.IsEmpty == false)
                 {
-                    context.DrawRectangle(Brushes.Orange, null, highlight);
+                    context.DrawRectangle(null, new Pen(Brushes.Orange, 1), highlight);
                     highlight = Rect.Empty;
                 }
             }

@@ -61,7 +61,12 @@ namespace GarbeLia.Core.Viewer.Models
 			{
 				if (_commonSetting is null)
 				{
+					var viewerSetting = _viewerSetting;
 					Load();
+					if (viewerSetting != null)
+					{
+						_viewerSetting = viewerSetting;
+					}
 				}
 				return _commonSetting;
 			}

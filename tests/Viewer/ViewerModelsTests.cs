@@ -130,7 +130,7 @@ namespace GarbeLia.Tests.Viewer
             Assert.False(vm.HasError);
             vm.Fail("cannot open");
             Assert.True(vm.HasError);
-            Assert.Equal("Error", raised[raised.Count - 1]);
+            Assert.Equal(new[] { "Error", "HasError" }, raised.GetRange(raised.Count - 2, 2));
         }
     }
 }

@@ -56,12 +56,13 @@ namespace GarbeLia.Core.Viewer.ViewModels
             {
                 _error = value;
                 RaisePropertyChanged(() => this.Error);
+                RaisePropertyChanged(() => this.HasError);
             }
         }
 
         /// <summary>
-        /// True only when Error holds non-whitespace text. No change notification is raised for
-        /// HasError itself.
+        /// True only when Error holds non-whitespace text. Its change notification is raised with
+        /// Error's.
         /// </summary>
         public bool HasError
         {

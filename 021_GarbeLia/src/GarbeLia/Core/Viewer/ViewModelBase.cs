@@ -71,6 +71,7 @@ namespace GarbeLia.Core.Viewer
             {
                 _Error = value;
                 this.RaisePropertyChanged(() => Error);
+                this.RaisePropertyChanged(() => HasError);
             }
         }
 

@@ -181,6 +181,7 @@ public sealed class FullScreenWindow : ChromeWindow {
 
 
 	protected override void OnStateChanged(EventArgs e) {
+		base.OnStateChanged(e);
 	}
 
 

@@ -276,9 +276,8 @@ namespace GarbeLia.Two.Business
         }
 
         /// <summary>
-        /// Returns a fresh, all-null User when nothing is stored under the key. A record that fails
-        /// decryption yields a null SecureString, so the BSTR conversion below throws. Deserialize
-        /// returns null if the XML is not a User.
+        /// Returns a fresh, all-null User when nothing is stored under the key or when the record
+        /// fails decryption. Deserialize returns null if the XML is not a User.
         /// </summary>
         private User GetUser(string name)
         {
@@ -288,6 +287,7 @@ namespace GarbeLia.Two.Business
                 if (string.IsNullOrEmpty(json)) return new User();
 
                 System.Security.SecureString ss = ToSecureStringWithAES(json);
+                if (ss == null) return new User();
 
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(User));
 
@@ -941,14 +941,14 @@ namespace GarbeLia.Two.Business
         }
 
         /// <summary>
-        /// The path is computed once per instance under the system temp folder and then cached. The
-        /// stored TempDirectory value is not used in the result.
+        /// The stored TempDirectory value is used; without one, the path falls back to the system
+        /// temp folder.
         /// </summary>
         public string TempDirectoryForApp
         {
             get
             {
-                GetTempDirectory();
+                _tempDirectoryForApp = GetTempDirectory();
 
                 if (string.IsNullOrWhiteSpace(_tempDirectoryForApp))
                 {

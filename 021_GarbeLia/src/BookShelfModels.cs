@@ -702,7 +702,7 @@ public sealed class BookInfoCollection : ObservableCollection<GarbeLia.Two.Model
 /// <summary>
 /// 本情報
 /// </summary>
-public sealed class BookDetail : GarbeLia.Two.Model.OneBookInfo
+public class BookDetail : GarbeLia.Two.Model.OneBookInfo
 {
     Info.GarbeLia.Database.ReadingWrapper reading;
     Info.GarbeLia.Database.AnnotationWrapper[] annotations;

@@ -74,6 +74,7 @@ sealed partial class ImageCache
         var oldUName = this.EnumerateKeys().ToList();
         this.images.AddOrUpdate(key, newValue, (ikey, ivalue) => ivalue = newValue);
         this.keyQueue.Enqueue(key);
+        this.EvictOverflow().ToList();
         if (this.changedHandler != null)
         {
             oldUName.Add(key);

@@ -272,5 +272,26 @@ namespace GarbeLia.Tests.Viewer021
             ViewerInstanceManager.UnregisterFile(book, false);
             Assert.False(ViewerInstanceManager.ActivateExisting(book));
         }
+
+        [Fact]
+        public void UserRepository_StoredSecret_ReadsBackWithoutPadding()
+        {
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            try
+            {
+                // The repository's key file and the DPAPI keys lie in the test's folder.
+                var repo = new viewer::GarbeLia.Two.Business.UserRepository(Path.Combine(folder, "user.db"));
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                var encrypt = repo.GetType().GetMethod("ToSecureStringWithAES", flags, null, new[] { typeof(System.Security.SecureString) }, null);
+                var decrypt = repo.GetType().GetMethod("ToSecureStringWithAES", flags, null, new[] { typeof(string) }, null);
+                var secret = new System.Security.SecureString();
+                foreach (char c in "pass1") secret.AppendChar(c);
+
+                var read = (System.Security.SecureString)decrypt.Invoke(repo, new[] { encrypt.Invoke(repo, new object[] { secret }) });
+                Assert.Equal(5, read.Length);
+            }
+            finally { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before); }
+        }
     }
 }

@@ -393,10 +393,9 @@ namespace GarbeLia.Two.Business
                         {
                             output.Write(buf, 0, size);
                         }
-                        // With zero padding the padding bytes are not stripped, so the decoded
-                        // text can end in one or more '\0' characters, and they are copied into
-                        // the SecureString.
-                        decryptedString = Encoding.UTF8.GetString(output.ToArray());
+                        // Zero padding is not stripped by the decryptor, so the trailing '\0'
+                        // characters are trimmed here.
+                        decryptedString = Encoding.UTF8.GetString(output.ToArray()).TrimEnd('\0');
                     }
 
 

@@ -703,7 +703,7 @@ internal sealed partial class IpcRepositoryClient : IIpcRepository
         // discarding.
         while (_isCancelling && !_isLoggedIn)
         {
-            Thread.Sleep(200);
+            Monitor.Wait(createMutex, 200);
         }
         // This is set before the tasks start so that concurrent CheckMethopdCallInstance calls
         // return early and do not register a second set.

@@ -143,6 +143,11 @@ internal sealed class BookmarkStorage : IBookmarkStorage
     /// <param name="bookmark">ブックマーク情報</param>
     public void Remove(Bookmark bookmark)
     {
+        // The reading position has no bookmark row; its id is the reading record's.
+        if (Bookmark.BookmarkType.LastPage == (Bookmark.BookmarkType)bookmark.Type)
+        {
+            return;
+        }
         ViewModelLocator.GetViewerRepository().DeleteBookmark(bookmark.BookmarkId);
     }
 }

@@ -114,6 +114,25 @@ namespace GarbeLia.Tests.ValviZo017
         }
 
         [Fact]
+        public void LastReadPage_RemovedBeforeTheTopIsStored_KeepsTheBookmarkWithItsId()
+        {
+            string book = Path.Combine(folder, "t.epub");
+            AppConstants.SetEnvPath(ShelfWithBook(book));
+            ViewModelLocator.RegisterRepositories();
+            var storage = new BookmarkStorageFactory().Get(book);
+            var mark = new Bookmark { Type = (short)Bookmark.BookmarkType.Bookmark, CharacterIndex = 50, Title = "p.3" };
+            storage.Add(ref mark);
+            int bookId = ViewModelLocator.GetViewerLibraryRepository().FindLibraryId(book);
+
+            // As the bridge's SaveReadingState replaces the loaded last page, whose id is the reading record's.
+            var lastPage = new Bookmark { Type = (short)Bookmark.BookmarkType.LastPage, BookmarkId = ViewModelLocator.GetViewerRepository().GetReadingInfo(bookId).readingId };
+            Assert.Equal(mark.BookmarkId, lastPage.BookmarkId);
+            storage.Remove(lastPage);
+
+            Assert.Equal(new[] { "p.3" }, ViewModelLocator.GetViewerRepository().GetBookmarkArray(bookId).Select(a => a.body));
+        }
+
+        [Fact]
         public void Graffiti_IsStoredWithItsAnnotation()
         {
             string book = Path.Combine(folder, "g.epub");

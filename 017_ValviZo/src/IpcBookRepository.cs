@@ -731,10 +731,13 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
         }
         if (!IsExistServerProcess()) {
             Dalneto.Utils.Diagnostics.Trace.Debug(0, "IsExistServerProcess 終了してる時 ②");
-            // When the server process has gone, this loop restarts it until a proxy is obtained,
-            // with no upper limit on the number of attempts.
+            // When the server process has gone, this restarts it; a restart that gets no proxy is
+            // reported to the caller as a RemotingException.
             while (ipcSyncObj == null) {
                 RestartServer();
+                if (ipcSyncObj == null) {
+                    throw new System.Runtime.Remoting.RemotingException("サーバと接続できず。");
+                }
                 Thread.Sleep(200);
             }
             return;
@@ -759,6 +762,9 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
                     LoginCore(SessionHost.GetInstance().RefreshToken(), false, false);
                 }
             }
+        } else if (ipcSyncObj == null) {
+            // Another thread is restarting the server and has no proxy yet.
+            throw new System.Runtime.Remoting.RemotingException("サーバとの接続に失敗");
         }
     }
 

@@ -658,10 +658,11 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
         private object _lock = new object();
 
         /// <summary>
-        /// Outline sizes keyed by char height, then by glyph index. A cache hit is served without
-        /// taking the lock or calling native code.
+        /// Outline sizes keyed by char height, then by glyph index; bold sizes are kept in
+        /// _boldOutlineSizeCache. A cache hit is served without taking the lock or calling native code.
         /// </summary>
         ConcurrentDictionary<double, ConcurrentDictionary<uint, IntSize>> _outlineSizeCache = new ConcurrentDictionary<double, ConcurrentDictionary<uint, IntSize>>();
+        ConcurrentDictionary<double, ConcurrentDictionary<uint, IntSize>> _boldOutlineSizeCache = new ConcurrentDictionary<double, ConcurrentDictionary<uint, IntSize>>();
 
         private struct IntSize
         {
@@ -702,10 +703,11 @@ namespace GarbeLia.Core.Ebook.Engine.Canvas.GlyphRenderer
         public bool GetGlyphOutlineSize(uint glyphIndex, double charHeight, bool isBold, out int width, out int height)
         {
             ConcurrentDictionary<uint, IntSize> sizesForThisCharHeight;
-            if (!_outlineSizeCache.TryGetValue(charHeight, out sizesForThisCharHeight))
+            var outlineSizeCache = isBold ? _boldOutlineSizeCache : _outlineSizeCache;
+            if (!outlineSizeCache.TryGetValue(charHeight, out sizesForThisCharHeight))
             {
                 sizesForThisCharHeight = new System.Collections.Concurrent.ConcurrentDictionary<uint, IntSize>();
-                _outlineSizeCache.TryAdd(charHeight, sizesForThisCharHeight);
+                outlineSizeCache.TryAdd(charHeight, sizesForThisCharHeight);
             }
 
             IntSize size;

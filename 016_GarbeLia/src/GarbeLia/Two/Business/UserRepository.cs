@@ -384,7 +384,7 @@ namespace GarbeLia.Two.Business
                                     {
                                         outStr.Write(buffer, 0, count);
                                     }
-                                    destStr = Encoding.UTF8.GetString(outStr.ToArray());
+                                    destStr = Encoding.UTF8.GetString(outStr.ToArray()).TrimEnd('\0');
 
                                 }
 

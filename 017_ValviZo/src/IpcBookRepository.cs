@@ -731,10 +731,13 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
         }
         if (!IsExistServerProcess()) {
             Dalneto.Utils.Diagnostics.Trace.Debug(0, "IsExistServerProcess 終了してる時 ②");
-            // When the server process has gone, this loop restarts it until a proxy is obtained,
-            // with no upper limit on the number of attempts.
+            // When the server process has gone, this restarts it; a restart that gets no proxy is
+            // reported to the caller as a RemotingException.
             while (ipcSyncObj == null) {
                 RestartServer();
+                if (ipcSyncObj == null) {
+                    throw new System.Runtime.Remoting.RemotingException("サーバと接続できず。");
+                }
                 Thread.Sleep(200);
             }
             return;
@@ -747,8 +750,8 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
                 const int RETRY_SLEEP = 200;
                 ipcSyncObj = IpcClientConnection.GetRemoteObject(ResourceStrings.GetString(1043349790), typeof(IpcRemoteSyncObject)) as IpcRemoteSyncObject;
                 if (ipcSyncObj == null) {
-                    Dalneto.Utils.Diagnostics.Trace.Error(0, "サーバとの接続に失敗");//後続の処理でによりnullPointExceptionがErrorLogに記録される状態になる
-                    return;
+                    Dalneto.Utils.Diagnostics.Trace.Error(0, "サーバとの接続に失敗");//呼び出し元のRemotingException処理に委ねる
+                    throw new System.Runtime.Remoting.RemotingException("サーバとの接続に失敗");
                 }
                 SubscribeSyncSource(bookshelfOperations);
                 SyncObjEventSetting();
@@ -759,6 +762,9 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
                     LoginCore(SessionHost.GetInstance().RefreshToken(), false, false);
                 }
             }
+        } else if (ipcSyncObj == null) {
+            // Another thread is restarting the server and has no proxy yet.
+            throw new System.Runtime.Remoting.RemotingException("サーバとの接続に失敗");
         }
     }
 
@@ -910,7 +916,7 @@ internal sealed partial class IpcBookRepository : IIpcRepository {
         // Registration waits while a teardown is running, unless a login is pending. A login in
         // progress proceeds without waiting.
         while (_closing && !_loginMustFailedFlag) {
-            Thread.Sleep(200);
+            Monitor.Wait(MUTEX, 200);
         }
         // isConnected is set before the callbacks are registered. A Connect call that comes in
         // meanwhile then returns at once instead of reconnecting.

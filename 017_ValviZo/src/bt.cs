@@ -181,6 +181,7 @@ public sealed class FullScreenWindow : ChromeWindow {
 
 
 	protected override void OnStateChanged(EventArgs e) {
+		base.OnStateChanged(e);
 	}
 
 
@@ -382,7 +383,7 @@ internal sealed class SingleInstanceGuard
 
 	public static void Unregister2(string fullname) {
 
-		if (_mutex != null && _fname == fullname) {
+		if (_mutex != null && _fname == System.IO.Path.GetFileName(fullname ?? string.Empty).ToLower()) {
 			_mutex.Close();
 			_mutex = null;
 			_fname = string.Empty;

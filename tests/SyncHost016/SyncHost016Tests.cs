@@ -135,6 +135,33 @@ namespace GarbeLia.Tests.SyncHost016
         }
 
         [Fact]
+        public void Logout_BeforeAnyDatabaseConnect_StillSignsOutAndTellsTheReader()
+        {
+            typeof(IpcSyncHost).GetField("mBookShelfRepository", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(host, null);
+            client.Login("member-f", false);
+            Task<int> changed = Wait(client.SyncAccountChangedRequest, 47);
+
+            client.Logout("request-2");
+
+            Assert.True(changed.Wait(10000));
+            Assert.Equal(0, changed.Result);
+            Assert.Null(host.CurrentMemberId());
+        }
+
+        [Fact]
+        public void AccountRevisions_SetInANewSession_KeepTheRevisionsStoredBefore()
+        {
+            string file = Path.Combine(folder, "revisions.xml");
+            new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file).SetRevision("member-r", 2, 7);
+
+            new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file).SetRevision("member-s", 0, 3);
+
+            var reread = new GarbeLia.Two.Business.AccountsRevisionsDataRepository(file);
+            Assert.Equal(7, reread.GetRevision("member-r", 2));
+            Assert.Equal(3, reread.GetRevision("member-s", 0));
+        }
+
+        [Fact]
         public void AccountLogout_ForgetsTheMembersStoredLogin()
         {
             ShelfInitializer.ActivateDatabase("member-e");

@@ -99,6 +99,46 @@ namespace GarbeLia.Tests.Utils
         }
 
         [Fact]
+        public void ResumeDownloadWithHeadersStillAsksForTheRest()
+        {
+            var path = Path.Combine(_dir, "resume-headers.bin");
+            File.WriteAllBytes(path, Body.Take(20000).ToArray());
+            var info = new DownloadTaskInfo(_base + "book.bin", path) { BytesReceived = 20000 };
+            info.Headers.Add("X-Auth-User", "member");
+            var task = new ResumeDownloadTask(info);
+            task.Start();
+            task.Wait();
+
+            Assert.Equal("bytes=20000-", LastRange);
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void ResumeDownloadFromZeroOverALongerOldFileLeavesNoStaleBytes()
+        {
+            var path = Path.Combine(_dir, "stale-resume.bin");
+            File.WriteAllBytes(path, new byte[Body.Length + 1000]);
+            var task = new ResumeDownloadTask(new DownloadTaskInfo(_base + "book.bin", path));
+            task.Start();
+            task.Wait();
+
+            Assert.Null(LastRange);
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
+        public void SimpleDownloadOverALongerOldFileLeavesNoStaleBytes()
+        {
+            var path = Path.Combine(_dir, "stale-simple.bin");
+            File.WriteAllBytes(path, new byte[Body.Length + 1000]);
+            var task = new SimpleDownloadTask2(new DownloadTaskInfo(_base + "book.bin", path));
+            task.Start();
+            task.Wait();
+
+            Assert.Equal(Body, File.ReadAllBytes(path));
+        }
+
+        [Fact]
         public void NotFoundBecomesItsWebErrorMessage()
         {
             var info = new DownloadTaskInfo(_base + "nothing.bin", Path.Combine(_dir, "none.bin"));

@@ -120,6 +120,36 @@ namespace GarbeLia.Tests.Viewer021
         }
 
         [Fact]
+        public void XmlBookmarks_FileThatCannotBeReadIsNotOverwritten()
+        {
+            string book = Path.Combine(folder, "d.epub");
+            var first = new XmlBookmarkAnnotationStorage(book);
+            first.Add(new CompatibleAnnotation { Body = "kept", BookmarkFlag = true });
+            first.Save();
+
+            var second = new XmlBookmarkAnnotationStorage(book);
+            using (File.Open(book + ".xml", FileMode.Open, FileAccess.Read, FileShare.None))
+                Assert.Empty(second.LoadCompatibleAnnotation());
+            second.Save();
+
+            Assert.Equal(new[] { "kept" }, new XmlBookmarkAnnotationStorage(book).LoadCompatibleAnnotation().Select(a => a.Body));
+        }
+
+        [Fact]
+        public void XmlBookmarks_TextThatCannotBeWrittenLeavesTheFile()
+        {
+            string book = Path.Combine(folder, "e.epub");
+            var storage = new XmlBookmarkAnnotationStorage(book);
+            storage.Add(new CompatibleAnnotation { Body = "kept", BookmarkFlag = true });
+            storage.Save();
+
+            storage.Add(new CompatibleAnnotation { Body = "half \uD800", BookmarkFlag = true });
+            storage.Save();
+
+            Assert.Equal(new[] { "kept" }, new XmlBookmarkAnnotationStorage(book).LoadCompatibleAnnotation().Select(a => a.Body));
+        }
+
+        [Fact]
         public void LibraryBookmarks_SavedInTheDatabase_ReadingPositionKeptApart()
         {
             string book = LibraryWithBook("Novel");
@@ -141,6 +171,20 @@ namespace GarbeLia.Tests.Viewer021
             var unknown = new BookmarkStorageFactory2().Get(Path.Combine(folder, "elsewhere.epub"));
             unknown.Add(Mark("lost", 1));
             Assert.Empty(unknown.Load<Viewer021Index>());
+        }
+
+        [Fact]
+        public void LibraryBookmarks_RemovingTheReadingPosition_KeepsTheBookmarkWithItsId()
+        {
+            string book = LibraryWithBook("Essay");
+            IBookmarkStorage storage = new BookmarkStorageFactory2().Get(book);
+            storage.Add(Mark("chapter 1", 100));
+            var loaded = storage.Load<Viewer021Index>();
+            // In a new library the first bookmark row and the book's reading record share an id.
+            Assert.Equal(loaded[0].BookmarkId, loaded[1].BookmarkId);
+
+            storage.Remove(loaded[1]);
+            Assert.Equal(new[] { "chapter 1", "lastIndex" }, storage.Load<Viewer021Index>().Select(b => b.Title));
         }
 
         [Fact]
@@ -227,6 +271,27 @@ namespace GarbeLia.Tests.Viewer021
             ViewerInstanceManager.RegisterFile(book);
             ViewerInstanceManager.UnregisterFile(book, false);
             Assert.False(ViewerInstanceManager.ActivateExisting(book));
+        }
+
+        [Fact]
+        public void UserRepository_StoredSecret_ReadsBackWithoutPadding()
+        {
+            string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            try
+            {
+                // The repository's key file and the DPAPI keys lie in the test's folder.
+                var repo = new viewer::GarbeLia.Two.Business.UserRepository(Path.Combine(folder, "user.db"));
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                var encrypt = repo.GetType().GetMethod("ToSecureStringWithAES", flags, null, new[] { typeof(System.Security.SecureString) }, null);
+                var decrypt = repo.GetType().GetMethod("ToSecureStringWithAES", flags, null, new[] { typeof(string) }, null);
+                var secret = new System.Security.SecureString();
+                foreach (char c in "pass1") secret.AppendChar(c);
+
+                var read = (System.Security.SecureString)decrypt.Invoke(repo, new[] { encrypt.Invoke(repo, new object[] { secret }) });
+                Assert.Equal(5, read.Length);
+            }
+            finally { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", before); }
         }
     }
 }

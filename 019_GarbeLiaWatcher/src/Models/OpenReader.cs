@@ -358,6 +358,9 @@ namespace GarbeLia.Watcher.Models
                 catch (IOException)
                 {
                 }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 
@@ -424,6 +427,9 @@ namespace GarbeLia.Watcher.Models
                     File.Delete(path);
                 }
                 catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
                 {
                 }
             }

@@ -39,11 +39,16 @@ namespace GarbeLia.Core.Viewer.Models
 		{
 			get
 			{
-				// Load replaces both settings, so this also overwrites a CommonSetting that was
-				// already set.
+				// Load replaces both settings, so a CommonSetting that was already set is kept
+				// and put back afterwards.
 				if (_viewerSetting is null)
 				{
+					var commonSetting = _commonSetting;
 					Load();
+					if (commonSetting != null)
+					{
+						_commonSetting = commonSetting;
+					}
 				}
 				return _viewerSetting;
 			}
@@ -56,7 +61,12 @@ namespace GarbeLia.Core.Viewer.Models
 			{
 				if (_commonSetting is null)
 				{
+					var viewerSetting = _viewerSetting;
 					Load();
+					if (viewerSetting != null)
+					{
+						_viewerSetting = viewerSetting;
+					}
 				}
 				return _commonSetting;
 			}

@@ -1059,9 +1059,7 @@ namespace GarbeLia.Core.Ebook.Engine.Text
             /// </summary>
             public bool HitTest(Point pt, int chIndex, double renderWidth, double renderHeight)
             {
-                if (_chIndex != chIndex
-                    || _renderWidth != renderWidth
-                    || _renderHeight != renderHeight)
+                if (!IsFor(chIndex, renderWidth, renderHeight))
                 {
                     return false;
                 }

@@ -2128,12 +2128,6 @@ namespace GarbeLia.Core.Viewer.ViewModels
                     this.WarmUpEngine();
                 }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.Default).ContinueWith((warmTask) =>
                 {
-                    if (warmTask.Exception != null)
-                    {
-                        this.IsLoading = false;
-                        this.Error = ErrorHandlerProvider.Factory.Get(filePath).TranslateMessage(warmTask.Exception, Resources.InternalError);
-                        return;
-                    }
                     if (warmTask.Exception == null)
                     {
                         if (this.Engine != null)
@@ -2176,6 +2170,11 @@ namespace GarbeLia.Core.Viewer.ViewModels
                         {
                             this.IsLoading = false;
                         }, index);
+                    }
+                    else
+                    {
+                        this.IsLoading = false;
+                        this.Error = ErrorHandlerProvider.Factory.Get(filePath).TranslateMessage(warmTask.Exception, Resources.InternalError);
                     }
                 }, scheduler);
             }, scheduler);

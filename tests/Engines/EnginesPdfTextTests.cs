@@ -100,6 +100,18 @@ namespace GarbeLia.Tests.Engines
         }
 
         [Fact]
+        public void SameBaseline_WeakRelationTellsTheSideByPosition()
+        {
+            // Small glyphs on the left, large ones to the right, all standing on y = 676.
+            var page = Page;
+            var small = new PDFSentenceCreator(null).create(Row("あいう", 100, 688).ToList(), FlowDirection.LeftToRight, ref page)[0];
+            var large = new PDFSentenceCreator(null).create(new List<PDFCharacterInfo> {
+                new PDFCharacterInfo(0, 0, 'か', 0, 0, 300, 700, 324, 676), new PDFCharacterInfo(0, 0, 'き', 0, 0, 324, 700, 348, 676) }, FlowDirection.LeftToRight, ref page)[0];
+            Assert.Equal(PDFRect.RIGHT, small.weakRelation(large));
+            Assert.Equal(PDFRect.LEFT, large.weakRelation(small));
+        }
+
+        [Fact]
         public void VerticalPage_SentencesFollowTheColumns()
         {
             var chars = Column("あいうえお", 500, 700).Concat(Column("かきくけこ", 482, 700)).ToList();

@@ -850,8 +850,9 @@ namespace GarbeLia.Core.Ebook.Engine.PDF
                 if (another.Direction == PDFValues.DIRECTION_LINEATED &&
                     Math.Abs(Bottom - another.Bottom) < mel * PDFValues.GAP_CAPABLE_RATIO)
                 {
-                    // The order on the line is decided by VCenter as written, not by Left.
-                    if (VCenter <= another.VCenter)
+                    // The side is decided by horizontal position: LEFT when the other sentence starts at
+                    // or before this one.
+                    if (another.Left <= Left)
                         return RELATION_LEFT;
                     return RELATION_RIGHT;
                 }

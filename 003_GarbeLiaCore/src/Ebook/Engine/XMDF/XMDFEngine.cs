@@ -94,13 +94,6 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
             // call, including intermediate progress calls.
             if (theEnd == 1)
             {
-                IsReflowing = false;
-                if (ReflowCompleted != null)
-                    ReflowCompleted(this, EventArgs.Empty);
-            }
-
-            if (theEnd == 1)
-            {
                 _toc.Clear();
                 _library.getTableOfContents(_toc);
 
@@ -109,6 +102,13 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
                 {
                     _xmdfCache.Save(_pageIndexs, TotalCharacters);
                 }
+            }
+
+            if (theEnd == 1)
+            {
+                IsReflowing = false;
+                if (ReflowCompleted != null)
+                    ReflowCompleted(this, EventArgs.Empty);
             }
         }
 
@@ -353,7 +353,7 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
             CGRect rect = new CGRect();
             PageLink pl = new PageLink(); // tap
             // A tap that misses the page's content returns null before the link lookup runs.
-            if (!_library.ToucheToPage(index.PageIndex, pt, rect))
+            if (!_library.ToucheToPage(index.PageIndex, pt, ref rect))
             {
                 return null;
             }

@@ -13,8 +13,8 @@ namespace GarbeLia.Core.Viewer.Behaviors
     public class ViewerPageBehavior : Behavior<FrameworkElement>
     {
         /// <summary>
-        /// Shared by every instance. The opened callback copies it into IsAppBarPinned, so it takes
-        /// precedence over a value set on the IsAppBarPinned property.
+        /// Shared by every instance. The opened callback copies it into IsAppBarPinned, and the pin
+        /// callback stores a value set on the IsAppBarPinned property here, so the pin sticks.
         /// </summary>
         public static bool _isAppBarPinned = false;
 
@@ -357,6 +357,7 @@ namespace GarbeLia.Core.Viewer.Behaviors
 
             // Pinning opens the bar and unpinning closes it. Either change goes through the opened
             // callback, so the matching storyboard plays.
+            _isAppBarPinned = viewerPageBehavior.IsAppBarPinned;
             viewerPageBehavior.IsAppBarOpened = viewerPageBehavior.IsAppBarPinned;
         }
 
@@ -370,9 +371,10 @@ namespace GarbeLia.Core.Viewer.Behaviors
             ViewerPageBehavior viewerPageBehavior = (ViewerPageBehavior)d;
 
             // The shared static value overwrites the instance's pinned state on every open/close
-            // change. If it differs from the current pin, the pin callback runs first and forces
-            // IsAppBarOpened to match the new pin. That nested change re-enters this method before
-            // the checks below run.
+            // change. It differs from the current pin only when it was set from outside (such as
+            // AppBarIsVisibleAlways); then the pin callback runs first and forces IsAppBarOpened
+            // to match the new pin. That nested change re-enters this method before the checks
+            // below run.
             viewerPageBehavior.IsAppBarPinned = _isAppBarPinned;
             
             if(viewerPageBehavior.IsAppBarPinned)

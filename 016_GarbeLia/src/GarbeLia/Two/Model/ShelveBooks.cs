@@ -376,6 +376,9 @@ namespace GarbeLia.Two.Model
                 case NotifyCollectionChangedAction.Replace:
                     ProcessAddReplaceTip(e.OldItems, e.NewItems);
                     break;
+                // A move keeps the same items, so the id indexes stay as they are.
+                case NotifyCollectionChangedAction.Move:
+                    break;
                 // Reset carries no item lists, so the indexes cannot be brought back in step from
                 // this event, and it throws like any other unhandled action.
                 case NotifyCollectionChangedAction.Reset:

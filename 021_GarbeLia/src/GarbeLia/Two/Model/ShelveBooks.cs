@@ -189,9 +189,12 @@ namespace GarbeLia.Two.Model
 					// 更新
 					OnObservableColl_Replace(e.OldItems, e.NewItems);
 					break;
+				case NotifyCollectionChangedAction.Move:
+					// 移動: the same items stay, so the id indexes stay as they are
+					break;
 				case NotifyCollectionChangedAction.Reset:
-				// Reset, such as a Clear on an observable collection, and Move throw here, so a
-				// source collection must change item by item.
+				// Reset, such as a Clear on an observable collection, throws here, so a source
+				// collection must change item by item.
 				default:
 					throw new NotImplementedException();
 			}

@@ -13,7 +13,7 @@ internal sealed class PasswordRepository : BusyScope, IPasswordRepository
     }
   }
 
-  public bool VerifyPassword()
+  public bool SendSecretResetMail()
   {
     BeginBusy();
 

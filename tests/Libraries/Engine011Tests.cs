@@ -84,8 +84,8 @@ namespace GarbeLia.Tests.Libraries
             storage.Records.Add(new CompatibleAnnotation { AnnotationId = "k", StartIndex = 42, EndIndex = 42, Body = "last", BookmarkFlag = true, LastPageFlag = true });
             BookmarkStorageProvider.Factory = storage;
             var manager = new BookmarkManager<Engine011Index>("book");
-            int updates = 0;
-            manager.BookmarkUpdated += (s, e) => updates++;
+            int updates = 0, listed = 0;
+            manager.BookmarkUpdated += (s, e) => { updates++; listed = manager.GetBookmarkList().Count(); };
 
             var loaded = manager.GetBookmarkList().Single();
             Assert.Equal("k", loaded.BookmarkId);
@@ -96,6 +96,7 @@ namespace GarbeLia.Tests.Libraries
             storage.Records.Add(new CompatibleAnnotation { AnnotationId = "n", StartIndex = 7, BookmarkFlag = true });
             storage.RaiseUpdated();
             Assert.Equal(1, updates);
+            Assert.Equal(2, listed); // a listener that reads the list when told gets the new one
             Assert.Equal(new[] { "n", "k" }, manager.GetBookmarkList().OrderBy(b => b).Select(b => b.BookmarkId));
         }
 

@@ -132,11 +132,10 @@ namespace GarbeLia.Core.Ebook.Engine.ReadingInfo
 
 		private void OnStorageDataUpdated(object sender, EventArgs e)
 		{
-			// Listeners are told first; the list is dropped afterwards and reloaded on next
-			// access.
+			// The list is dropped before listeners are told, so one that reads it reloads it.
+			_annotationsLoaded = false;
 			if (AnnotationUpdated != null)
 				AnnotationUpdated(this, EventArgs.Empty);
-			_annotationsLoaded = false;
 		}
 
 		#endregion

@@ -84,10 +84,11 @@ namespace GarbeLia.Core.Ebook.Engine.ReadingInfo
 
 		private void OnStorageDataUpdated(object sender, EventArgs e)
 		{
+			// The list is reloaded on next access after storage reports a change, also by a
+			// listener that reads it when told.
+			_bookmarksLoaded = false;
 			if (BookmarkUpdated != null)
 				BookmarkUpdated(this, EventArgs.Empty);
-			// The list is reloaded on next access after storage reports a change.
-			_bookmarksLoaded = false;
 		}
 
 		#endregion

@@ -129,5 +129,19 @@ namespace GarbeLia.Tests.Engines
             Configure(reader, book);
             Assert.Null(reader.Load());
         }
+
+        [Fact]
+        public void DrawConfig_FlowAndDirectionLeaveTheClipSize()
+        {
+            var type = typeof(XMDFCache).Assembly.GetType("GarbeLia.Core.Ebook.Engine.XMDF.DrawConfig");
+            var clip = type.GetField("clipSize");
+            object config = Activator.CreateInstance(type);
+            clip.SetValue(config, Activator.CreateInstance(clip.FieldType, 0f, 0f, 600f, 800f));
+            type.GetField("flowId").SetValue(config, 3);
+            type.GetField("vertical").SetValue(config, 1);
+            var back = clip.GetValue(config);
+            Assert.Equal(600f, clip.FieldType.GetField("width").GetValue(back));
+            Assert.Equal(800f, clip.FieldType.GetField("height").GetValue(back));
+        }
     }
 }

@@ -15,13 +15,12 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
 		public CGRect clipSize;
 
 		/// <summary>
-		/// flowId and vertical start inside clipSize's offset range, so writing one field changes
-		/// the other.
+		/// flowId and vertical follow clipSize, which ends at 32.
 		/// </summary>
-		[FieldOffset(20)]
+		[FieldOffset(32)]
 		public int flowId;
 
-		[FieldOffset(24)]
+		[FieldOffset(36)]
 		public int vertical;
 	}
 }

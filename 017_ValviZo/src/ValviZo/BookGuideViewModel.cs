@@ -659,8 +659,12 @@ namespace ValviZo
 						Error = string.Empty;
 					}
 
-                    // Example: at 10500 ms with progress still 40 since the last poll, the loop
-                    // stops and counts as failed (errorProgress 5).
+                    // The 10 s are counted from the last poll that moved the progress. Example:
+                    // progress still 40 for 10500 ms stops the loop as failed (errorProgress 5).
+                    if (lastProgress < DownloadProgressPercentage)
+                    {
+                        nTime = 0;
+                    }
                     if (nTime > 10000 && lastProgress >= DownloadProgressPercentage)
                     {
                         bCompleteCheck = false;

@@ -55,6 +55,20 @@ namespace GarbeLia.Tests.Helpers
         }
 
         [Fact]
+        public void ChoosingAPresetOnlySelectsItAndOffersTheExecuteButtonAgain()
+        {
+            var viewModel = NewViewModel();
+            File.Copy(preset, In("opengl1.5-under.ffp"));
+            Deploy(viewModel);
+
+            viewModel.Exec(Addattr.MAIN_MODE_SELECT_RadioBtn_OVER);
+
+            Assert.Equal(ManualOpenGLVer.OPENGL_OVER15, viewModel.ManualOpenGLVer);
+            Assert.Equal(File.ReadAllBytes(preset), File.ReadAllBytes(In("opengl1.5-default.ffp")));
+            Assert.True(viewModel.ShowExecuteButton);
+        }
+
+        [Fact]
         public void AMissingPresetFailsWithItsNameAndLeavesTheActiveFile()
         {
             var viewModel = NewViewModel();

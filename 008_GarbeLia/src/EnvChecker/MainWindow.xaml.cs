@@ -21,7 +21,7 @@ namespace GarbeLia.EnvChecker
 
         /// <summary>
         /// The manual mode lets the radio buttons pick the preset; going back to the automatic
-        /// mode detects the version again. The view model deploys the preset on each of these.
+        /// mode detects the version again. The execute button then deploys the selected preset.
         /// </summary>
         private void OnModeChanged(object sender, SelectionChangedEventArgs e)
         {

@@ -180,7 +180,8 @@ namespace GarbeLia.EnvChecker.ViewModels
         }
 
         /// <summary>
-        /// Kept private so only a successful deploy hides the execute button.
+        /// Kept private so only a successful deploy hides the execute button, and only a new
+        /// selection shows it again.
         /// </summary>
         private void SetShowExecuteButton(bool value)
         {
@@ -392,8 +393,8 @@ namespace GarbeLia.EnvChecker.ViewModels
         }
 
         /// <summary>
-        /// Handles UI events, updates the selection, and then always deploys immediately through
-        /// the object overload.
+        /// Handles UI events and updates the selection; the execute command deploys it. The execute
+        /// button shows again, so a new selection can be deployed after an earlier one.
         /// </summary>
         internal void Exec(Addattr arg1)
         {
@@ -412,7 +413,7 @@ namespace GarbeLia.EnvChecker.ViewModels
                     break;
             }
 
-            this.Exec(null);
+            this.SetShowExecuteButton(true);
         }
 
         private SwitcherMode mode;

@@ -405,7 +405,7 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
         /// <param name="point">ページ上の検索位置</param>
         /// <param name="rect">矩形情報</param>
         /// <returns>成功時: true 失敗時: false</returns>
-        public unsafe bool ToucheToPage(int pageIndex, System.Windows.Point point, CGRect rect)
+        public unsafe bool ToucheToPage(int pageIndex, System.Windows.Point point, ref CGRect rect)
         {
             if (pageIndex < 0) return false;
 
@@ -414,9 +414,12 @@ namespace GarbeLia.Core.Ebook.Engine.XMDF
             {
                 CGPoint cpoint = new CGPoint((float)point.X, (float)point.Y);
                 // Only a native result of exactly 1 counts as a hit.
-                if (toucheToPage(pageIndex, &cpoint, &rect) == 1)
+                fixed (CGRect* prect = &rect)
                 {
-                    ret = true;
+                    if (toucheToPage(pageIndex, &cpoint, prect) == 1)
+                    {
+                        ret = true;
+                    }
                 }
             }
             return ret;
